@@ -1,0 +1,7 @@
+public enum ANIMAL_SKINS
+{
+    DEFAULT,
+    POLICE,
+    ROBOT,
+    PIRATE
+}

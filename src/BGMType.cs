@@ -1,0 +1,5 @@
+public enum BGMType
+{
+    MAIN,
+    BATTLE
+}

@@ -1,0 +1,5 @@
+public enum BOSS_TYPE
+{
+    MONKEY,
+    MAMMOTH
+}

@@ -1,0 +1,6 @@
+public enum BUNDLE_STATE
+{
+    NULL,
+    LOADING,
+    OK
+}

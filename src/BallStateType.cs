@@ -1,0 +1,11 @@
+public enum BallStateType{
+    Normal,
+    BeenAttack,
+    Invincible,
+    Died,
+    CantBeenAttack,
+    Tornado,
+    Rejection,
+    Health,
+    Dash
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BearLocation : NormalEnemyLocation
+{
+    public override void Init()
+    {
+        base.Init();
+        SetLocalDisplay(false);
+    }
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum BossSkillLaunchType
+{
+    RangeIn,
+    RangeOut,
+    Timer
+}

@@ -1,0 +1,12 @@
+public enum CHEST_TYPES
+{
+    FREE_CHEST, //每日免费宝箱
+    GOLD_CHEST,
+    GOLD_CHEST_X5,
+    DIAM_CHEST,
+    DIAM_CHEST_X5,
+    WATERMELON_CHEST,
+    PACMAN_CHEST,
+    RARE_X5,
+    LEGEND_X5
+}

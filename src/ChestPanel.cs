@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ChestPanel : MonoBehaviour {
+
+
+	public void EndOfAnimation()
+	{
+		Singleton<ChestManager>.main.EndOfAnimation();
+	}
+}

@@ -1,0 +1,5 @@
+public enum CreateNextRoundType
+{
+    Time,
+    Null,
+}

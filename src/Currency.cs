@@ -1,0 +1,7 @@
+public enum Currency
+{
+    Score,
+    Gold,
+    Diamonds,
+    VIPLevel,
+}

@@ -1,0 +1,7 @@
+public enum DOWNLOAD_STATE
+{
+    WAITING_CACHE,
+    DOWNLOADING,
+    FAILED,
+    SUCCESS
+}

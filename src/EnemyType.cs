@@ -1,0 +1,13 @@
+public enum EnemyType
+{
+    Chicken,
+    Penguin,
+    fox,
+    Pig,
+    Monkey,
+    Deer,
+    Bigbear,
+    Elephant,
+    bear,
+    LittleChicken,
+}

@@ -1,0 +1,6 @@
+public enum GetItemTipType
+{
+    Coin,
+    Blood,
+    Coin2
+}

@@ -1,0 +1,6 @@
+public enum ITEM_IDLE_TYPE
+{
+    FIXED,
+    UP_DOWN,
+    MOVE_PATH
+}

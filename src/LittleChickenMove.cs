@@ -1,0 +1,20 @@
+public class LittleChickenMove : NormalEnemyMove
+{
+    public override void BlackHoleDisapperDropOnGround()
+    {
+        if (!info.IsDied())
+        {
+            base.BlackHoleDisapperDropOnGround();
+            StartMove();
+        }
+    }
+
+    public override void DizzinessOver()
+    {
+        if (!info.IsDied())
+        {
+            base.DizzinessOver();
+            StartMove();
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum LoadResourceType
+{
+    Bundle,
+    Resources
+}

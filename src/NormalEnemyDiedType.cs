@@ -1,0 +1,12 @@
+public enum NormalEnemyDiedType
+{
+    None,
+    Normal,
+    Boom,
+    IceRain,
+    Freeze,
+    Sword,
+    BlackHole,
+    Virus,
+    Rejection
+}

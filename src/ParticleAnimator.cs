@@ -1,0 +1,44 @@
+/*
+ * Keeps a pause flag, set directly or flipped, and applies it to the Animator fetched in Start,
+ * which must run before Pause or TogglePause.
+ */
+using UnityEngine;
+
+public class ParticleAnimator : MonoBehaviour
+{
+    private Animator _animator;
+    /// <summary>
+    /// Starts true, so a first TogglePause sets it false and calls StartPlayback.
+    /// </summary>
+    private bool _pause = true;
+    
+	// Use this for initialization
+	void Start ()
+	{
+	    _animator = GetComponent<Animator>();
+	}
+
+    public void Pause(bool pause)
+    {
+        _pause = pause;
+        SetPause();
+    }
+
+    public void TogglePause()
+    {
+        _pause = !_pause;
+        SetPause();
+    }
+    
+    private void SetPause()
+    {
+        if (_pause)
+        {
+            _animator.StopPlayback();
+        }
+        else
+        {
+            _animator.StartPlayback();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+public enum RoundTipType
+{
+    Round=0,
+    Boss=1,
+    Revive=2
+}

@@ -1,0 +1,6 @@
+public enum SHARD_TYPE
+{
+    BALL,   //球
+    ANIMAL, //动物
+    SKILL   //技能
+}

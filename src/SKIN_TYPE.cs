@@ -1,0 +1,5 @@
+public enum SKIN_TYPE
+{
+    Animal,
+    Ball,
+}

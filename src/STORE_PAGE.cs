@@ -1,0 +1,5 @@
+public enum STORE_PAGE
+{
+    DIAMS,
+    CHESTS
+}

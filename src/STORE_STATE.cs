@@ -1,0 +1,6 @@
+public enum STORE_STATE
+{
+    INIT,
+    OK,
+    UNAVAILABLE
+}
