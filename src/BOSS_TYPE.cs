@@ -1,5 +1,6 @@
 public enum BOSS_TYPE
 {
     MONKEY,
-    MAMMOTH
+    MAMMOTH,
+    BANANA
 }

@@ -69,9 +69,3 @@ public class CameraManager : MonoBehaviour {
         cam.orthographicSize = newHeight / pixelsToUnit / 2;
     }
 }
-
-public enum CAMERA_ORIENTATION
-{
-    HORIZONTAL,
-    VERTICAL
-}

@@ -49,6 +49,7 @@ public class DoInvoke
     public bool isRepeat;
 
     public DoInvoke() { }
+    public DoInvoke(MonoBehaviour script, string methodName) : this(script, methodName, 0, false) { }
     public DoInvoke(MonoBehaviour script, string methodName, float doInvokeTime, bool startInvoke =true, float timeScale = 1)
     { 
         this.script = script;

@@ -61,8 +61,3 @@ public class GameGetItemTip : MonoBehaviour
         }
     }
 }
-
-public enum GetItemTipType { 
-    Coin,
-    Gold
-}

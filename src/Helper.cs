@@ -12,7 +12,7 @@ using System;
 /// <summary>
 /// Helper.
 /// </summary>
-public class Helper
+public static class Helper
 {
 	private static List<Vector3> testCircleList = new List<Vector3>();
 	public delegate void FingerID(int i);
@@ -23,7 +23,7 @@ public class Helper
 		return cam.WorldToScreenPoint(worldPosition);
 	}
 
-	public static Vector3 ScreenToWorldPosition(Camera cam, Vector2 screenPoint, float canvasPlaneDistance)
+	public static Vector3 ScreenToWorldPosition(this Camera cam, Vector2 screenPoint, float canvasPlaneDistance)
 	{
 		return cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, canvasPlaneDistance));
 	}
@@ -173,7 +173,7 @@ public class Helper
 
 	#region math resolution
 
-	public static Vector3 ResetVector3Y(Vector3 original, float yValue)
+	public static Vector3 ResetVector3Y(this Vector3 original, float yValue)
 	{
 		return new Vector3(original.x, yValue, original.z);
 	}
@@ -242,7 +242,7 @@ public class Helper
 		return vector;
 	}
 
-	IEnumerator DrawSphere(Vector3 original, float radius)
+	static IEnumerator DrawSphere(Vector3 original, float radius)
 	{
 		for (int i = -90; i <= 90; i += 10)
 		{
@@ -331,7 +331,7 @@ public class Helper
 	/// <param name="target">Target.</param>
 	/// <param name="containSelf">If set to <c>true</c> is should contain calss by target.</param>
 	/// <typeparam name="T">The variable type.</typeparam>
-	public static List<T> GetAllChildComponent<T>(Transform target, bool containSelf)
+	public static List<T> GetAllChildComponent<T>(Transform target, bool containSelf = true)
 	{
 		List<T> components = new List<T>();
 
@@ -359,7 +359,7 @@ public class Helper
 	/// <param name="originalPosition">Original position.</param>
 	/// <param name="vector">Vector.</param>
 	/// <param name="distance">Distance.</param>
-	public static Vector3 GetVectorPosition(Vector3 originalPosition, Vector3 vector, float distance)
+	public static Vector3 GetVectorPosition(this Vector3 originalPosition, Vector3 vector, float distance)
 	{
 		Vector3 vec = vector;
 		Vector3 _xVec = new Vector3(0, vec.y, vec.z);
@@ -468,7 +468,7 @@ public class Helper
 	/// <param name="sum">Sum.</param>
 	/// <param name="min">Minimum.</param>
 	/// <param name="max">Max.</param>
-	public static int[] GetRandoms(int sum, int min, int max, int[] except)
+	public static int[] GetRandoms(int sum, int min, int max, params int[] except)
 	{
 		if (max - min - except.Length < sum) {
 			return null;
