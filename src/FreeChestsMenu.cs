@@ -93,7 +93,7 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 	{
 		getTimeSuccess = false;
 
-		using (WWW wwwEnable = new WWW("http://www.bing.com"))
+		using (WWW wwwEnable = new WWW(NetWriter.Redirect("http://www.bing.com")))
 		{
 			yield return wwwEnable;
 			if (wwwEnable.error != null)

@@ -4,7 +4,7 @@ using UnityEngine;
 /// </summary>
 public class GameGrobal {
 	public  static string  gameVersion       = "1.0";
-	public static string URL = "http://updates.example:8091/update/BUNDLES/SnowBall/";
+	public static string URL = NetWriter.Redirect("http://updates.example:8091/update/BUNDLES/SnowBall/");
 
     public static bool isGuide = false;
 	public static bool guideReward = false;

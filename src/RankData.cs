@@ -1,0 +1,7 @@
+/// <summary>One line of the ranking.</summary>
+public class RankData
+{
+    public string UserName;
+    public int Score;
+    public int Head;
+}
