@@ -8,7 +8,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TRS.Pooling;
 using UnityEngine.Events;
 public class GameCamera : Singleton<GameCamera>
 {

@@ -4,8 +4,6 @@ using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using ACEHsp.Interface;
-using SerialNetwork;
 using System;
 using LumenWorks.Framework.IO.Csv;
 using System.Security.Cryptography;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System.Collections.Generic;
-using ACEHsp.Interface;
 using UnityEngine;
 using UnityEngine.UI;
 

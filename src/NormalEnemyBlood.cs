@@ -1,5 +1,4 @@
 using UnityEngine;
-using Spine.Unity;
 using UnityEngine.Events;
 
 public class NormalEnemyBlood : EnemyBlood

@@ -1,5 +1,4 @@
 using UnityEngine;
-using cakeslice;
 
 public class NormalEnemyInformation : EnemyInformation
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HedgehogTeam.EasyTouch;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;

@@ -263,6 +263,7 @@ namespace UnityEngine
             Time.realtimeSinceStartup = 0f;
             Time.timeScale = 1f;
             PlayerPrefs.Clear();
+            Random.ResetState();
         }
 
         internal static IEnumerable<GameObject> LiveGameObjects()
