@@ -34,7 +34,7 @@ namespace UnityEngine
             EngineHost.Output("Error: " + message);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
         {
         }
 
@@ -262,6 +262,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.realtimeSinceStartup = 0f;
             Time.timeScale = 1f;
+            PlayerPrefsPath = null;
             PlayerPrefs.Clear();
             Random.ResetState();
         }

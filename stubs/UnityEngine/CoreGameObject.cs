@@ -95,6 +95,22 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
+            if (c is Transform t)
+            {
+                // A RectTransform takes the place of the plain Transform, as in Unity.
+                Transform old = transform;
+                t.owner = this;
+                t.localPosition = old.localPosition;
+                t.localRotation = old.localRotation;
+                t.localScale = old.localScale;
+                t.parentTransform = old.parentTransform;
+                t.children = old.children;
+                t.parentTransform?.children.Insert(t.parentTransform.children.IndexOf(old), t);
+                t.parentTransform?.children.Remove(old);
+                t.children.ForEach(child => child.parentTransform = t);
+                components[0] = t;
+                return t;
+            }
             Attach(c);
             EngineHost.ComponentAdded(c);
             return c;

@@ -28,6 +28,7 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly string methodName;
+        internal readonly IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingFor;
         internal float resumeTime;
@@ -37,6 +38,7 @@ namespace UnityEngine
         {
             this.owner = owner;
             this.methodName = methodName;
+            this.routine = routine;
             stack.Push(routine);
         }
 
@@ -157,6 +159,11 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             EngineHost.StopCoroutines(this, c => c == routine);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            EngineHost.StopCoroutines(this, c => c.routine == routine);
         }
 
         public void StopAllCoroutines()

@@ -221,7 +221,7 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
-        private static readonly HttpClient client = new HttpClient();
+        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task<HttpResponseMessage> request;
         private byte[] body;
         private string failure;
@@ -236,14 +236,12 @@ namespace UnityEngine
             return new WWW(url);
         }
 
+        // The answer is awaited where it is first asked for, so a download takes the same frames on every run.
         public bool isDone
         {
             get
             {
-                if (!request.IsCompleted)
-                {
-                    return false;
-                }
+                ((IAsyncResult)request).AsyncWaitHandle.WaitOne();
                 if (body == null && failure == null)
                 {
                     if (request.IsFaulted || request.IsCanceled)
