@@ -185,6 +185,8 @@ public class BossInformation : EnemyInformation, IBoss
     {
         return ContainsState(BossState.Died);
     }
+    // A boss leaves at the end of its death sequence: BossAnimation puts it back in the pool.
+    public override void DespawnSelf(int times, float waitTime) { }
     public bool CanAction()
     {
         return !ContainsState(BossState.Died) && !ContainsState(BossState.Falldown) && _startAction;

@@ -127,7 +127,7 @@ public abstract class EnemyInformation : Enemy
         _startAction = start;
     }
 
-    public abstract void DespawnSelf(int times, float waitTime);
+    public abstract void DespawnSelf(int times, float waitTime = 0f);
 
     public override void SetTimeScale(float timeScale)
     {

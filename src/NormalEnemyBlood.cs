@@ -51,7 +51,7 @@ public class NormalEnemyBlood : EnemyBlood
         }
     }
 
-    public void EnemyDied(NormalEnemyDiedType diedType, int times)
+    public void EnemyDied(NormalEnemyDiedType diedType, int times = 1)
     {
         if (!diedType.Equals(NormalEnemyDiedType.None))
         {

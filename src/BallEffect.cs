@@ -1,0 +1,52 @@
+/*
+ * The ball's invincibility. Invincible adds the Invincible state, shows GameManager's invincible
+ * particle and (re)starts a DoInvoke of GameGrobal.invincibleTime that ends it. RemoveInvincible
+ * ends it at once and with it the Health skill, which lasts as long as the invincibility.
+ * InvincibleDurationPause pauses the countdown, or resumes it when it is paused (the settings panel
+ * calls it on opening and on closing).
+ */
+using UnityEngine;
+
+public class BallEffect : MonoBehaviour
+{
+    private DoInvoke invincibleInvoke;
+
+    void Awake()
+    {
+        invincibleInvoke = new DoInvoke(this, "RemoveInvincible", GameGrobal.invincibleTime, false);
+    }
+
+    public void Invincible()
+    {
+        Singleton<BallState>.main.AddState(BallStateType.Invincible);
+        SetParticleActive(true);
+        invincibleInvoke.doInvokeTime = GameGrobal.invincibleTime;
+        invincibleInvoke.RestartInvoke();
+    }
+
+    public void RemoveInvincible()
+    {
+        invincibleInvoke.CancelInvoke();
+        Singleton<BallState>.main.RemoveState(BallStateType.Invincible);
+        SetParticleActive(false);
+        HealthManager health = Singleton<HealthManager>.main;
+        if (health != null)
+        {
+            health.InterruptSkill();
+        }
+    }
+
+    public void InvincibleDurationPause()
+    {
+        invincibleInvoke.TogglePause();
+    }
+
+    void SetParticleActive(bool active)
+    {
+        GameObject particle = Singleton<GameManager>.main.ballInvincibleParticle;
+        if (particle != null)
+        {
+            particle.SetActive(active);
+        }
+    }
+}
