@@ -1,0 +1,262 @@
+// The scenes of the way in: "Login" (the persistent singletons and UserManager's panels), "Loading" (the bundle
+// download) and "Loading2" (loads GameSave.loadScene).
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static partial void RegisterLogin()
+        {
+            Kit.Scene("Login", BuildLogin);
+            Kit.Scene("Loading", BuildLoading);
+            Kit.Scene("Loading2", BuildLoading2);
+        }
+
+        // Made in the order their Awake must run: Data sets Localization's language, which the others' Awake read.
+        private static void BuildLogin()
+        {
+            Kit.Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+
+            GameObject dataGo = Kit.Make("Data", null);
+            Data data = dataGo.AddComponent<Data>();
+            DataTables.Load(data, EngineHost.DataPath);
+            dataGo.AddComponent<VersionSettings>();
+
+            // GameSave keeps no object of its own: it lives on GrobalData's, which survives every scene load.
+            Kit.Make("GrobalData", null, typeof(GameSave), typeof(GrobalData));
+
+            BuildSoundManager();
+            BuildCheckNetwork();
+            BuildUserManager();
+        }
+
+        private static void BuildSoundManager()
+        {
+            SoundManager sound = Kit.Add<SoundManager>("SoundManager", null);
+            Transform t = sound.transform;
+            sound.mainSound = Kit.BlankClip("MainBGM", 60f);
+            sound.battleSound = Kit.BlankClip("BattleBGM", 60f);
+            sound.bgmAudioSource = Kit.Add<AudioSource>("BGM", t);
+            sound.bgmAudioSource.clip = sound.mainSound;
+            sound.bgmAudioSource.loop = true;
+            sound.coverAudioSource = Kit.Add<AudioSource>("Cover", t);
+            sound.effectAudioSourcePanel = Kit.Make("EffectAudioSources", t, Sources(8)).transform;
+            sound.buttonAudioSourcePanel = Kit.Make("ButtonAudioSources", t, Sources(3)).transform;
+        }
+
+        private static Type[] Sources(int count)
+        {
+            Type[] types = new Type[count];
+            for (int i = 0; i < count; i++)
+            {
+                types[i] = typeof(AudioSource);
+            }
+            return types;
+        }
+
+        private static void BuildCheckNetwork()
+        {
+            CheckNetwork check = Kit.Make("CheckNetwork", null, typeof(RectTransform), typeof(CheckNetwork)).GetComponent<CheckNetwork>();
+            Transform popup = LoginKit.Panel("NoNetworkPopup", check.transform, false);
+            check.popup = popup.gameObject;
+            check.titleText = LoginKit.Label("NoNetworkTitle", popup);
+            check.tipText = LoginKit.Label("NoNetworkTip", popup);
+            check.button1 = LoginKit.Button("QuitButton", popup, out check.buttonText, check.Quit).gameObject;
+            check.button2 = LoginKit.Button("OfflineButton", popup, out check.buttonText2, check.OffLineMode).gameObject;
+        }
+
+        private static void BuildUserManager()
+        {
+            UserManager um = Kit.Make("UserManager", null, typeof(RectTransform), typeof(UserManager)).GetComponent<UserManager>();
+            Transform root = um.transform;
+            Text unused;
+
+            um.BgGameObject = LoginKit.Panel("Bg", root, true).gameObject;
+
+            // The first screen: login/register, or play as a guest.
+            Transform main = LoginKit.Panel("MainPanel", root, true);
+            um.MainGameObject = main.gameObject;
+            LoginKit.Button("LoginRegisterButton", main, out um.mainLoginLabel, () => LoginKit.Swap(um.MainGameObject, um.LoginGameObject));
+            um.FastLoginButtonGameObject = LoginKit.Button("FastLoginButton", main, out unused, um.DeviceRegister).gameObject;
+
+            Transform login = LoginKit.Panel("LoginPanel", root, false);
+            um.LoginGameObject = login.gameObject;
+            um.loginTitleLabel = LoginKit.Label("LoginTitle", login);
+            um.loginUsernameLabel = LoginKit.Label("LoginUsernameLabel", login);
+            um.loginPasswordLabel = LoginKit.Label("LoginPasswordLabel", login);
+            um.PidInputField = LoginKit.Input("PidInputField", login);
+            um.PasswordInputField = LoginKit.Input("PasswordInputField", login);
+            LoginKit.Button("LoginButton", login, out um.loginButtonLabel, um.Login);
+            LoginKit.Button("LoginBackButton", login, out um.loginBackLabel, () => LoginKit.Swap(um.LoginGameObject, um.MainGameObject));
+            LoginKit.Button("NewAccountButton", login, out um.loginNewAccount, () => LoginKit.Swap(um.LoginGameObject, um.RegisterGameObject));
+
+            Transform register = LoginKit.Panel("RegisterPanel", root, false);
+            um.RegisterGameObject = register.gameObject;
+            um.registerTitleLabel = LoginKit.Label("RegisterTitle", register);
+            um.registerUsernameLabel = LoginKit.Label("RegisterUsernameLabel", register);
+            um.registerPasswordLabel = LoginKit.Label("RegisterPasswordLabel", register);
+            um.registerConfirmPasswordLabel = LoginKit.Label("RegisterConfirmPasswordLabel", register);
+            um.RegisterPidInputField = LoginKit.Input("RegisterPidInputField", register);
+            um.RegisterPasswordInputField = LoginKit.Input("RegisterPasswordInputField", register);
+            um.ConfirmRegisterPasswordInputField = LoginKit.Input("ConfirmRegisterPasswordInputField", register);
+            LoginKit.Button("RegisterButton", register, out um.registerSendLabel, um.Register);
+            LoginKit.Button("RegisterReturnButton", register, out um.registerReturnLabel, () => LoginKit.Swap(um.RegisterGameObject, um.LoginGameObject));
+
+            Transform fastRegister = LoginKit.Panel("FastRegisterPanel", root, false);
+            um.FastRegisterGameObject = fastRegister.gameObject;
+            um.fastTitleLabel = LoginKit.Label("FastRegisterTitle", fastRegister);
+            um.fastUsernameLabel = LoginKit.Label("FastRegisterUsernameLabel", fastRegister);
+            um.FastRegisterPidInputField = LoginKit.Input("FastRegisterPidInputField", fastRegister);
+            LoginKit.Button("FastRegisterButton", fastRegister, out um.fastSendLabel, um.ClickFastRegister);
+
+            um.FastLoginGameObject = LoginKit.Panel("FastLoginPanel", root, false).gameObject;
+            um.SelectGameObject = LoginKit.Panel("SelectPanel", root, false).gameObject;
+
+            Transform retail = LoginKit.Panel("RetailIdRegisterPanel", root, false);
+            um.RetailIdRegisterGameObject = retail.gameObject;
+            um.RetailIdRegisterPidInputField = LoginKit.Input("RetailIdRegisterPidInputField", retail);
+            LoginKit.Button("RetailIdRegisterButton", retail, out unused, um.RetailIdRegister);
+
+            // The account settings, opened from Main's settings: the third-party bindings and the four forms.
+            Transform setting = LoginKit.Panel("SettingPanel", root, false);
+            um.SettingGameObject = setting.gameObject;
+            um.AuthButton = new Button[5];
+            string[] auth = { "GooglePlus", "Facebook", "Wechat", "QQ", "Device" };
+            for (int i = 0; i < auth.Length; i++)
+            {
+                um.AuthButton[i] = LoginKit.Button("Auth" + auth[i] + "Button", setting, out unused, null);
+            }
+
+            Transform password = LoginKit.Panel("UpdatePasswordPanel", root, false);
+            um.UpdatePasswordGameObject = password.gameObject;
+            um.OldPasswordInputField = LoginKit.Input("OldPasswordInputField", password);
+            um.NewPasswordInputField = LoginKit.Input("NewPasswordInputField", password);
+            um.NewPasswordInputField2 = LoginKit.Input("NewPasswordInputField2", password);
+            LoginKit.Button("UpdatePasswordButton", password, out unused, um.UpdatePassword);
+
+            Transform email = LoginKit.Panel("UpdateEmailPanel", root, false);
+            um.UpdateEmailGameObject = email.gameObject;
+            um.EmailInputField = LoginKit.Input("EmailInputField", email);
+            um.YzmInputField = LoginKit.Input("YzmInputField", email);
+            LoginKit.Button("SendEmailButton", email, out unused, um.SendEmail);
+            LoginKit.Button("CheckEmailButton", email, out unused, um.CheckEmail);
+
+            Transform info = LoginKit.Panel("UpdateInfoPanel", root, false);
+            um.UpdateInfoGameObject = info.gameObject;
+            um.FatherInputField = LoginKit.Input("FatherInputField", info);
+            um.FatherBirthdayInputField = LoginKit.Input("FatherBirthdayInputField", info);
+            um.MotherInputField = LoginKit.Input("MotherInputField", info);
+            um.MotherBirthdayInputField = LoginKit.Input("MotherBirthdayInputField", info);
+            LoginKit.Button("UpdateInfoButton", info, out unused, um.UpdateUserInformation);
+
+            Transform bind = LoginKit.Panel("BindPanel", root, false);
+            um.BindGameObject = bind.gameObject;
+            um.bindUsernameLabel = LoginKit.Label("BindUsernameLabel", bind);
+            um.bindPasswordLabel = LoginKit.Label("BindPasswordLabel", bind);
+            um.bindConfirmPasswordLabel = LoginKit.Label("BindConfirmPasswordLabel", bind);
+            um.BindPidInputField = LoginKit.Input("BindPidInputField", bind);
+            um.BindPasswordInputField = LoginKit.Input("BindPasswordInputField", bind);
+            um.BindConfirmPasswordInputField = LoginKit.Input("BindConfirmPasswordInputField", bind);
+            LoginKit.Button("BindButton", bind, out unused, um.Bind);
+            LoginKit.Button("BindCancelButton", bind, out unused, () => { um.BindCancel(); um.BindGameObject.SetActive(false); });
+
+            // The popups.
+            Transform update = LoginKit.Panel("NeedUpdatePanel", root, false);
+            um.needUpdateGo = update.gameObject;
+            um.needUpdateTitleText = LoginKit.Label("NeedUpdateTitle", update);
+            um.needUpdateText = LoginKit.Label("NeedUpdateTip", update);
+            LoginKit.Button("UpdateButton", update, out um.needUpdateButtonText, um.OpenAppStore);
+            LoginKit.Button("OfflineButton", update, out um.needUpdateButtonText2, () => Singleton<CheckNetwork>.main.OffLineMode());
+
+            // The guide offers belong to the login backdrop: Guide() hides it, and them with it.
+            Transform fastTip = LoginKit.Panel("FastLoginTip", um.BgGameObject.transform, false);
+            um.fastLoginTipGo = fastTip.gameObject;
+            um.fastLoginTipTitle = LoginKit.Label("FastLoginTipTitle", fastTip);
+            um.fastLoginTipText = LoginKit.Label("FastLoginTipText", fastTip);
+            LoginKit.Button("FastLoginTipOkButton", fastTip, out um.fastLoginTipButton1, () => um.Guide(true));
+            LoginKit.Button("FastLoginTipCancelButton", fastTip, out um.fastLoginTipButton2, () => um.Guide(false));
+
+            Transform guide = LoginKit.Panel("Guide", um.BgGameObject.transform, false);
+            um._guide = guide.gameObject;
+            um._guideTitle = LoginKit.Label("GuideTitle", guide);
+            um._guideTip = LoginKit.Label("GuideTip", guide);
+            LoginKit.Button("GuideOkButton", guide, out um._guideButton1, () => um.Guide(true));
+            LoginKit.Button("GuideSkipButton", guide, out um._guideButton2, () => um.Guide(false));
+
+            Transform guideEnd = LoginKit.Panel("GuideEnd", root, false);
+            um._guideEnd = guideEnd.gameObject;
+            um._guideEndTitle = LoginKit.Label("GuideEndTitle", guideEnd);
+            um._guideEndTip = LoginKit.Label("GuideEndTip", guideEnd);
+            LoginKit.Button("GuideEndOkButton", guideEnd, out um._guideEndButton1, () => um._guideEnd.SetActive(false));
+
+            Transform tip = LoginKit.Panel("Tip", root, false);
+            um.tipGo = tip.gameObject;
+            um.tipTitle = LoginKit.Label("TipTitle", tip);
+            um.tipText = LoginKit.Label("TipText", tip);
+            LoginKit.Button("TipOkButton", tip, out unused, () => um.tipGo.SetActive(false));
+
+            um.loadingGo = LoginKit.Panel("Loading", root, false).gameObject;
+        }
+
+        private static void BuildLoading()
+        {
+            Transform canvas = Kit.Make("Canvas", null, typeof(RectTransform)).transform;
+            Downloader downloader = Kit.Add<Downloader>("Downloader", canvas);
+            downloader.progressImage = Kit.Add<Image>("ProgressBar", downloader.transform);
+            downloader.progressImage.fillAmount = 0f;
+            downloader.percentText = Kit.Add<Text>("Percent", downloader.transform);
+        }
+
+        private static void BuildLoading2()
+        {
+            Transform canvas = Kit.Make("Canvas", null, typeof(RectTransform)).transform;
+            Kit.Add<LoadingScene>("LoadingScene", canvas);
+        }
+
+        // Pieces of the login canvas.
+        private static class LoginKit
+        {
+            public static Transform Panel(string name, Transform parent, bool active)
+            {
+                GameObject go = Kit.Make(name, parent, typeof(RectTransform), typeof(Image));
+                go.SetActive(active);
+                return go.transform;
+            }
+
+            public static Text Label(string name, Transform parent)
+            {
+                return Kit.Add<Text>(name, parent);
+            }
+
+            // An InputField with its placeholder child.
+            public static InputField Input(string name, Transform parent)
+            {
+                InputField input = Kit.Make(name, parent, typeof(RectTransform), typeof(Image), typeof(InputField)).GetComponent<InputField>();
+                input.placeholder = Kit.Add<Text>(name + "Placeholder", input.transform);
+                return input;
+            }
+
+            // A Button with its label child; the listener is what the inspector's On Click would call.
+            public static Button Button(string name, Transform parent, out Text label, UnityAction onClick)
+            {
+                Button button = Kit.Make(name, parent, typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
+                label = Kit.Add<Text>(name + "Label", button.transform);
+                if (onClick != null)
+                {
+                    button.onClick.AddListener(onClick);
+                }
+                return button;
+            }
+
+            public static void Swap(GameObject from, GameObject to)
+            {
+                from.SetActive(false);
+                to.SetActive(true);
+            }
+        }
+    }
+}
