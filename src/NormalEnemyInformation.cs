@@ -18,7 +18,7 @@ public class NormalEnemyInformation : EnemyInformation
 
 
         Init();
-        spawnSelfInvoke = new DoInvoke(this, "SpawnSelf", 1);
+        spawnSelfInvoke = new DoInvoke(this, "SpawnSelf", 1, false);
 
     }
 

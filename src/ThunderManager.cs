@@ -14,7 +14,7 @@ public class ThunderManager : Singleton<ThunderManager>
 
     void Start()
     {
-        checkRoundEnemyCheckFirstEnemyInvoke = new DoInvoke(this, "CheckRoundEnemy", 0.5f);
+        checkRoundEnemyCheckFirstEnemyInvoke = new DoInvoke(this, "CheckRoundEnemy", 0.5f, false);
     }
 
     private void CheckRoundEnemy()
