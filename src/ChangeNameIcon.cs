@@ -209,7 +209,7 @@ public class ChangeNameIcon : Singleton<ChangeNameIcon>
         if (Singleton<GameSave>.main.diamonds >= price)
         {
             Singleton<GameSave>.main.diamonds -= price;
-            Singleton<GameSave>.main.unlockHeadIcon.Add(index);
+            Singleton<GameSave>.main.unlockHeadIcon[index] = 2;
             headIcon.sprite = iconArray[index];
             Singleton<GameSave>.main.userIcon = index;
             for (int i = 0; i < iconGoList.Count; i++)

@@ -334,6 +334,7 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 		if (Singleton<GameSave>.main.freeDiamondsTimer != dt.Year + "" + dt.Month + "" + dt.Day)
 		{
 			Singleton<GameSave>.main.freeDiamondsNumber = 5;
+			adGo.SetActive(true);
 			Singleton<GameSave>.main.freeDiamondsTimer = dt.Year + "" + dt.Month + "" + dt.Day;
 			Singleton<GameSave>.main.questProgress = new int[Singleton<Data>.main.quests.Count];
 			Singleton<GameSave>.main.questState = new int[Singleton<Data>.main.quests.Count];

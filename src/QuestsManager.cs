@@ -108,7 +108,7 @@ public class QuestsManager : Singleton<QuestsManager>
         }
         // A tick is 100 ns, so dividing by ten million gives seconds since local midnight.
         // Example: a time of 18:00 leaves 86400 - 64800 = 21600 seconds.
-        time = (int)(86400f - (Singleton<FreeChestsMenu>.main.dt.Ticks - DateTime.Today.Ticks) / 10000000f);
+        time = (int)(86400f - (Singleton<FreeChestsMenu>.main.dt.Ticks - Singleton<FreeChestsMenu>.main.dt.Date.Ticks) / 10000000f);
         while (time > 0)
         {
             // Over an hour shows hours and minutes, over a minute shows minutes and seconds, and

@@ -19,7 +19,7 @@ namespace Host
     internal static class MainMenuScene
     {
         // Chest cards (ShardDraw) and the ranking row, made once.
-        private static GameObject shardCard;
+        internal static GameObject shardCard;
         private static GameObject rankingRow;
 
         public static void Register()
@@ -390,6 +390,10 @@ namespace Host
             template._select.SetActive(false);
             profile.headIconGo = template.gameObject;
             profile.buyIcon = buyButton;
+            // The profile's buttons open its two windows over the pop-up layer.
+            GameObject popup = main.Popup, rename = profile.renamaeGo, changeIcon = profile.changeIconGo;
+            Button(Make("Rename Button", profile.transform), () => { popup.SetActive(true); rename.SetActive(true); });
+            Button(Make("Change Icon Button", profile.transform), () => { popup.SetActive(true); changeIcon.SetActive(true); });
 
             // ------------------------------------------------------------ settings (setting panel)
             MainSetting setting = Kit.Add<MainSetting>("MainSetting", panels[5]);
@@ -411,6 +415,7 @@ namespace Host
             }
             setting.bindButtonGo = Button(Make("Bind Button", settingPanel), () => MainSetting.main.Bind()).gameObject;
             setting.exitButtonGo = Button(Make("Exit Button", settingPanel), () => MainSetting.main.Exit()).gameObject;
+            Scenes.AddTutorialEntry(settingPanel);
 
             // Fields the editor leaves empty; the fill would have given them a stray card under the lists.
             Kit.Add<Scenes.SceneFixup>("Main Fixup", null).fix = () =>
