@@ -1,6 +1,7 @@
 /*
- * Bonuses of the current battle: roundTimeAdd seconds are added to every round's time, and each
- * coin picked up counts addtiveCoin times (1 shows the Coin tip, 2 the Coin2 tip).
+ * Bonuses of the current battle, from the props bought in the menu (GameSave.itemsPurchase, in the
+ * order of Data.propsList): the first adds its function in seconds to every round's time, the
+ * second makes each coin picked up count its function times (1 shows the Coin tip, 2 the Coin2 tip).
  */
 using UnityEngine;
 
@@ -8,4 +9,21 @@ public class BallBuff : Singleton<BallBuff>
 {
     public float roundTimeAdd = 0f;
     public float addtiveCoin = 1f;
+
+    void Awake()
+    {
+        int[] bought = Singleton<GameSave>.main.itemsPurchase;
+        if (bought == null)
+        {
+            return;
+        }
+        if (bought[0] == 1)
+        {
+            roundTimeAdd = Singleton<Data>.main.propsList[0].function;
+        }
+        if (bought[1] == 1)
+        {
+            addtiveCoin = Singleton<Data>.main.propsList[1].function;
+        }
+    }
 }
