@@ -203,6 +203,11 @@ namespace Host
                     rb.mass = 1f;
                     SphereCollider sc = Collider<SphereCollider>(go, false);
                     sc.radius = 1f;
+                    if (skin == BALL_SKINS.HEDGEHOG)
+                    {
+                        // The hedgehog's skill dashes: its ball moves with the dashing kind of BallMove.
+                        go.AddComponent<BallMoveHedgehog>();
+                    }
                     AddBallParts(go);
                     GameObject magnet = Kit.Make("Magnet", go.transform, typeof(SphereCollider));
                     magnet.tag = "Ball Magnet";
@@ -257,8 +262,10 @@ namespace Host
             NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
             agent.speed = 5f;
             Body(go, true, false);
-            CapsuleCollider cc = Collider<CapsuleCollider>(go, !boss);
-            cc.radius = boss ? 2.5f : 0.8f;
+            // The body is a trigger: touching the ball is handled by the body's OnTriggerStay rules (a boss's hurts the ball,
+            // a normal enemy's kills it); a boss's is narrow enough that its melee reach (3) meets the ball first.
+            CapsuleCollider cc = Collider<CapsuleCollider>(go, true);
+            cc.radius = boss ? 1.5f : 0.8f;
             cc.height = boss ? 5f : 2f;
             cc.center = new Vector3(0f, cc.height / 2f, 0f);
             Kit.Make("Body", go.transform, typeof(SkinnedMeshRenderer));
@@ -289,6 +296,11 @@ namespace Host
             go.AddComponent(location);
             go.AddComponent(move);
             go.GetComponent<EnemyBody>().bodyMesh = go.transform.Find("Body").GetComponent<SkinnedMeshRenderer>();
+            if (type == EnemyType.bear || type == EnemyType.Bigbear)
+            {
+                // The bears hide their body while inside their ice cube.
+                go.transform.Find("Body").gameObject.AddComponent<HideRenderer>();
+            }
             NormalEnemyEffect effect = go.GetComponent<NormalEnemyEffect>();
             effect.dizziCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
 
@@ -337,11 +349,40 @@ namespace Host
             if (elephant)
             {
                 Animator.RegisterEvents(go, "Fire", (0.5f, "Fire"), (2f, "FireOver"));
+                // The trunk fires ahead of the elephant; the dash runs at three times the walk.
+                ElephantSkill_Fire fire = Kit.Add<ElephantSkill_Fire>("Trunk", go.transform);
+                fire.firePosition = Kit.Make("Fire Position", fire.transform).transform;
+                fire.firePosition.localPosition = new Vector3(0f, 2f, 2f);
+                fire.directionTarget = Kit.Make("Fire Direction", fire.transform).transform;
+                fire.directionTarget.localPosition = new Vector3(0f, 2f, 6f);
+                fire.force = 20f;
+                go.GetComponent<ElephantSkill>().fireScript = fire;
+                go.GetComponent<ElephantInformation>().dashSpeed = 15f;
             }
             else
             {
-                Animator.RegisterEvents(go, "Fire Banana", (0.4f, "FireBanana1"), (0.8f, "FireBanana2"));
+                Animator.RegisterEvents(go, "Fire Banana", (0.4f, "FireBanana1"), (0.8f, "FireBanana2"), (1.2f, "FireBananaAnimationOver"));
+                MonkeySkill skill = go.GetComponent<MonkeySkill>();
+                skill.rightHandFireBananaPosition = Kit.Make("Right Hand", go.transform).transform;
+                skill.rightHandFireBananaPosition.localPosition = new Vector3(1f, 2f, 1f);
+                skill.leftHandFireBananaPosition = Kit.Make("Left Hand", go.transform).transform;
+                skill.leftHandFireBananaPosition.localPosition = new Vector3(-1f, 2f, 1f);
+                // The death jump: a leap onto the ball's place, then a ring of bananas from where it lands.
+                MonkeySkill_DeathJump jump = Kit.Add<MonkeySkill_DeathJump>("Death Jump", go.transform);
+                jump.jumpHeight = 8f;
+                jump.jumpWaitTime = 0.5f;
+                jump.jumpCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+                BulletScreen ring = Kit.Add<BulletScreen>("Banana Ring", jump.transform);
+                ring.fireMaxiAngle = 360f;
+                ring.fireNumb = 8;
+                ring.force = 300f;
+                ring.distanceForCenter = 1f;
+                ring.bulletName = "MonkeySkill_DeathJump_Banana";
+                skill.deathJump = jump;
             }
+            // The boss's melee swing, the place its death particles rise from.
+            go.GetComponent<BossAttackNormal>().normalAttackParticle = Kit.Make("Attack Particle", go.transform, typeof(ParticleSystem)).transform;
+            go.GetComponent<BossAnimation>().deathParticlePosition = Kit.Make("Death Particle Position", go.transform).transform;
         }
 
         // ---------------------------------------------------------------- effects (EffectPool, ParticlePool, CameraPool)
@@ -361,7 +402,8 @@ namespace Host
                 Animator.RegisterEvents(go, "LayEgg", (1f, "LayEgg"));
             }, typeof(Animator), typeof(Egg));
             Pooled("Fox Hole Tip", null);
-            Pooled("Fly Tailing", null, typeof(Tailing_EnemyFly));
+            // Its trails: Init shows one of them at random.
+            Pooled("Fly Tailing", go => go.GetComponent<Tailing_EnemyFly>().particle = new[] { Kit.Make("Fly Trail", go.transform, typeof(ParticleSystem)).transform }, typeof(Tailing_EnemyFly));
             Pooled("TimeToScore", go => go.GetComponent<TimeToScoreEffect>().moveNeedTime = 0.5f, typeof(TimeToScoreEffect));
             Pooled("Score Board Front", null, typeof(RectTransform), typeof(ScoreBoardFront));
             Pooled("MiniCamera", null, typeof(Camera), typeof(Xray));
@@ -386,16 +428,27 @@ namespace Host
 
         private static void RegisterItems()
         {
-            Pooled("Gold", go => Collider<SphereCollider>(go, true), typeof(SceneTreasure));
-            Pooled("Snowflake", go => Collider<SphereCollider>(go, true), typeof(SceneTreasure));
+            // A coin is worth 10 gold; the snowflake heals.
+            Pooled("Gold", go =>
+            {
+                Collider<SphereCollider>(go, true);
+                go.GetComponent<SceneTreasure>().addCoinValue = 10;
+            }, typeof(SceneTreasure));
+            Pooled("Snowflake", go =>
+            {
+                Collider<SphereCollider>(go, true);
+                go.GetComponent<SceneTreasure>().itemType = ItemType.Snowflake;
+            }, typeof(SceneTreasure));
+            // GameItemPoint asks for "Treasure 7" … "Treasure 12": one a treasure skill, in TreasureType order.
             foreach (TreasureType t in Enum.GetValues(typeof(TreasureType)))
             {
                 TreasureType type = t;
-                Pooled("Treasure " + t, go =>
+                Pooled("Treasure " + ((int)t + 7), go =>
                 {
                     Collider<SphereCollider>(go, true);
+                    go.GetComponent<SceneTreasure>().itemType = ItemType.Treasure;
                     go.GetComponent<SceneTreasure>().treasureType = type;
-                }, typeof(SceneTreasure));
+                }, typeof(SceneTreasure), typeof(SceneTreasureMove));
             }
         }
 
@@ -461,13 +514,17 @@ namespace Host
                 go.tag = "Ball Skill Thunder";
                 Body(go, true, false);
                 Collider<SphereCollider>(go, true).radius = 8f;
+                // The inspector's bolt (Init puts the bolt that reached this ball in its place).
+                GameObject bolt = Kit.Make("Thunder", go.transform, typeof(Thunder));
+                Bolt(bolt);
+                go.GetComponent<ThunderCheckBall>().thunderScript = bolt.GetComponent<Thunder>();
             }, typeof(ThunderCheckBall));
-            Pooled("Thunder", null, typeof(Thunder));
+            Pooled("Thunder", Bolt, typeof(Thunder));
             Pooled("Trail", go =>
             {
                 go.tag = "Ball Skill Trail";
                 Body(go, true, false);
-                Collider<SphereCollider>(go, true);
+                Collider<CapsuleCollider>(go, true).radius = 1f;
             }, typeof(Trail));
             Pooled("Virus Check Ball", go =>
             {
@@ -553,7 +610,25 @@ namespace Host
             }, typeof(MultipleTornado));
             Pooled("ElephantSkill_FireBullet", go => { Body(go, false, false); Collider<SphereCollider>(go, true); }, typeof(ElephantSkill_FireBullet));
             Pooled("MonkeySkill_Jump_BananaBullet", go => { Body(go, false, false); Collider<SphereCollider>(go, true); }, typeof(MonkeySkill_Attack_BananaBullet));
-            Pooled("MonkeySkill_Jump_RangeDamage", go => { Body(go, true, false); Collider<SphereCollider>(go, true); }, typeof(MonkeySkill_DeathJumpRangeDamage));
+            Pooled("MonkeySkill_DeathJump_Banana", go => { Body(go, false, false); Collider<SphereCollider>(go, true); }, typeof(MonkeySkill_DeathJumpBanana));
+            // The landing's shock ring: grows over the ground around the monkey, hurting the ball it meets, then goes back.
+            Pooled("MonkeySkill_Jump_RangeDamage", go =>
+            {
+                Body(go, true, false);
+                Collider<SphereCollider>(go, true);
+                MonkeySkill_DeathJumpRangeDamage ring = go.GetComponent<MonkeySkill_DeathJumpRangeDamage>();
+                ring.poolType = GamePoolManager.PoolType.BossSkillEffectPool;
+                ring.sizeUp = 8f;
+                ring.sizeUpTime = 0.5f;
+            }, typeof(MonkeySkill_DeathJumpRangeDamage));
+        }
+
+        // The bolt: a stretched strip whose material scrolls.
+        private static void Bolt(GameObject go)
+        {
+            MeshRenderer strip = Kit.Add<MeshRenderer>("Bolt", go.transform);
+            strip.material = Kit.BlankMaterial("thunder");
+            go.GetComponent<Thunder>().thunder = strip.transform;
         }
 
         // ---------------------------------------------------------------- UI effects (UIEffectPool)

@@ -1,7 +1,8 @@
 /*
  * The ball's invincibility. Invincible adds the Invincible state, shows GameManager's invincible
  * particle and (re)starts a DoInvoke of GameGrobal.invincibleTime that ends it. RemoveInvincible
- * ends it at once and with it the Health skill, which lasts as long as the invincibility.
+ * ends it at once and with it the Health skill, which lasts as long as the invincibility, and starts
+ * the skill buttons cooling again as the end of every other skill does.
  * InvincibleDurationPause pauses the countdown, or resumes it when it is paused (the settings panel
  * calls it on opening and on closing).
  */
@@ -33,6 +34,12 @@ public class BallEffect : MonoBehaviour
         if (health != null)
         {
             health.InterruptSkill();
+        }
+        // As every other skill's end does, the end of invincibility starts the skill buttons cooling again.
+        BallSkillManager skills = Singleton<BallSkillManager>.main;
+        if (skills != null)
+        {
+            skills.StartCooling(true);
         }
     }
 

@@ -345,4 +345,578 @@ public class BattleTests : IDisposable
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    // Runs frames until done holds or that many seconds of game time have passed; true if done.
+    private static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += 0.02f)
+        {
+            EngineHost.Tick(0.02f);
+        }
+        return done();
+    }
+
+    // ---------------------------------------------------------------- bosses
+
+    // The first wave made a boss wave of that boss alone (the round table of difficulty 9 that names it).
+    private static void BootBossWave(EnemyType boss)
+    {
+        Boot();
+        Data.main.roundInfos[0].info.difficulty = 9;
+        Data.main.roundDetailingInfos.RemoveAll(r => r.info.difficulty == 9 && r.info.roundTarget != (int)boss + ",1");
+        LoadBattle();
+        GameStartShow.main.Skip();
+    }
+
+    private static bool HasState(EnemyInformation info, Enum state) => info.ContainsState(state);
+
+    [Theory]
+    [InlineData(EnemyType.Elephant, 1)]
+    [InlineData(EnemyType.Monkey, 0)]
+    public void Boss_ShowsItsName_UsesSkillsOnTimers_HitsTheBall_BleedsAndDiesPayingGold(EnemyType type, int nameCard)
+    {
+        BootBossWave(type);
+        Assert.True(GameManager.main.IsBossWave());
+        Assert.True(RunUntil(() => GameData.main.bossList.Count > 0, 5f));
+        BossInformation boss = GameData.main.bossList[0].GetComponent<BossInformation>();
+        Assert.False(boss.IsStartAction());
+        // The intro: the close-up ends on the name card, then the boss starts.
+        Assert.True(RunUntil(() => ShowBossName.main.bossNames[nameCard].activeSelf, 5f));
+        Assert.True(RunUntil(() => boss.IsStartAction(), 10f));
+        Assert.False(ShowBossName.main.bossNames[nameCard].activeSelf);
+        Assert.Equal(boss.BloodScript().maxiBlood, boss.BloodScript().currentBlood);
+
+        // It walks to the ball, and its swing costs the ball blood.
+        BallInformation ball = GameManager.main.ballInformation;
+        Assert.True(RunUntil(() => ball.currentBlood < ball.maxiBlood, 5f));
+        // From here the ball takes no more hits (its game would end).
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        // A skill comes on its timer and ends.
+        Assert.True(RunUntil(() => HasState(boss, BossState.Skill), 15f));
+        Assert.True(RunUntil(() => !HasState(boss, BossState.Skill), 10f));
+
+        // Hits make the blood bar fall.
+        WaveTargetBoss bar = (WaveTargetBoss)GameManager.main.waveInfo.targetInfos[3].targetItem;
+        Assert.Equal(1f, bar.bloodImg.fillAmount);
+        ((BossBlood)boss.BloodScript()).SetBlood(-100);
+        Assert.Equal(0.8f, bar.bloodImg.fillAmount, 3);
+        int gold = GameSave.main.gold;
+        int score = GameSceneUI.main.GetCurrentScore();
+        ((BossBlood)boss.BloodScript()).SetBlood(-400);
+        Assert.True(boss.IsDied());
+        Assert.Empty(GameData.main.bossList);
+        Assert.True(GameManager.main.IsQuestComplete());
+        // Its death pays 50 gold as the money bursts out; the boss's hit points turn into score.
+        EngineHost.Run(2f);
+        Assert.Equal(gold + 50, GameSave.main.gold);
+        Assert.True(GameSceneUI.main.GetCurrentScore() >= score + 400);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Boss_TheMonkeyLeapsOntoAFarBall_AndItsLandingHurts()
+    {
+        BootBossWave(EnemyType.Monkey);
+        Assert.True(RunUntil(() => GameData.main.bossList.Count > 0 && GameData.main.bossList[0].GetComponent<BossInformation>().IsStartAction(), 15f));
+        BossInformation monkey = GameData.main.bossList[0].GetComponent<BossInformation>();
+        BallInformation ball = GameManager.main.ballInformation;
+        // The ball far away (beyond 20): the death jump lands on the ball's place.
+        ball.transform.position = new Vector3(0f, 1f, -30f);
+        Assert.True(RunUntil(() => HasState(monkey, BossState.Skill), 1f));
+        Assert.True(RunUntil(() => ball.currentBlood < ball.maxiBlood, 10f));
+        Assert.True(Vector3.Distance(monkey.transform.position, new Vector3(0f, 0f, -30f)) < 4f, "monkey at " + monkey.transform.position);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Wave_TimeRunningOut_EndsTheMatch()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        BallInformation ball = GameManager.main.ballInformation;
+        // The animals are kept away; the round's 60 seconds run down on the clock.
+        for (int i = 0; i < 70; i++)
+        {
+            EngineHost.Run(1f);
+            foreach (GameObject e in GameData.main.enemyList)
+            {
+                e.transform.position = new Vector3(30f, 0f, 30f);
+            }
+        }
+        Assert.Equal(0f, GameManager.main.GameRemineTime());
+        Assert.Equal(ball.maxiBlood, ball.currentBlood);
+        Assert.True(GameResult.main.container.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // ---------------------------------------------------------------- normal enemies
+
+    // The first wave made of two animals of that kind.
+    private static void BootWaveOf(EnemyType type)
+    {
+        Boot();
+        Data.main.roundDetailingInfos[0].info.roundTarget = (int)type + ",2";
+        Data.main.roundDetailingInfos[0].info.roundEnemyInfo = (int)type + ",2,0";
+        LoadBattle();
+        GameStartShow.main.Skip();
+    }
+
+    [Theory]
+    [InlineData(EnemyType.Chicken)]
+    [InlineData(EnemyType.Penguin)]
+    [InlineData(EnemyType.fox)]
+    [InlineData(EnemyType.Pig)]
+    [InlineData(EnemyType.Deer)]
+    [InlineData(EnemyType.Bigbear)]
+    [InlineData(EnemyType.bear)]
+    [InlineData(EnemyType.LittleChicken)]
+    public void NormalEnemy_RunsItsBehaviour_AndTheInvincibleBallRollingIntoItKillsIt(EnemyType type)
+    {
+        BootWaveOf(type);
+        Assert.True(RunUntil(() => Enemies(type.ToString()).Count == 2, 8f));
+        GameObject first = Enemies(type.ToString())[0];
+        EnemyInformation info = first.GetComponent<EnemyInformation>();
+        Assert.True(RunUntil(() => info.IsStartAction(), 3f));
+        EngineHost.Run(10f);
+        BallInformation ball = GameManager.main.ballInformation;
+        if (type == EnemyType.bear)
+        {
+            // The bear keeps its distance and throws ice at the ball.
+            Assert.True(Vector3.Distance(first.transform.position, ball.GetPosition()) > 10f);
+        }
+        else
+        {
+            // The others come for the ball and hurt it on contact.
+            Assert.True(ball.currentBlood < ball.maxiBlood);
+        }
+        if (type == EnemyType.Chicken)
+        {
+            Assert.NotEmpty(GameData.main.eggList);
+        }
+        // Invincible, the ball kills what it rolls into: a kill on the targets, score and combo.
+        ball.ballEffect.Invincible();
+        ball.transform.position = first.transform.position + Vector3.up;
+        Assert.True(RunUntil(() => info.IsDied(), 1f));
+        EngineHost.Run(0.5f);
+        Assert.True(GameManager.main.killCount[(int)type] >= 1);
+        Assert.True(GameSceneUI.main.GetCurrentScore() > 0);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void NormalEnemy_TouchingTheBall_HurtsItOncePerBeenAttackWindow()
+    {
+        BootWaveOf(EnemyType.Penguin);
+        Assert.True(RunUntil(() => Enemies("Penguin").Count == 2 && Enemies("Penguin").All(e => e.GetComponent<EnemyInformation>().IsStartAction()), 8f));
+        BallInformation ball = GameManager.main.ballInformation;
+        foreach (GameObject e in Enemies("Penguin"))
+        {
+            e.transform.position = ball.GetPosition() - Vector3.up;
+        }
+        EngineHost.Run(0.1f);
+        // Both touch it on every physics step, yet one hit of 20 counts until beenAttackTime has passed.
+        Assert.Equal(ball.maxiBlood - 20, ball.currentBlood);
+        EngineHost.Run(ball.beenAttackTime);
+        Assert.Equal(ball.maxiBlood - 40, ball.currentBlood);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // ---------------------------------------------------------------- the ball skins' own skills
+
+    [Theory]
+    [InlineData(BallSkillType.Freeze)]
+    [InlineData(BallSkillType.Thorns)]
+    [InlineData(BallSkillType.Executioner)]
+    [InlineData(BallSkillType.Avoidance)]
+    [InlineData(BallSkillType.Ice)]
+    [InlineData(BallSkillType.Venom)]
+    [InlineData(BallSkillType.Trail)]
+    [InlineData(BallSkillType.Tornado)]
+    [InlineData(BallSkillType.Thunderbolt)]
+    [InlineData(BallSkillType.Police)]
+    [InlineData(BallSkillType.MultipleBallTornado)]
+    [InlineData(BallSkillType.Gravitation)]
+    public void BallSkinSkill_KillsTheAnimalsAroundTheBall(BallSkillType skill)
+    {
+        Boot((int)skill, new[] { 1, 0, 0, 1, 0, 0 });
+        LoadBattle();
+        GameStartShow.main.Skip();
+        Assert.True(RunUntil(() => GameData.main.enemyList.Count == 5, 8f));
+        Vector3 ball = GameManager.main.ballInformation.GetPosition();
+        foreach (GameObject e in GameData.main.enemyList)
+        {
+            e.transform.position = new Vector3(ball.x + 3f, 0f, ball.z + 3f);
+        }
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(10f);
+        Assert.True(GameManager.main.killCount.Sum() > 0);
+        Assert.True(GameSceneUI.main.GetCurrentScore() > 0);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(BallSkillType.Liveness, BallStateType.Health)]
+    [InlineData(BallSkillType.Aggression, BallStateType.Dash)]
+    public void BallSkinSkill_PutsTheBallInItsState(BallSkillType skill, BallStateType state)
+    {
+        Boot((int)skill);
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        Vector3 start = GameManager.main.ballInformation.GetPosition();
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(0.5f);
+        Assert.True(BallState.main.ContainState(state));
+        if (skill == BallSkillType.Aggression)
+        {
+            // The hedgehog dashes the way it faces.
+            Assert.True(Vector3.Distance(GameManager.main.ballInformation.GetPosition(), start) > 2f);
+        }
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BallSkinSkill_Dizziness_MakesTheAnimalsDizzy_AndTheBallThenKillsThem()
+    {
+        Boot((int)BallSkillType.Dizziness);
+        LoadBattle();
+        GameStartShow.main.Skip();
+        Assert.True(RunUntil(() => GameData.main.enemyList.Count == 5, 8f));
+        BallInformation ball = GameManager.main.ballInformation;
+        GameObject chicken = Enemies("Chicken")[0];
+        EnemyInformation info = chicken.GetComponent<EnemyInformation>();
+        chicken.transform.position = ball.GetPosition() + new Vector3(4f, -1f, 0f);
+        BallSkillManager.main.ActiveBallSkill();
+        Assert.True(RunUntil(() => info.ContainsState(NormalEnemyState.Dizziness), 2f));
+        ball.transform.position = chicken.transform.position + Vector3.up;
+        Assert.True(RunUntil(() => info.IsDied() || GameManager.main.killCount.Sum() > 0, 2f));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // ---------------------------------------------------------------- pickups
+
+    private static void RollOnto(Transform item)
+    {
+        BallInformation ball = GameManager.main.ballInformation;
+        ball.ballMove.GetRigidbody().velocity = Vector3.zero;
+        ball.transform.position = item.position + Vector3.up * 0.5f;
+        EngineHost.Run(0.2f);
+    }
+
+    [Fact]
+    public void Pickups_CoinPaysGoldWithTheBuff_SnowflakeHeals_PointsRefill()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        GameItemPoint[] points = UnityEngine.Object.FindObjectsOfType<GameItemPoint>();
+        GameItemPoint coinPoint = points.First(p => p.itemType == ItemType.Coin);
+        GameItemPoint flakePoint = points.First(p => p.itemType == ItemType.Snowflake);
+        Assert.True(coinPoint.obj.activeInHierarchy);
+
+        BallBuff.main.addtiveCoin = 2f;
+        RollOnto(coinPoint.obj.transform);
+        Assert.Equal(20, GameSave.main.gold);
+        Assert.Equal("20", GameSceneUI.main.coinLabel.text);
+        Assert.False(coinPoint.obj.activeInHierarchy);
+
+        BallInformation ball = GameManager.main.ballInformation;
+        ball.SetBlood(-50);
+        RollOnto(flakePoint.obj.transform);
+        Assert.Equal(ball.maxiBlood - 30, ball.currentBlood);
+
+        // The coin comes back on its point after coinResetTime.
+        ball.transform.position = new Vector3(0f, 1f, 0f);
+        EngineHost.Run(GameGrobal.coinResetTime + 0.5f);
+        Assert.True(coinPoint.obj.activeInHierarchy);
+        Assert.Equal(coinPoint.transform.position, coinPoint.obj.transform.position);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Pickups_TreasureFiresItsSkill_AndItsPointMakesAnotherAfterItsTime()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        GameItemPoint point = UnityEngine.Object.FindObjectsOfType<GameItemPoint>().First(p => p.itemType == ItemType.Treasure);
+        point.obj = point.GenerateTreasure(ItemType.Treasure, point);
+        SceneTreasure treasure = point.obj.GetComponent<SceneTreasure>();
+        Assert.Equal(ItemType.Treasure, treasure.itemType);
+        TreasureType type = treasure.treasureType;
+        RollOnto(point.obj.transform);
+        switch (type)
+        {
+            case TreasureType.Invincible: Assert.True(BallState.main.ContainState(BallStateType.Invincible)); break;
+            case TreasureType.Sword: Assert.NotNull(UnityEngine.Object.FindObjectOfType<SwordItem>()); break;
+            case TreasureType.Freeze: Assert.NotNull(UnityEngine.Object.FindObjectOfType<FreezeItem>()); break;
+            case TreasureType.Boom: Assert.NotNull(UnityEngine.Object.FindObjectOfType<Boom>()); break;
+            case TreasureType.Missile: Assert.NotNull(UnityEngine.Object.FindObjectOfType<BigMissile>()); break;
+            case TreasureType.IceRain: Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<IceRainItem>() != null, 3f)); break;
+        }
+        GameObject taken = point.obj;
+        GameManager.main.ballInformation.transform.position = new Vector3(0f, 1f, -5f);
+        EngineHost.Run(GameGrobal.itemResetTime + 1f);
+        Assert.True(point.obj.activeInHierarchy);
+        Assert.Equal(point.transform.position, point.obj.transform.position);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // ---------------------------------------------------------------- score and combo
+
+    [Fact]
+    public void ScoreAndCombo_KillsWithinTheWindowChain_TheComboRaisesTheScore_TheChainBreaksAfterTwoSeconds()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        ComboManager combo = UnityEngine.Object.FindObjectOfType<ComboManager>();
+        int Score() => GameSceneUI.main.GetCurrentScore();
+        // Wave 1 (difficulty x1), combo 1-10: animalScorePoint each.
+        combo.ComboPlus(1);
+        Assert.Equal(GameGrobal.animalScorePoint, Score());
+        Assert.False(combo.comboPanel.gameObject.activeSelf);
+        combo.ComboPlus(1);
+        Assert.True(combo.comboPanel.gameObject.activeSelf);
+        for (int i = 3; i <= 11; i++)
+        {
+            EngineHost.Run(1.5f);
+            combo.ComboPlus(1);
+        }
+        // The eleventh kill counts x1.1; a kill of two at once (times 2) doubles it.
+        Assert.Equal(10 * GameGrobal.animalScorePoint + (int)(GameGrobal.animalScorePoint * 1.1f), Score());
+        // Two seconds without a kill end the chain: the next counts x1 again.
+        EngineHost.Run(2.5f);
+        Assert.False(combo.comboPanel.gameObject.activeSelf);
+        int before = Score();
+        combo.ComboPlus(2);
+        Assert.Equal(before + 2 * GameGrobal.animalScorePoint, Score());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ScoreFormulas_TimeBonus_BossDamageAndBonus_ScaleWithTheWaveDifficulty()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        ScoreManager score = ScoreManager.main;
+        Assert.Equal(GameGrobal.timeScoreRatio * 30, score.TimeBonus(30));
+        score.BossDamaged(40);
+        Assert.Equal(40, GameSceneUI.main.GetCurrentScore());
+        score.BossBonus(500);
+        Assert.Equal(40 + (int)(GameGrobal.bossBonusScoreRatio * 500), GameSceneUI.main.GetCurrentScore());
+        // From wave 11 every score counts twice.
+        GameManager.main.currentGameRound = 11;
+        Assert.Equal(GameGrobal.timeScoreRatio * 2 * 30, score.TimeBonus(30));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ComboGetScore_ShowsTheScoreOfAChainPast40_WhenItEnds()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        ComboManager combo = UnityEngine.Object.FindObjectOfType<ComboManager>();
+        ComboGetScore shown = UnityEngine.Object.FindObjectOfType<ComboGetScore>();
+        for (int i = 0; i < 45; i++)
+        {
+            combo.ComboPlus(1);
+        }
+        int gained = GameSceneUI.main.GetCurrentScore();
+        Assert.False(shown.container.activeSelf);
+        Assert.True(RunUntil(() => shown.container.activeSelf, 3f));
+        Assert.Equal(gained, GameSceneUI.main.GetCurrentScore() - 0);
+        EngineHost.Run(3f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // ---------------------------------------------------------------- rules: time scale stack, cooldown, wave progression
+
+    [Fact]
+    public void TimeScaleStack_TheLatestPushRules_PopsGoBackInOrder_AndTheClockFollows()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(5f);
+        GameManager gm = GameManager.main;
+        gm.PushTimeScale(0.5f);
+        gm.PushTimeScale(0.1f);
+        Assert.Equal(0.1f, gm.fbTimeScale);
+        Assert.Equal(0.1f, gm.ballTimeScale);
+        gm.PopTimeScale();
+        Assert.Equal(0.5f, gm.fbTimeScale);
+        // Scene only: the ball keeps its own.
+        gm.PushTimeScale(0.2f, false);
+        Assert.Equal(0.2f, gm.fbTimeScale);
+        Assert.Equal(0.5f, gm.ballTimeScale);
+        gm.PopTimeScale(false);
+        gm.PopTimeScale();
+        Assert.Equal(1f, gm.fbTimeScale);
+        Assert.Equal(1f, gm.ballTimeScale);
+        // A pop on an empty stack leaves the default.
+        gm.PopTimeScale();
+        Assert.Equal(1f, gm.fbTimeScale);
+
+        // The round's clock runs at the scene's scale: ten seconds at 0.5 take one clock second per two.
+        float left = gm.GameRemineTime();
+        gm.PushTimeScale(0.5f);
+        EngineHost.Run(10f);
+        Assert.InRange(left - gm.GameRemineTime(), 4f, 6f);
+        gm.PopTimeScale();
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void SkillCooldown_AfterUse_TheButtonsWaitTheSkillsEndAndTheirCoolingTime_ThenAreUseableAgain()
+    {
+        Boot(0, new[] { 1, 0, 0, 1, 0, 0 });
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(4f + GameGrobal.createSkillInterval + 0.5f);
+        BallSkillButton Button(string skill) => BallSkillManager.main.ballSkillsScript.First(b => b.icon.sprite.name == "Skill " + skill);
+        BallSkillButton invincible = Button("Skill_Invincible");
+        Assert.True(invincible.buttonUseable);
+        // The animals must not end the ball's game meanwhile.
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        invincible.OnClick();
+        Assert.True(BallState.main.ContainState(BallStateType.Invincible));
+        // Both buttons wait while the skill lasts (invincibleTime) …
+        Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.False(b.buttonUseable));
+        EngineHost.Run(GameGrobal.invincibleTime + 0.1f);
+        Assert.False(BallState.main.ContainState(BallStateType.Invincible));
+        Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.False(b.buttonUseable));
+        // … then cool for createSkillInterval, and both are useable again.
+        EngineHost.Run(GameGrobal.createSkillInterval / 2f);
+        Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.False(b.buttonUseable));
+        EngineHost.Run(GameGrobal.createSkillInterval / 2f + 0.5f);
+        Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.True(b.buttonUseable));
+        Assert.True(Button("Skill_Boom").buttonUseable);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WaveProgression_RoundsFollowTheRoundTable_HpAndSpeedScaleWithTheRound()
+    {
+        Boot();
+        Data.main.roundInfos[1].info.hpCoefficient = 2f;
+        Data.main.roundInfos[1].info.speedCoefficient = 1.5f;
+        LoadBattle();
+        GameStartShow.main.Skip();
+        GameManager gm = GameManager.main;
+        // The first play's first wave is the first round of its difficulty.
+        Assert.True(RunUntil(() => GameData.main.enemyList.Count == 5, 8f));
+        Assert.Equal(1, gm.currentGameRound);
+        foreach (GameObject e in GameData.main.enemyList.ToList())
+        {
+            Kill(e);
+        }
+        // The second wave: on the first play again the first round of its difficulty, with the second round's
+        // coefficients: blood x2, speed x1.5.
+        Assert.True(RunUntil(() => gm.currentGameRound == 2 && GameData.main.enemyList.Count == 5, 30f));
+        Assert.Equal(3, Enemies("Chicken").Count);
+        Assert.Equal(2, Enemies("Penguin").Count);
+        EnemyInfo penguin = Enemies("Penguin")[0].GetComponent<EnemyInformation>().enemyInfo;
+        Assert.Equal(20, penguin.maxiBlood);
+        Assert.Equal(6f, float.Parse(penguin.moveSpeed));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // ---------------------------------------------------------------- slide control and in-match settings
+
+    [Fact]
+    public void Slide_TouchRightOfTheBall_PushesItRight_AndTheCameraFollows()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        GameSetting.main.SelectControlType((int)ControlType.Silde);
+        GameSetting.main.SetControlEnable(true);
+        Assert.True(GameSetting.main.sildeControlScript.sliderActive.gameObject.activeSelf);
+        Assert.False(GameSetting.main.padControlScript.padActive.gameObject.activeSelf);
+        Vector3 start = GameManager.main.ballInformation.GetPosition();
+        Vector3 finger = Camera.main.WorldToScreenPoint(start + new Vector3(5f, -1f, 0f));
+        StringWriterCommand("touch SnowBallSildeActive down " + finger.x + " " + finger.y);
+        StringWriterCommand("wait 1");
+        StringWriterCommand("touch SnowBallSildeActive up " + finger.x + " " + finger.y);
+        Vector3 ball = GameManager.main.ballInformation.GetPosition();
+        Vector3 moved = ball - start;
+        Assert.True(moved.x > 2f, "moved " + moved);
+        Assert.True(Mathf.Abs(moved.z) < 0.5f);
+        // On the ground all along; FollowBall is on it and the camera rig closing in.
+        Assert.Equal(1f, ball.y, 2);
+        Assert.Equal(ball, FollowBall.main.transform.position);
+        Assert.True(GameCamera.main.cameraParent.position.x > moved.x / 2f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    private static void StringWriterCommand(string command)
+    {
+        Commands.Execute(command, new System.IO.StringWriter());
+    }
+
+    [Fact]
+    public void Settings_SwitchMusicSoundShakeAndControl_ReloadRestartsTheMatch()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        GameSetting setting = GameSetting.main;
+        GameSceneUI.main.Setting();
+        setting.musicToggle.isOn = false;
+        setting.SwitchMusic();
+        Assert.False(SoundManager.main.GetBGMEnabled());
+        Assert.Equal(1, PlayerPrefs.GetInt("Music"));
+        setting.effectToggle.isOn = false;
+        setting.SwitchAudioEffect();
+        Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
+        setting.shakeToggle.isOn = false;
+        setting.SwitchShake();
+        Assert.Equal(1, GameSave.main.shake);
+        setting.SelectControlType((int)ControlType.Silde);
+        Assert.Equal(ControlType.Silde, setting.controlType);
+        Assert.Equal((int)ControlType.Silde, PlayerPrefs.GetInt("ControlType"));
+        Assert.Equal("Silde 1", setting.sildeControl.sprite.name);
+        Assert.Equal("Pad 0", setting.padControl.sprite.name);
+
+        GameManager before = GameManager.main;
+        setting.ReloadScene();
+        EngineHost.Run(0.5f);
+        Assert.Equal("Demo 2", EngineHost.ActiveScene);
+        Assert.NotSame(before, GameManager.main);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0, GameManager.main.currentGameRound <= 1 ? 0 : 1);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Settings_BackMenu_FromTheStart_SavesAndGoesBackToMain()
+    {
+        using (PlayPath play = new PlayPath())
+        {
+            Assert.True(play.GoToMain());
+            play.Do("click MainScene.StartGame");
+            Assert.True(play.RunUntil(() => play.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 20f));
+            play.Do("click GameStartShow.Skip");
+            play.Do("wait 2");
+            play.Do("click GameSceneUI.Setting");
+            Assert.Equal(0f, Time.timeScale);
+            int saves = play.Actions.Count;
+            play.Do("click GameSetting.BackMenu");
+            Assert.True(play.RunUntil(() => play.Scene == "Main" && UnityEngine.Object.FindObjectOfType<MainScene>() != null, 20f));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(play.Actions.Count > saves);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+    }
 }

@@ -183,6 +183,10 @@ namespace Host
             Animation.RegisterClip(comboScore, "Combo Get Score", 2f, false, (0.2f, "Particle"), (1.5f, "Fade"), (2f, "Disable"));
             comboScore.GetComponent<ComboGetScore>().numbers = Sprites("Combo Score Digit", 10);
             comboScore.GetComponent<ComboGetScore>().fadeIMG = Images("Fade", comboScore.transform, 1);
+            // Hidden until a large combo ends.
+            comboScore.GetComponent<ComboGetScore>().container = Kit.Make("Combo Score Container", canvas.transform, typeof(RectTransform));
+            comboScore.GetComponent<ComboGetScore>().scorePanel = Kit.Make("Combo Score Panel", comboScore.GetComponent<ComboGetScore>().container.transform, typeof(RectTransform)).GetComponent<RectTransform>();
+            comboScore.GetComponent<ComboGetScore>().container.SetActive(false);
 
             // ------------------------------------------------------------ controls and settings
             GameObject controls = Kit.Make("Controls", uiRoot.transform, typeof(GameSetting));
@@ -251,6 +255,14 @@ namespace Host
                     Kit.Make(name, managers.transform, t);
                 }
             }
+            // The bosses' name cards: the monkey's, then the elephant's.
+            ShowBossName bossName = managers.GetComponentInChildren<ShowBossName>();
+            bossName.bossNames = new[] { Kit.Make("Boss Name Monkey", canvas.transform, typeof(RectTransform)), Kit.Make("Boss Name Elephant", canvas.transform, typeof(RectTransform)) };
+            foreach (GameObject card in bossName.bossNames)
+            {
+                card.SetActive(false);
+            }
+            BuildBallSkinSkills(managers.transform, follow.transform.GetChild(0), canvas.transform);
             IceRainManager iceRain = managers.GetComponentInChildren<IceRainManager>();
             iceRain.hitRange = 6f;
             iceRain.randomRadius = 3f;
@@ -277,6 +289,7 @@ namespace Host
             gameResult.container = Kit.Make("Result Container", canvas.transform, typeof(RectTransform));
             gameResult.container.SetActive(false);
             FillUnder(gameResult, gameResult.container.transform);
+            AddResultChest(canvas.transform);
 
             if (guide)
             {
@@ -296,6 +309,63 @@ namespace Host
             {
                 EmptyCollections(root);
             }
+        }
+
+        // What the ball skins' skills use in the scene: the pieces that go with the ball sit under FollowBall.
+        private static void BuildBallSkinSkills(Transform managers, Transform ball, Transform canvas)
+        {
+            // Tornado: a whirl around the ball that catches the animals it touches, then a burst.
+            TornadoManager tornado = managers.GetComponentInChildren<TornadoManager>();
+            tornado.tornadoObj = SkillVolume("Tornado", ball, "Ball Skill Torando", 5f);
+            tornado.tornadoObj.SetActive(false);
+            tornado.tornadoBoomObj = Kit.Make("Tornado Boom", ball, typeof(ParticleSystem));
+            tornado.tornadoBoomObj.SetActive(false);
+
+            // Police: the range that grows around the ball, its tip, where it aims and fires from.
+            PoliceManager police = managers.GetComponentInChildren<PoliceManager>();
+            GameObject check = SkillVolume("Police Check Ball", ball, "Untagged", 1f);
+            Police checkBall = check.AddComponent<Police>();
+            checkBall.poolType = GamePoolManager.PoolType.BallSkillEffectPool;
+            checkBall.sizeUpTime = 0.5f;
+            police.checkBall = checkBall;
+            police.tipRange = Kit.Make("Police Tip Range", ball);
+            police.tipRange.SetActive(false);
+            police.aimPanel = Kit.Make("Police Aim Panel", ball).transform;
+            police.fireEffectPanel = Kit.Make("Police Fire Effect Panel", ball).transform;
+
+            // Ice bullets leave from the ball.
+            IceBulletManager iceBullet = managers.GetComponentInChildren<IceBulletManager>();
+            iceBullet.firePanel = Kit.Make("Ice Bullet Fire Panel", ball).transform;
+            iceBullet.firePanel.gameObject.SetActive(false);
+
+            // Black hole: at the ball, pulling the animals in; its screen tint, particles and cameras.
+            BlackHoleManager blackHole = managers.GetComponentInChildren<BlackHoleManager>();
+            GameObject hole = SkillVolume("Black Hole", ball, "Ball Skill Balck Hole", 2f);
+            BlackHole holeScript = hole.AddComponent<BlackHole>();
+            hole.GetComponent<Collider>().enabled = false;
+            holeScript.balckHoleParticle = Kit.Make("Black Hole Particle", hole.transform, typeof(ParticleSystem));
+            holeScript.balckHoleParticle.SetActive(false);
+            holeScript.blackHoleUIEffect = Kit.Add<Image>("Black Hole Tint", canvas);
+            holeScript.blackHoleUIEffect.gameObject.SetActive(false);
+            holeScript.blackHoleCamera = Kit.Make("Black Hole Camera", hole.transform, typeof(Camera));
+            holeScript.blackHoleCamera.SetActive(false);
+            holeScript.blackHoleCameraUI = Kit.Make("Black Hole Camera UI", canvas, typeof(Camera));
+            holeScript.blackHoleCameraUI.SetActive(false);
+            blackHole.blackHoleScript = holeScript;
+
+            managers.GetComponentInChildren<RudeDashManager>().force = 30f;
+        }
+
+        // A trigger volume with a kinematic body, tagged for the animals' trigger rules.
+        private static GameObject SkillVolume(string name, Transform parent, string tag, float radius)
+        {
+            GameObject go = Kit.Make(name, parent, typeof(Rigidbody), typeof(SphereCollider));
+            go.tag = tag;
+            go.GetComponent<Rigidbody>().isKinematic = true;
+            go.GetComponent<Rigidbody>().useGravity = false;
+            go.GetComponent<SphereCollider>().isTrigger = true;
+            go.GetComponent<SphereCollider>().radius = radius;
+            return go;
         }
 
         private static void BuildStartShow(GameObject gameCanvas)

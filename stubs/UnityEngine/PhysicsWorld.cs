@@ -222,7 +222,7 @@ namespace UnityEngine
             }
         }
 
-        // A moving body's lowest point (of its colliders, or its position when it has none) stays at or above y = 0.
+        // A moving body's lowest point (of its solid colliders, or its position when it has none) stays at or above y = 0.
         private static void RestOnGround(List<Entry> entries)
         {
             Dictionary<Rigidbody, float> lowest = new Dictionary<Rigidbody, float>();
@@ -236,7 +236,8 @@ namespace UnityEngine
             foreach (Entry e in entries)
             {
                 float y;
-                if (e.body != null && lowest.TryGetValue(e.body, out y))
+                // Triggers meet nothing solid: only a body's solid colliders rest on the ground.
+                if (e.body != null && !e.collider.isTrigger && lowest.TryGetValue(e.body, out y))
                 {
                     lowest[e.body] = Mathf.Min(y, e.shape.min.y);
                 }
