@@ -66,7 +66,8 @@ namespace Host
             check.titleText = LoginKit.Label("NoNetworkTitle", popup);
             check.tipText = LoginKit.Label("NoNetworkTip", popup);
             check.button1 = LoginKit.Button("QuitButton", popup, out check.buttonText, check.Quit).gameObject;
-            check.button2 = LoginKit.Button("OfflineButton", popup, out check.buttonText2, check.OffLineMode).gameObject;
+            // The offline button also closes the popup (nothing in the code hides it once play is offline).
+            check.button2 = LoginKit.Button("OfflineButton", popup, out check.buttonText2, () => { check.Button(); popup.gameObject.SetActive(false); check.OffLineMode(); }).gameObject;
         }
 
         private static void BuildUserManager()
@@ -82,6 +83,12 @@ namespace Host
             um.MainGameObject = main.gameObject;
             LoginKit.Button("LoginRegisterButton", main, out um.mainLoginLabel, () => LoginKit.Swap(um.MainGameObject, um.LoginGameObject));
             um.FastLoginButtonGameObject = LoginKit.Button("FastLoginButton", main, out unused, um.DeviceRegister).gameObject;
+            // Sign in with the platform the inspector sets (_thirdPartyType): the sign-in service hands its id to ThirdPartyLogin.
+            LoginKit.Button("ThirdPartyLoginButton", main, out unused, () =>
+            {
+                um.AuthLogin(um._thirdPartyType);
+                SignIn.SignInService.SignIn(um._thirdPartyType, um.gameObject, "ThirdPartyLogin");
+            });
 
             Transform login = LoginKit.Panel("LoginPanel", root, false);
             um.LoginGameObject = login.gameObject;
@@ -130,6 +137,12 @@ namespace Host
             {
                 um.AuthButton[i] = LoginKit.Button("Auth" + auth[i] + "Button", setting, out unused, null);
             }
+            // The account button opens the settings and asks for the binding states; the settings open the three forms.
+            LoginKit.Button("AccountButton", root, out unused, () => { um.SettingGameObject.SetActive(true); um.CheckAuth(); });
+            LoginKit.Button("SettingCloseButton", setting, out unused, () => um.SettingGameObject.SetActive(false));
+            LoginKit.Button("OpenUpdatePasswordButton", setting, out unused, () => LoginKit.Swap(um.SettingGameObject, um.UpdatePasswordGameObject));
+            LoginKit.Button("OpenUpdateEmailButton", setting, out unused, () => LoginKit.Swap(um.SettingGameObject, um.UpdateEmailGameObject));
+            LoginKit.Button("OpenUpdateInfoButton", setting, out unused, () => { LoginKit.Swap(um.SettingGameObject, um.UpdateInfoGameObject); um.GetUserInformation(); });
 
             Transform password = LoginKit.Panel("UpdatePasswordPanel", root, false);
             um.UpdatePasswordGameObject = password.gameObject;
