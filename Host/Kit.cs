@@ -160,7 +160,7 @@ namespace Host
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), true))
+                    if (f.IsInitOnly || f.IsNotSerialized)
                     {
                         continue;
                     }
@@ -179,6 +179,18 @@ namespace Host
             {
                 Type ft = f.FieldType;
                 object value = f.GetValue(target);
+                bool isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                if (value == null && (ft.IsArray || isList))
+                {
+                    // Unity serializes an array or a list as empty, never null.
+                    f.SetValue(target, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                    continue;
+                }
+                if (f.IsDefined(typeof(HideInInspector), true))
+                {
+                    // The code fills these itself.
+                    continue;
+                }
                 if (typeof(UnityEngine.Object).IsAssignableFrom(ft))
                 {
                     if (!(value is UnityEngine.Object o) || o == null)
@@ -197,7 +209,7 @@ namespace Host
                         FillElements(array, ft.GetElementType(), f.Name, owner, depth);
                     }
                 }
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                else if (isList)
                 {
                     if (value is IList list)
                     {

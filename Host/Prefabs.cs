@@ -24,66 +24,10 @@ namespace Host
             RegisterUIEffects();
         }
 
-        // Unity serializes an array or list field as empty, never null: give the prefab's and scene's scripts the same.
-        internal static void EmptyCollections(GameObject root)
-        {
-            foreach (MonoBehaviour m in root.GetComponentsInChildren<MonoBehaviour>(true))
-            {
-                if (m != null && m.GetType().Assembly.GetName().Name == "Program")
-                {
-                    EmptyCollections(m, m.GetType(), 0);
-                }
-            }
-        }
-
-        private static void EmptyCollections(object target, Type type, int depth)
-        {
-            for (Type t = type; t != null && t.Assembly.GetName().Name == "Program"; t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
-                    {
-                        continue;
-                    }
-                    Type ft = f.FieldType;
-                    object value = f.GetValue(target);
-                    if (value == null && ft.IsArray)
-                    {
-                        f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-                    }
-                    else if (value == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-                    {
-                        f.SetValue(target, Activator.CreateInstance(ft));
-                    }
-                    else if (value != null && depth < 3 && ft.IsClass && ft.IsSerializable && ft.Assembly.GetName().Name == "Program")
-                    {
-                        EmptyCollections(value, ft, depth + 1);
-                    }
-                    else if (value is IList list && depth < 3)
-                    {
-                        foreach (object item in list)
-                        {
-                            if (item != null && !(item is UnityEngine.Object) && item.GetType().Assembly.GetName().Name == "Program")
-                            {
-                                EmptyCollections(item, item.GetType(), depth + 1);
-                            }
-                        }
-                    }
-                }
-            }
-        }
-
-        // A prefab built, filled as the editor would, and given Unity's empty collections.
+        // A prefab built and filled as the editor would.
         internal static GameObject Build(string name, Action<GameObject> build)
         {
-            GameObject prefab = Kit.Prefab(name, go =>
-            {
-                build?.Invoke(go);
-                EmptyCollections(go);
-            });
-            EmptyCollections(prefab);
-            return prefab;
+            return Kit.Prefab(name, build);
         }
 
         // A prefab that a pool spawns by name.
@@ -109,9 +53,7 @@ namespace Host
             {
                 ui = new GameObject(name, components);
                 build?.Invoke(ui);
-                EmptyCollections(ui);
                 Kit.AutoFill(ui);
-                EmptyCollections(ui);
             });
             return ui;
         }

@@ -304,11 +304,6 @@ namespace Host
                 manager._guideMask = Kit.Make("Guide Mask", canvas.transform, typeof(RectTransform));
                 manager._exitButton = Kit.Add<Button>("Exit", canvas.transform);
             }
-
-            foreach (GameObject root in new[] { cameraRoot, follow, gm, gameEnemy.gameObject, uiRoot, canvas, managers })
-            {
-                EmptyCollections(root);
-            }
         }
 
         // What the ball skins' skills use in the scene: the pieces that go with the ball sit under FollowBall.
@@ -432,7 +427,6 @@ namespace Host
 
             StartShowAudio audio = show.GetComponent<StartShowAudio>();
             audio.talking = new AudioClip[] { Kit.BlankClip("talking", 1f) };
-            EmptyCollections(show);
         }
 
         // The component's empty Text, Image, Toggle, GameObject and RectTransform fields, made under parent (a panel that
