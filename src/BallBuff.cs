@@ -13,15 +13,11 @@ public class BallBuff : Singleton<BallBuff>
     void Awake()
     {
         int[] bought = Singleton<GameSave>.main.itemsPurchase;
-        if (bought == null)
-        {
-            return;
-        }
-        if (bought[0] == 1)
+        if (bought.Length > 0 && bought[0] == 1)
         {
             roundTimeAdd = Singleton<Data>.main.propsList[0].function;
         }
-        if (bought[1] == 1)
+        if (bought.Length > 1 && bought[1] == 1)
         {
             addtiveCoin = Singleton<Data>.main.propsList[1].function;
         }

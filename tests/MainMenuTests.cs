@@ -367,6 +367,12 @@ public class MainMenuTests
             Assert.Equal(500, Save.gold);
 
             Assert.Equal("1,0", SavedThenLoaded(game, saves).Get<string>("ItemsPurchase"));
+
+            // The next battle takes the bought prop's seconds onto every round.
+            game.Do("click MainScene.StartGame");
+            Assert.True(game.RunUntil(() => EngineHost.ActiveScene == "Demo 2" && BallBuff.main != null, 10f));
+            Assert.Equal(Data.main.propsList[0].function, BallBuff.main.roundTimeAdd);
+            Assert.Equal(1f, BallBuff.main.addtiveCoin);
         }
     }
 
