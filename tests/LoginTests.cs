@@ -23,6 +23,17 @@ public class LoginTests
         return game.User.tipGo.activeSelf ? game.User.tipText.text : null;
     }
 
+    // A new account registered, then the game started again at its login screen.
+    private static string RegisteredThenRestarted(PlayPath game)
+    {
+        string name = PlayPath.NewName();
+        game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+        Assert.True(game.Register(name, "secret1"));
+        game.Start();
+        game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+        return name;
+    }
+
     [Fact]
     public void TheStartChecksTheVersionAndHidesTheLoadingPanel()
     {
@@ -110,11 +121,7 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath())
         {
-            string name = PlayPath.NewName();
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
-            Assert.True(game.Register(name, "secret1"));
-            game.Start();
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            string name = RegisteredThenRestarted(game);
             int before = game.Actions.Count;
 
             game.Do("type UserManager.PidInputField " + name);
@@ -135,11 +142,7 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath())
         {
-            string name = PlayPath.NewName();
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
-            Assert.True(game.Register(name, "secret1"));
-            game.Start();
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            string name = RegisteredThenRestarted(game);
             int before = game.Actions.Count;
 
             game.Do("type UserManager.PidInputField " + name);

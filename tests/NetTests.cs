@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Server;
@@ -39,7 +38,7 @@ public class NetTests : IDisposable
         Directory.CreateDirectory(folder);
         server.StoreFile = Path.Combine(folder, "accounts.json");
         server.DataFolder = folder;
-        server.Start(FreePort());
+        server.Start(PlayPath.FreePort());
         Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + server.Port);
         EngineHost.Reset();
         EngineHost.Log = line => log.Add(line);
@@ -54,15 +53,6 @@ public class NetTests : IDisposable
         Environment.SetEnvironmentVariable("GAME_SERVER", oldSetting);
         server.Stop();
         Directory.Delete(folder, true);
-    }
-
-    private static int FreePort()
-    {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     private static ActionParam Param(params object[] pairs)

@@ -171,7 +171,7 @@ public sealed class PlayPath : IDisposable
         }
     }
 
-    private static int FreePort()
+    internal static int FreePort()
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
