@@ -101,7 +101,7 @@ public abstract class BossEffect : EnemyEffect, IBoss
             freezeRenderer[i].material = equipNormal;
         }
         SetFreezeState(false);
-        freezeOverInvoke = new DoInvoke(this, "FreezeOver", GameGrobal.freezeTime, false);
+        freezeOverInvoke = new DoInvoke(this, "FreezeOver", GameGrobal.freezeTime);
     }
 
     protected override void SetFreezeState(bool isFreeze)

@@ -50,7 +50,7 @@ public class DoInvoke
 
     public DoInvoke() { }
     public DoInvoke(MonoBehaviour script, string methodName) : this(script, methodName, 0, false) { }
-    public DoInvoke(MonoBehaviour script, string methodName, float doInvokeTime, bool startInvoke =true, float timeScale = 1)
+    public DoInvoke(MonoBehaviour script, string methodName, float doInvokeTime, bool startInvoke =false, float timeScale = 1)
     { 
         this.script = script;
         this.methodName = methodName;
@@ -64,7 +64,7 @@ public class DoInvoke
             Invoke(doInvokeTime);
         } 
     }
-    public DoInvoke(MonoBehaviour script, string methodName, float doInvokeTime, float repeatTime, bool startInvoke = true, float timeScale = 1)
+    public DoInvoke(MonoBehaviour script, string methodName, float doInvokeTime, float repeatTime, bool startInvoke = false, float timeScale = 1)
     {
         this.script = script;
         this.methodName = methodName;

@@ -20,7 +20,7 @@ public class Egg : MonoBehaviour, DoTimeEvent {
         _animator = GetComponent<Animator>();
         _collider = GetComponent<Collider>();
         createEggInvoke = new DoInvoke(this, "OnCreateEgg", 5);
-        freezeOverInvoke = new DoInvoke(this, "FreezeOver", GameGrobal.freezeTime, false);
+        freezeOverInvoke = new DoInvoke(this, "FreezeOver", GameGrobal.freezeTime);
         destroyEggInvoke = new DoInvoke(this, "DestroyEgg");
     }
 

@@ -62,7 +62,7 @@ public class GameSetting : Singleton<GameSetting> {
         controlTypeLabel.text = Localization.Get("CONTROLS");
         typePadLabel.text = Localization.Get("DPAD");
         typeFingerLabel.text = Localization.Get("DRAG");
-        setControlActiveInvoke = new DoInvoke(this, "SetControlActive", 0.5f);
+        setControlActiveInvoke = new DoInvoke(this, "SetControlActive", 0.5f, true);
     }
 
     void SetControlActive() {

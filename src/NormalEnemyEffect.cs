@@ -60,7 +60,7 @@ public class NormalEnemyEffect : EnemyEffect
     {
         base.Init();
         tran = transform;
-        freezeOverInvoke = new DoInvoke(this, "FreezeOver", GameGrobal.freezeTime, false);
+        freezeOverInvoke = new DoInvoke(this, "FreezeOver", GameGrobal.freezeTime);
         freezeEnabled = true;
         SetFreezeState(false);
     }

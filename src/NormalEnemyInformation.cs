@@ -18,7 +18,7 @@ public class NormalEnemyInformation : EnemyInformation
 
 
         Init();
-        spawnSelfInvoke = new DoInvoke(this, "SpawnSelf", 1, false);
+        spawnSelfInvoke = new DoInvoke(this, "SpawnSelf", 1);
 
     }
 

@@ -13,7 +13,7 @@ public class ReviveCountDown : Singleton<ReviveCountDown>, DoTimeEvent {
     private int countDown = 9;
 
     void Awake() {
-        playAnimationInvoke = new DoInvoke(this, "PlayAnimation", 0, 1, false);
+        playAnimationInvoke = new DoInvoke(this, "PlayAnimation", 0, 1);
     }
 
     public void PlayCountDown() {

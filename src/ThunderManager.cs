@@ -14,7 +14,7 @@ public class ThunderManager : Singleton<ThunderManager>
 
     void Start()
     {
-        checkRoundEnemyCheckFirstEnemyInvoke = new DoInvoke(this, "CheckRoundEnemy", 0.5f, false);
+        checkRoundEnemyCheckFirstEnemyInvoke = new DoInvoke(this, "CheckRoundEnemy", 0.5f);
     }
 
     private void CheckRoundEnemy()

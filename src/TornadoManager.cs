@@ -57,7 +57,7 @@ public class TornadoManager :  Singleton<TornadoManager>, DoTimeEvent
 
     void Start()
     {
-        tornadoDisapperInvoke = new DoInvoke(this, "TornadoDisapper", GameGrobal.tornadoTime, false);
+        tornadoDisapperInvoke = new DoInvoke(this, "TornadoDisapper", GameGrobal.tornadoTime);
     }
 
 }

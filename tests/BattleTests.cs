@@ -477,7 +477,8 @@ public class BattleTests : IDisposable
         Assert.True(RunUntil(() => Enemies(type.ToString()).Count == 2, 8f));
         GameObject first = Enemies(type.ToString())[0];
         EnemyInformation info = first.GetComponent<EnemyInformation>();
-        Assert.True(RunUntil(() => info.IsStartAction(), 3f));
+        // A bear starts 3 s after its ice cube has fallen (3 s).
+        Assert.True(RunUntil(() => info.IsStartAction(), 8f));
         EngineHost.Run(10f);
         BallInformation ball = GameManager.main.ballInformation;
         if (type == EnemyType.bear)

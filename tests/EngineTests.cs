@@ -34,7 +34,7 @@ public class EngineTests
     public void DoInvokePausedKeepsItsRemainingTimeInEngineTime()
     {
         Counter counter = NewCounter();
-        DoInvoke invoke = new DoInvoke(counter, "Fire", 1f);
+        DoInvoke invoke = new DoInvoke(counter, "Fire", 1f, true);
         EngineHost.Run(0.5f);
         invoke.Pause(true);
         EngineHost.Run(2f);
