@@ -93,6 +93,17 @@ namespace Host
             return sprite;
         }
 
+        // count blank sprites named "name 0", "name 1" …
+        public static Sprite[] BlankSprites(string name, int count)
+        {
+            Sprite[] sprites = new Sprite[count];
+            for (int i = 0; i < count; i++)
+            {
+                sprites[i] = BlankSprite(name + " " + i);
+            }
+            return sprites;
+        }
+
         public static AudioClip BlankClip(string name, float length)
         {
             return AudioClip.Create(name, (int)(length * 44100f), 1, 44100, false);

@@ -97,8 +97,8 @@ namespace Host
             ui.coinPanel = Kit.Make("Coin Panel", canvas.transform, typeof(RectTransform)).transform;
             Animation.RegisterClip(ui.coinPanel.gameObject, "Coin Plus", 1f, false);
             ui.roundTipIMGNumbers = Images("Round Tip Number", canvas.transform, 3);
-            ui.roundTipNumberSprites = Sprites("Round Tip Number", 10);
-            ui.scoreNumberSprites = Sprites("Score Number", 10);
+            ui.roundTipNumberSprites = Kit.BlankSprites("Round Tip Number", 10);
+            ui.scoreNumberSprites = Kit.BlankSprites("Score Number", 10);
             ui.levelProgressBar = Images("Level Progress", canvas.transform, 3);
             ui.roundNumberPanel = new Transform[3];
             for (int i = 0; i < 3; i++)
@@ -171,17 +171,17 @@ namespace Host
             comboManager.comboPanel = Kit.Make("Combo Panel", combo.transform, typeof(RectTransform)).transform;
             comboManager.comboPanel.gameObject.SetActive(false);
             comboManager.numbers = Images("Combo Number", comboManager.comboPanel, 3);
-            comboManager.comboSprites = Sprites("Combo", 4);
+            comboManager.comboSprites = Kit.BlankSprites("Combo", 4);
             for (int level = 0; level < 4; level++)
             {
                 ComboManager.Sprites digits = new ComboManager.Sprites();
-                digits.sprites.AddRange(Sprites("Combo Digit " + level, 10));
+                digits.sprites.AddRange(Kit.BlankSprites("Combo Digit " + level, 10));
                 comboManager.numberSpriteList.Add(digits);
             }
             GameObject comboScore = Kit.Make("Combo Get Score", uiRoot.transform, typeof(ComboGetScore));
             // The large-combo panel: a particle burst, the fade, then it hides itself.
             Animation.RegisterClip(comboScore, "Combo Get Score", 2f, false, (0.2f, "Particle"), (1.5f, "Fade"), (2f, "Disable"));
-            comboScore.GetComponent<ComboGetScore>().numbers = Sprites("Combo Score Digit", 10);
+            comboScore.GetComponent<ComboGetScore>().numbers = Kit.BlankSprites("Combo Score Digit", 10);
             comboScore.GetComponent<ComboGetScore>().fadeIMG = Images("Fade", comboScore.transform, 1);
             // Hidden until a large combo ends.
             comboScore.GetComponent<ComboGetScore>().container = Kit.Make("Combo Score Container", canvas.transform, typeof(RectTransform));
@@ -191,9 +191,9 @@ namespace Host
             // ------------------------------------------------------------ controls and settings
             GameObject controls = Kit.Make("Controls", uiRoot.transform, typeof(GameSetting));
             GameSetting setting = controls.GetComponent<GameSetting>();
-            setting.sildeSprites = Sprites("Silde", 2);
-            setting.padSprites = Sprites("Pad", 2);
-            setting.gravitySprites = Sprites("Gravity", 2);
+            setting.sildeSprites = Kit.BlankSprites("Silde", 2);
+            setting.padSprites = Kit.BlankSprites("Pad", 2);
+            setting.gravitySprites = Kit.BlankSprites("Gravity", 2);
             GameObject pad = Kit.Make("Pad Control", controls.transform, typeof(RectTransform), typeof(SnowBallPadControl));
             SnowBallPadControl padControl = pad.GetComponent<SnowBallPadControl>();
             padControl.canvas = canvas.GetComponent<Canvas>();
@@ -285,7 +285,7 @@ namespace Host
             Animation.RegisterClip(revive, "Revive Count Down", 1f, false);
             GameObject result = Kit.Make("Game Result", uiRoot.transform, typeof(GameResult));
             GameResult gameResult = result.GetComponent<GameResult>();
-            gameResult.numbers = Sprites("Result Digit", 10);
+            gameResult.numbers = Kit.BlankSprites("Result Digit", 10);
             gameResult.container = Kit.Make("Result Container", canvas.transform, typeof(RectTransform));
             gameResult.container.SetActive(false);
             FillUnder(gameResult, gameResult.container.transform);
@@ -472,14 +472,5 @@ namespace Host
             return images;
         }
 
-        private static Sprite[] Sprites(string name, int count)
-        {
-            Sprite[] sprites = new Sprite[count];
-            for (int i = 0; i < count; i++)
-            {
-                sprites[i] = Kit.BlankSprite(name + " " + i);
-            }
-            return sprites;
-        }
     }
 }

@@ -17,7 +17,7 @@ namespace Host
             chests.chestPanel = Kit.Make("Chest Panel", canvas, typeof(RectTransform), typeof(ChestPanel));
             chests.chestPanel.SetActive(false);
             chests.chestImage = Kit.Add<Image>("Chest Image", chests.chestPanel.transform);
-            chests.chestImages = Sprites("Chest", Enum.GetValues(typeof(CHEST_TYPES)).Length);
+            chests.chestImages = Kit.BlankSprites("Chest", Enum.GetValues(typeof(CHEST_TYPES)).Length);
             // The chest's clip (trigger "Go") ends by handing over to the shards.
             chests.animator = chests.chestPanel.AddComponent<Animator>();
             Animator.RegisterEvents(chests.chestPanel, "Go", (1f, "EndOfAnimation"));

@@ -37,7 +37,7 @@ namespace Host
                 Animator.RegisterEvents(go, "Gold", (1.2f, "EndOfSell"));
                 Animator.RegisterEvents(go, "Diam", (1.2f, "EndOfSell"));
             });
-            rankingRow = UiPrefab("Game Ranking Item", go => go.AddComponent<RankingItem>().rankIconSprite = Sprites("Rank Icon", 3));
+            rankingRow = UiPrefab("Game Ranking Item", go => go.AddComponent<RankingItem>().rankIconSprite = Kit.BlankSprites("Rank Icon", 3));
             SpawnPool.RegisterPrefab("Game Ranking Item", rankingRow.transform);
             SpawnPool.RegisterPrefab("Game Skill Item", UiPrefab("Game Skill Item", go => go.AddComponent<SkillItem>()).transform);
             SpawnPool.RegisterPrefab("Game Ornament Item", UiPrefab("Game Ornament Item", go => go.AddComponent<OrnamentItem>()).transform);
@@ -126,7 +126,7 @@ namespace Host
             options.startButton = Make("Start Button", canvas);
             Button(options.startButton, () => MainScene.main.StartGame());
             options.title = Ui<Image>("Title", canvas);
-            options.titleSprite = Sprites("Title", 6);
+            options.titleSprite = Kit.BlankSprites("Title", 6);
             options.settingLabel = Label("Setting Label", canvas, "");
             options.propTipLabel = Label("Prop Tip", panels[2], "");
 
@@ -214,7 +214,7 @@ namespace Host
             chests.chestPanel = Make("Chest Panel", canvas, typeof(ChestPanel));
             chests.chestPanel.SetActive(false);
             chests.chestImage = Ui<Image>("Chest Image", chests.chestPanel.transform);
-            chests.chestImages = Sprites("Chest", Enum.GetValues(typeof(CHEST_TYPES)).Length);
+            chests.chestImages = Kit.BlankSprites("Chest", Enum.GetValues(typeof(CHEST_TYPES)).Length);
             // The chest's clip (trigger "Go") ends by handing over to the shards.
             chests.animator = chests.chestPanel.AddComponent<Animator>();
             Animator.RegisterEvents(chests.chestPanel, "Go", (1f, "EndOfAnimation"));
@@ -291,7 +291,7 @@ namespace Host
             {
                 quests.starImage[i] = Ui<Image>("Star " + i, questPanel);
             }
-            quests.starSprite = Sprites("Star", 2);
+            quests.starSprite = Kit.BlankSprites("Star", 2);
             quests.starText = new Text[4];
             for (int i = 0; i < 4; i++)
             {
@@ -311,7 +311,7 @@ namespace Host
                 {
                     card.startImage[s] = Ui<Image>("Quest " + i + " Star " + s, card.transform);
                 }
-                card.startSprite = Sprites("Star", 2);
+                card.startSprite = Kit.BlankSprites("Star", 2);
                 card.getButton = Make("Quest " + i + " Get", card.transform);
                 card.getButton.SetActive(false);
                 card.button = card.getButton.AddComponent<Button>();
@@ -355,7 +355,7 @@ namespace Host
             ranking.rankingGo = rankingRow;
             ranking.myRankingRect = (RectTransform)Make("My Ranking", panels[0]).transform;
             ranking.myRankingItem = ranking.myRankingRect.gameObject.AddComponent<RankingItem>();
-            ranking.myRankingItem.rankIconSprite = Sprites("Rank Icon", 3);
+            ranking.myRankingItem.rankIconSprite = Kit.BlankSprites("Rank Icon", 3);
 
             // ------------------------------------------------------------ profile: name and avatar
             ChangeNameIcon profile = Kit.Add<ChangeNameIcon>("Profile", canvas);
@@ -364,7 +364,7 @@ namespace Host
             profile.newTip = Make("Profile New", profile.transform);
             profile.newTip.SetActive(false);
             int icons = Data.main == null ? 0 : Data.main.headIcon.Count;
-            profile.iconArray = Sprites("Head Icon", icons);
+            profile.iconArray = Kit.BlankSprites("Head Icon", icons);
             profile.popupGo = main.Popup;
             profile.renamaeGo = Make("Rename", main.Popup.transform);
             profile.renamaeGo.SetActive(false);
@@ -406,9 +406,9 @@ namespace Host
             setting.padControl = Ui<Image>("Pad Control", settingPanel);
             Button(setting.sildeControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Silde));
             Button(setting.padControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Pad));
-            setting.sildeSprites = Sprites("Drag", 2);
-            setting.padSprites = Sprites("Pad", 2);
-            setting.gravitySprites = Sprites("Gravity", 2);
+            setting.sildeSprites = Kit.BlankSprites("Drag", 2);
+            setting.padSprites = Kit.BlankSprites("Pad", 2);
+            setting.gravitySprites = Kit.BlankSprites("Gravity", 2);
             foreach (string field in new[] { "shadowLabel", "soundLabel", "musicLabel", "shakeLabel", "tutorialLabel", "inputLabel", "dragLabel", "dpadLabel", "binding", "logout", "logout2" })
             {
                 typeof(MainSetting).GetField(field).SetValue(setting, Label("Setting " + field, settingPanel, ""));
@@ -476,15 +476,6 @@ namespace Host
             return toggle;
         }
 
-        private static Sprite[] Sprites(string name, int count)
-        {
-            Sprite[] sprites = new Sprite[count];
-            for (int i = 0; i < count; i++)
-            {
-                sprites[i] = Kit.BlankSprite(name + " " + i);
-            }
-            return sprites;
-        }
 
         private static VIPDisplay VipDisplay(string name, Transform parent)
         {
