@@ -188,6 +188,33 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
+    public void Wave_EveryPenguinKind_AndABearInRange_ComeForTheBall()
+    {
+        Boot();
+        Data.main.roundDetailingInfos.RemoveAll(r => r.info.difficulty == 1);
+        Data.main.roundDetailingInfos.Add(Round("1", 1, "1,4;8,1", "1,4,0;8,1,0"));
+        LoadBattle();
+        GameStartShow.main.Skip();
+        Assert.True(RunUntil(() => GameData.main.enemyList.Count == 5, 10f));
+        // Before they start moving: one penguin of each move kind, all of them and the bear 14 units from the ball.
+        Vector3 ball = GameManager.main.ballInformation.GetPosition();
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject e = GameData.main.enemyList[i];
+            e.transform.position = ball + Quaternion.Euler(new Vector3(0f, 72f * i, 0f)) * new Vector3(14f, -1f, 0f);
+            PenguinMove penguin = e.GetComponent<PenguinMove>();
+            if (penguin != null)
+            {
+                penguin.moveType = (PenguinMove.PenguinMoveType)(i % 4);
+            }
+        }
+        EngineHost.Run(8f);
+        ball = GameManager.main.ballInformation.GetPosition();
+        Assert.All(GameData.main.enemyList, e => Assert.True(Vector3.Distance(e.transform.position, ball) < 11f, e.name + " at " + e.transform.position));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void SkillButton_Boom_CoolsDown_ThenKillsTheEnemiesItReaches()
     {
         // Only Boom and Invincible unlocked: the two buttons carry those two.

@@ -330,7 +330,7 @@ namespace UnityEngine
 
         private static void RunCoroutines(bool endOfFrame)
         {
-            foreach (Coroutine c in coroutines.ToArray())
+            foreach (Coroutine c in coroutines.OrderBy(c => c.waitOrder).ToArray())
             {
                 if (coroutines.Contains(c) && c.Ready(endOfFrame))
                 {

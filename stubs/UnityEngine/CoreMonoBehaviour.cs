@@ -33,6 +33,9 @@ namespace UnityEngine
         internal object waitingFor;
         internal float resumeTime;
         internal bool finished;
+        // When the routine began its current wait: waits that fall due in one frame resume in that order.
+        internal long waitOrder;
+        private static long waits;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -96,6 +99,7 @@ namespace UnityEngine
                     continue;
                 }
                 waitingFor = yielded;
+                waitOrder = ++waits;
                 if (yielded is WaitForSeconds wait)
                 {
                     resumeTime = Time.time + wait.seconds;
