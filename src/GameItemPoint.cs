@@ -67,6 +67,9 @@ public class GameItemPoint : MonoBehaviour, DoTimeEvent
 		{
             obj = GamePoolManager.main.GetPool(GamePoolManager.PoolType.ItemPool).Spawn("Snowflake", transform.position, Quaternion.identity).gameObject;
 			SetTreasureInfo(obj.transform, this);
+		}else if(itemType==ItemType.Treasure)
+		{
+			obj = GenerateTreasure(ItemType.Treasure, this);
 		}
 	}
 	

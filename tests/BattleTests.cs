@@ -670,8 +670,9 @@ public class BattleTests : IDisposable
         LoadBattle();
         GameStartShow.main.Skip();
         EngineHost.Run(1f);
+        // The match puts a treasure on its point from the start.
         GameItemPoint point = UnityEngine.Object.FindObjectsOfType<GameItemPoint>().First(p => p.itemType == ItemType.Treasure);
-        point.obj = point.GenerateTreasure(ItemType.Treasure, point);
+        Assert.True(point.obj.activeInHierarchy);
         SceneTreasure treasure = point.obj.GetComponent<SceneTreasure>();
         Assert.Equal(ItemType.Treasure, treasure.itemType);
         TreasureType type = treasure.treasureType;
