@@ -366,7 +366,7 @@ public class BattleTests : IDisposable
             Assert.True(play.GoToMain());
             play.Do("click MainScene.StartGame");
             Assert.True(play.RunUntil(() => play.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 20f));
-            play.Do("click GameStartShow.Skip");
+            play.Do("click button:Skip");
             Assert.True(GameManager.main.startShowOver);
             Assert.True(play.RunUntil(() => GameData.main.enemyList.Count > 0, 10f));
             Assert.Empty(EngineHost.Exceptions);
@@ -902,15 +902,15 @@ public class BattleTests : IDisposable
         EngineHost.Run(1f);
         GameSetting setting = GameSetting.main;
         GameSceneUI.main.Setting();
-        setting.musicToggle.isOn = false;
-        setting.SwitchMusic();
+        // The player taps each toggle off: the toggle's own listener stores the switch.
+        foreach (string toggle in new[] { "musicToggle", "effectToggle", "shakeToggle" })
+        {
+            StringWriterCommand("touch Toggle@" + toggle + " down 0 0");
+            StringWriterCommand("touch Toggle@" + toggle + " up 0 0");
+        }
         Assert.False(SoundManager.main.GetBGMEnabled());
         Assert.Equal(1, PlayerPrefs.GetInt("Music"));
-        setting.effectToggle.isOn = false;
-        setting.SwitchAudioEffect();
         Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
-        setting.shakeToggle.isOn = false;
-        setting.SwitchShake();
         Assert.Equal(1, GameSave.main.shake);
         setting.SelectControlType((int)ControlType.Silde);
         Assert.Equal(ControlType.Silde, setting.controlType);

@@ -210,6 +210,9 @@ namespace Host
             slideControl.uicamera = uiCamera.GetComponent<Camera>();
             slideControl.sliderActive = Kit.Make("Silde Active", slide.transform, typeof(RectTransform), typeof(SnowBallSildeActive)).GetComponent<RectTransform>();
             FillUnder(setting, ui.settingPanel.transform);
+            setting.musicToggle.onValueChanged.AddListener(on => setting.SwitchMusic());
+            setting.effectToggle.onValueChanged.AddListener(on => setting.SwitchAudioEffect());
+            setting.shakeToggle.onValueChanged.AddListener(on => setting.SwitchShake());
             setting.padControlScript = padControl;
             setting.sildeControlScript = slideControl;
 
@@ -423,6 +426,7 @@ namespace Host
             startShow.doPathOverCameraLookAtTransform = Kit.Make("Path Over Look At", show.transform).transform;
             startShow.showCanvas = Kit.Make("Show Canvas", null, typeof(RectTransform), typeof(Canvas));
             startShow.skipButton = Kit.Make("Skip", startShow.showCanvas.transform, typeof(RectTransform), typeof(Button));
+            startShow.skipButton.GetComponent<Button>().onClick.AddListener(startShow.Skip);
             startShow.gameCanvas = gameCanvas;
 
             StartShowAudio audio = show.GetComponent<StartShowAudio>();
