@@ -533,6 +533,20 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
+    public void NormalEnemy_ThePigsDash_EndsAtTheArenasEdge()
+    {
+        BootWaveOf(EnemyType.Pig);
+        Assert.True(RunUntil(() => Enemies("Pig").Count == 2, 8f));
+        Rigidbody pig = Enemies("Pig")[0].GetComponent<EnemyInformation>().BodyScript().GetRigidbody();
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        // Ten seconds after it starts, near the ball, it dashes straight ahead; the walkable ground's border stops it.
+        Assert.True(RunUntil(() => pig.velocity.magnitude > 5f, 20f));
+        Assert.True(RunUntil(() => pig.isKinematic, 10f), "pig at " + pig.transform.position);
+        Assert.True(Mathf.Max(Mathf.Abs(pig.transform.position.x), Mathf.Abs(pig.transform.position.z)) <= 40f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void NormalEnemy_TouchingTheBall_HurtsItOncePerBeenAttackWindow()
     {
         BootWaveOf(EnemyType.Penguin);

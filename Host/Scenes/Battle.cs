@@ -47,7 +47,7 @@ namespace Host
             road.tag = "Road";
             BoxCollider floor = road.GetComponent<BoxCollider>();
             floor.isTrigger = true;
-            floor.size = new Vector3(200f, 1f, 200f);
+            floor.size = new Vector3(80f, 1f, 80f);
             floor.center = new Vector3(0f, -0.5f, 0f);
 
             // ------------------------------------------------------------ game manager and its helpers

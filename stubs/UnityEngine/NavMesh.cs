@@ -79,7 +79,8 @@ namespace UnityEngine
         }
 
         // The nearest wall: the ground edge of a solid static collider (no Rigidbody) or of an enabled NavMeshObstacle's
-        // collider that rises above the agent's feet, or the border of the box it stands on; minus the agent's radius.
+        // collider that rises above the agent's feet, or the border of the static box it stands on (a trigger floor too);
+        // minus the agent's radius.
         public bool FindClosestEdge(out NavMeshHit hit)
         {
             hit = new NavMeshHit();
@@ -94,14 +95,14 @@ namespace UnityEngine
                 }
                 NavMeshObstacle obstacle = c.GetComponent<NavMeshObstacle>();
                 bool isObstacle = obstacle != null && obstacle.enabled;
-                if (!isObstacle && (c.isTrigger || c.AttachedRigidbody != null))
+                if (!isObstacle && c.AttachedRigidbody != null)
                 {
                     continue;
                 }
                 ColliderShape shape = c.WorldShape();
                 Vector3 point;
                 float distance;
-                if (shape.max.y > feet.y + 0.05f && shape.min.y < feet.y + height)
+                if ((isObstacle || !c.isTrigger) && shape.max.y > feet.y + 0.05f && shape.min.y < feet.y + height)
                 {
                     EdgeOutside(shape, feet, out point, out distance);
                 }
