@@ -291,6 +291,12 @@ namespace Host
             if (elephant)
             {
                 Animator.RegisterEvents(go, "Fire", (0.5f, "Fire"), (2f, "FireOver"));
+                // The show: the mammoth breaks out of its snowball, which bursts into the spawn particles.
+                Animator.RegisterEvents(go, "Show", (1f, "SetShowballParticle"));
+                ElephantInformation info = go.GetComponent<ElephantInformation>();
+                info.bossShowBall = Kit.Make("Boss Show Ball", go.transform);
+                Kit.Make("Snowball", info.bossShowBall.transform).transform.localPosition = new Vector3(0f, 2f, 0f);
+                info.bossShowBall.SetActive(false);
                 // The trunk fires ahead of the elephant; the dash runs at three times the walk.
                 ElephantSkill_Fire fire = Kit.Add<ElephantSkill_Fire>("Trunk", go.transform);
                 fire.firePosition = Kit.Make("Fire Position", fire.transform).transform;
@@ -299,7 +305,7 @@ namespace Host
                 fire.directionTarget.localPosition = new Vector3(0f, 2f, 6f);
                 fire.force = 20f;
                 go.GetComponent<ElephantSkill>().fireScript = fire;
-                go.GetComponent<ElephantInformation>().dashSpeed = 15f;
+                info.dashSpeed = 15f;
             }
             else
             {
@@ -320,6 +326,8 @@ namespace Host
                 ring.force = 300f;
                 ring.distanceForCenter = 1f;
                 ring.bulletName = "MonkeySkill_DeathJump_Banana";
+                // Above the floor, so the bananas fly out over it at the ball's height.
+                ring.transform.localPosition = new Vector3(0f, 1f, 0f);
                 skill.deathJump = jump;
             }
             // The boss's melee swing, the place its death particles rise from.
@@ -551,7 +559,15 @@ namespace Host
                 go.AddComponent<NavMeshAgent>();
             }, typeof(MultipleTornado));
             Pooled("ElephantSkill_FireBullet", go => { Body(go, false, false); Collider<SphereCollider>(go, true); }, typeof(ElephantSkill_FireBullet));
-            Pooled("MonkeySkill_Jump_BananaBullet", go => { Body(go, false, false); Collider<SphereCollider>(go, true); }, typeof(MonkeySkill_Attack_BananaBullet));
+            // A thrown banana curves out over 20 units in 1.5 seconds.
+            Pooled("MonkeySkill_Jump_BananaBullet", go =>
+            {
+                Body(go, false, false);
+                Collider<SphereCollider>(go, true);
+                MonkeySkill_Attack_BananaBullet banana = go.GetComponent<MonkeySkill_Attack_BananaBullet>();
+                banana.distance = 20f;
+                banana.needTime = 1.5f;
+            }, typeof(MonkeySkill_Attack_BananaBullet));
             Pooled("MonkeySkill_DeathJump_Banana", go => { Body(go, false, false); Collider<SphereCollider>(go, true); }, typeof(MonkeySkill_DeathJumpBanana));
             // The landing's shock ring: grows over the ground around the monkey, hurting the ball it meets, then goes back.
             Pooled("MonkeySkill_Jump_RangeDamage", go =>

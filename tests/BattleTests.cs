@@ -411,6 +411,8 @@ public class BattleTests : IDisposable
         Assert.True(RunUntil(() => ShowBossName.main.bossNames[nameCard].activeSelf, 5f));
         Assert.True(RunUntil(() => boss.IsStartAction(), 10f));
         Assert.False(ShowBossName.main.bossNames[nameCard].activeSelf);
+        // The mammoth has broken out of its snowball.
+        Assert.False(boss is ElephantInformation elephant && elephant.bossShowBall.activeSelf);
         Assert.Equal(boss.BloodScript().maxiBlood, boss.BloodScript().currentBlood);
 
         // It walks to the ball, and its swing costs the ball blood.
@@ -421,6 +423,11 @@ public class BattleTests : IDisposable
         // A skill comes on its timer and ends.
         Assert.True(RunUntil(() => HasState(boss, BossState.Skill), 15f));
         Assert.True(RunUntil(() => !HasState(boss, BossState.Skill), 10f));
+        if (type == EnemyType.Monkey)
+        {
+            // The bananas that it throws on its timer fly from its hands toward the ball.
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<MonkeySkill_Attack_BananaBullet>().Any(b => Vector3.Distance(b.transform.position, boss.transform.position) > 10f), 30f));
+        }
 
         // Hits make the blood bar fall.
         WaveTargetBoss bar = (WaveTargetBoss)GameManager.main.waveInfo.targetInfos[3].targetItem;
@@ -452,6 +459,8 @@ public class BattleTests : IDisposable
         Assert.True(RunUntil(() => HasState(monkey, BossState.Skill), 1f));
         Assert.True(RunUntil(() => ball.currentBlood < ball.maxiBlood, 10f));
         Assert.True(Vector3.Distance(monkey.transform.position, new Vector3(0f, 0f, -30f)) < 4f, "monkey at " + monkey.transform.position);
+        // The ring of bananas from its landing flies out over the ground.
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<MonkeySkill_DeathJumpBanana>().Count(b => Vector3.Distance(b.transform.position, monkey.transform.position) > 3f) == 8, 2f));
         Assert.Empty(EngineHost.Exceptions);
     }
 
