@@ -45,7 +45,6 @@ public class BallSkillButton : FB_Button, DoTimeEvent
 
         if (activeBallSkillCall != null)
             activeBallSkillCall.Invoke();
-        Singleton<BallSkillManager>.main.ActiveBallSkill();
 
         Singleton<QuestsManager>.main.UpdateQuest(5);
 		Singleton<BallSkillManager>.main.CancelCoolingOverEffect();

@@ -229,6 +229,8 @@ namespace Host
             foreach (SkillType type in Enum.GetValues(typeof(SkillType)))
             {
                 BallSkillInfo info = new BallSkillInfo { skillType = type, ballSkillSprite = Kit.BlankSprite("Skill " + type), activeBallSkillCall = new UnityEngine.Events.UnityEvent() };
+                // Every skill also starts the equipped ball skin's skill.
+                info.activeBallSkillCall.AddListener(skillManager.ActiveBallSkill);
                 switch (type)
                 {
                     case SkillType.Skill_Boom: info.activeBallSkillCall.AddListener(skillManager.ActiveBoom); break;
