@@ -122,22 +122,8 @@ public class BallInformation : MonoBehaviour
     void ShowBlood()
     {
         float percentage = (float)currentBlood / maxiBlood;
-        GameSceneUI ui = Singleton<GameSceneUI>.main;
-        if (ui != null)
-        {
-            if (ui.bloodIMG != null)
-            {
-                ui.bloodIMG.fillAmount = percentage;
-            }
-            if (ui.bloodText != null)
-            {
-                ui.bloodText.text = currentBlood.ToString();
-            }
-        }
-        PlayerBloodLittleBarCube bar = Singleton<PlayerBloodLittleBarCube>.main;
-        if (bar != null)
-        {
-            bar.BloodPercentage(percentage);
-        }
+        Singleton<GameSceneUI>.main.bloodIMG.fillAmount = percentage;
+        Singleton<GameSceneUI>.main.bloodText.text = currentBlood.ToString();
+        Singleton<PlayerBloodLittleBarCube>.main.BloodPercentage(percentage);
     }
 }

@@ -405,6 +405,7 @@ public class BattleTests : IDisposable
         BootBossWave(type);
         Assert.True(GameManager.main.IsBossWave());
         Assert.True(RunUntil(() => GameData.main.bossList.Count > 0, 5f));
+        Assert.True(RoundTip.main.tips[(int)RoundTipType.Boss].activeSelf);
         BossInformation boss = GameData.main.bossList[0].GetComponent<BossInformation>();
         Assert.False(boss.IsStartAction());
         // The intro: the close-up ends on the name card, then the boss starts.
@@ -675,6 +676,8 @@ public class BattleTests : IDisposable
 
         BallInformation ball = GameManager.main.ballInformation;
         ball.SetBlood(-50);
+        // The little blood bar turns with the blood: half of it left.
+        Assert.Equal(270f, PlayerBloodLittleBarCube.main.barCube.localEulerAngles.z, 2);
         RollOnto(flakePoint.obj.transform);
         Assert.Equal(ball.maxiBlood - 30, ball.currentBlood);
 
@@ -967,6 +970,9 @@ public class BattleTests : IDisposable
             play.Do("click GameSetting.BackMenu");
             Assert.True(play.RunUntil(() => play.Scene == "Main" && UnityEngine.Object.FindObjectOfType<MainScene>() != null, 20f));
             Assert.Equal(1f, Time.timeScale);
+            // The battle's lights found shadows affordable: the menu's settings now offer the shadow switch.
+            play.Do("click OptionsManager.Select -1");
+            Assert.True(MainSetting.main.shadowToggle.gameObject.activeSelf);
             Assert.True(play.Actions.Count > saves);
             Assert.Empty(EngineHost.Exceptions);
         }

@@ -41,8 +41,19 @@ namespace Host
 
             GameObject follow = Kit.Make("Ball Follow", null);
             Kit.Make("FollowBall", follow.transform, typeof(FollowBall));
+            // The ball's little blood bar goes with the ball.
+            PlayerBloodLittleBarCube bloodBar = Kit.Add<PlayerBloodLittleBarCube>("Player Blood Little Bar", follow.transform.GetChild(0));
+            bloodBar.barCube = Kit.Make("Bar Cube", bloodBar.transform).transform;
 
-            // The arena's floor: what falling skills hit (the engine's ground plane carries no tag).
+            // The lights: OnOffShadows keeps the one that the device's frame rate affords.
+            OnOffShadows shadows = Kit.Add<OnOffShadows>("Lights", null);
+            shadows.shadowLight = Kit.Make("Shadow Light", shadows.transform);
+            shadows.shadowLight.SetActive(false);
+            shadows.noShadowLight = Kit.Make("No Shadow Light", shadows.transform);
+            shadows.noShadowLight.SetActive(false);
+
+            // The arena's floor: what falling skills hit (the engine's ground plane carries no tag), and the walkable ground
+            // whose border is the animals' edge.
             GameObject road = Kit.Make("Road", null, typeof(BoxCollider));
             road.tag = "Road";
             BoxCollider floor = road.GetComponent<BoxCollider>();
@@ -261,12 +272,9 @@ namespace Host
                 }
             }
             // The bosses' name cards: the monkey's, then the elephant's.
-            ShowBossName bossName = managers.GetComponentInChildren<ShowBossName>();
-            bossName.bossNames = new[] { Kit.Make("Boss Name Monkey", canvas.transform, typeof(RectTransform)), Kit.Make("Boss Name Elephant", canvas.transform, typeof(RectTransform)) };
-            foreach (GameObject card in bossName.bossNames)
-            {
-                card.SetActive(false);
-            }
+            managers.GetComponentInChildren<ShowBossName>().bossNames = HiddenPanels(canvas.transform, "Boss Name Monkey", "Boss Name Elephant");
+            // The tips that open a wave: a round's, a boss's, a revive's (RoundTipType order).
+            managers.GetComponentInChildren<RoundTip>().tips = HiddenPanels(canvas.transform, "Round Tip", "Boss Tip", "Revive Tip");
             BuildBallSkinSkills(managers.transform, follow.transform.GetChild(0), canvas.transform);
             IceRainManager iceRain = managers.GetComponentInChildren<IceRainManager>();
             iceRain.hitRange = 6f;
@@ -466,6 +474,17 @@ namespace Host
             Text t = Kit.Add<Text>(name, parent);
             t.text = text;
             return t;
+        }
+
+        // Panels under parent, hidden until their code shows one.
+        private static GameObject[] HiddenPanels(Transform parent, params string[] names)
+        {
+            GameObject[] panels = Array.ConvertAll(names, name => Kit.Make(name, parent, typeof(RectTransform)));
+            foreach (GameObject panel in panels)
+            {
+                panel.SetActive(false);
+            }
+            return panels;
         }
 
         private static Image[] Images(string name, Transform parent, int count)
