@@ -138,11 +138,7 @@ public class UserManager : Singleton<UserManager>
         Singleton<GameSave>.main.sound = PlayerPrefs.GetInt("Sound");
         Singleton<GameSave>.main.shake = PlayerPrefs.GetInt("Shake");
 
-        loadingGo.SetActive(true);
-
-        ActionParam param = new ActionParam();
-        param["Version"] = VersionSettings.Version;
-        Net.Instance.Send(1025, CheckVersionCallback, param, true);
+        StartCoroutine(PingIP());
 
         //快速注册登录
         fastLoginTipTitle.text = Localization.Get("NOTICE");

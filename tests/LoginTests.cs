@@ -48,6 +48,22 @@ public class LoginTests
         }
     }
 
+    // With the server down from the start, ten seconds on the popup offers offline play, which goes into "Demo 2".
+    [Fact]
+    public void WithTheServerDownAtTheStartThePopupOffersOfflinePlay()
+    {
+        using (PlayPath game = new PlayPath())
+        {
+            game.Server.Stop();
+            game.Start();
+            Assert.True(game.RunUntil(() => CheckNetwork.main.popup.activeSelf, 15f));
+            Assert.InRange(Time.time, 10f, 10.2f);
+            Assert.Equal("", game.Do("click button:OfflineButton"));
+            Assert.True(game.RunUntil(() => game.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 10f));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+    }
+
     [Fact]
     public void AnotherVersionOnTheServerShowsTheNeedUpdatePanel()
     {
