@@ -30,6 +30,17 @@ public class EndOfMatchTests
         Assert.True(BallState.main.ContainState(BallStateType.Died));
     }
 
+    // A new account takes the login's guide offer: "Guide" at its first text.
+    private static PlayPath ToGuide()
+    {
+        PlayPath game = new PlayPath();
+        Assert.True(game.Register(PlayPath.NewName(), "secret1"));
+        Assert.True(game.User._guide.activeSelf);
+        game.Do("click UserManager.Guide true");
+        Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
+        return game;
+    }
+
     private static bool ResultShown => GameResult.main.container.activeSelf;
 
     private static int Saves(PlayPath game) => game.Actions.Count(a => a == 1021);
@@ -218,13 +229,9 @@ public class EndOfMatchTests
     [Fact]
     public void TheGuideStepsThroughItsTextsAndItsEndPaysTheRewardInMain()
     {
-        using (PlayPath game = new PlayPath())
+        using (PlayPath game = ToGuide())
         {
-            Assert.True(game.Register(PlayPath.NewName(), "secret1"));
-            Assert.True(game.User._guide.activeSelf);
             Assert.True(GameGrobal.guideReward);
-            game.Do("click UserManager.Guide true");
-            Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
             GameManager gm = GameManager.main;
             Assert.False(gm._exitButton.interactable);
             Action<string> shows = key => Assert.Equal(Localization.Get(key), gm._guideText.text);
@@ -273,15 +280,13 @@ public class EndOfMatchTests
         }
     }
 
-    // Not touched fifteen seconds after the animals came, the guide skips the touch and goes on to the skill.
+    // Not touched fifteen seconds after the animals came, the guide skips the touch and goes on to the skill; the ball can
+    // then die there, as in any match.
     [Fact]
-    public void TheGuideSkipsTheTouchWhenNoAnimalTouchesTheBall()
+    public void TheGuideSkipsTheTouchWhenNoAnimalTouchesTheBallAndTheBallsDeathEndsInTheResult()
     {
-        using (PlayPath game = new PlayPath())
+        using (PlayPath game = ToGuide())
         {
-            Assert.True(game.Register(PlayPath.NewName(), "secret1"));
-            game.Do("click UserManager.Guide true");
-            Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
             GameManager gm = GameManager.main;
             while (gm._guideIndex < 19) game.Do("click GameManager.NextGuide");
             game.Do("wait 1.5");
@@ -294,6 +299,13 @@ public class EndOfMatchTests
             Assert.Equal(43, gm._guideIndex);
             game.Do("wait 5");
             Assert.Equal(Localization.Get("GUIDE11"), gm._guideText.text);
+
+            // After the skill, the ball's death in this first guide (entered from the login) prices the revive, then the result.
+            game.Do("click GameManager.NextGuide");
+            game.Do("wait 4");
+            game.Do("click GameManager.NextGuide");
+            BloodOut(game);
+            Assert.True(ResultShown);
             Assert.Empty(EngineHost.Exceptions);
         }
     }

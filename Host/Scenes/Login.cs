@@ -24,6 +24,7 @@ namespace Host
             GameObject dataGo = Kit.Make("Data", null);
             Data data = dataGo.AddComponent<Data>();
             DataTables.Load(data, EngineHost.DataPath);
+            SetVipLevels(data);
             dataGo.AddComponent<VersionSettings>();
 
             // GameSave keeps no object of its own: it lives on GrobalData's, which survives every scene load.
@@ -32,6 +33,29 @@ namespace Host
             BuildSoundManager();
             BuildCheckNetwork();
             BuildUserManager();
+        }
+
+        // VIP levels (Data.vipLevelInfo has no loader): diamonds bought to reach the level from the one before,
+        // then the chest and prop price factors and the gold given on reaching it.
+        private static readonly int[] vipNeed = { 0, 100, 500, 1000, 3000, 6000 };
+        private static readonly float[] vipDiscount = { 1f, 0.95f, 0.9f, 0.85f, 0.8f, 0.75f };
+        private static readonly int[] vipCoin = { 0, 500, 1000, 2000, 5000, 10000 };
+
+        private static void SetVipLevels(Data data)
+        {
+            for (int i = 0; i < vipNeed.Length; i++)
+            {
+                data.vipLevelInfo.Add(new VIPLevelInfo
+                {
+                    levelNeedDiamons = vipNeed[i],
+                    scoreChestDiscount = vipDiscount[i],
+                    propDiscount = vipDiscount[i],
+                    buyChestDiscount = vipDiscount[i],
+                    reviveDiscount = vipDiscount[i],
+                    givingCoin = vipCoin[i],
+                    levelDisplayLabelColor = new Color(1f, 1f - 0.04f * i, 1f - 0.2f * i),
+                });
+            }
         }
 
         private static void BuildSoundManager()

@@ -58,37 +58,8 @@ namespace Host
             return root;
         }
 
-        // VIP levels (Data.vipLevelInfo has no loader): diamonds bought to reach the level from the one before,
-        // then the chest and prop price factors and the gold given on reaching it.
-        private static readonly int[] vipNeed = { 0, 100, 500, 1000, 3000, 6000 };
-        private static readonly float[] vipDiscount = { 1f, 0.95f, 0.9f, 0.85f, 0.8f, 0.75f };
-        private static readonly int[] vipCoin = { 0, 500, 1000, 2000, 5000, 10000 };
-
-        private static void SetVipLevels()
-        {
-            Data data = Data.main;
-            if (data == null || data.vipLevelInfo.Count > 0)
-            {
-                return;
-            }
-            for (int i = 0; i < vipNeed.Length; i++)
-            {
-                data.vipLevelInfo.Add(new VIPLevelInfo
-                {
-                    levelNeedDiamons = vipNeed[i],
-                    scoreChestDiscount = vipDiscount[i],
-                    propDiscount = vipDiscount[i],
-                    buyChestDiscount = vipDiscount[i],
-                    reviveDiscount = vipDiscount[i],
-                    givingCoin = vipCoin[i],
-                    levelDisplayLabelColor = new Color(1f, 1f - 0.04f * i, 1f - 0.2f * i),
-                });
-            }
-        }
-
         private static void Build()
         {
-            SetVipLevels();
             Transform canvas = Make("Canvas", null, typeof(Canvas)).transform;
 
             // ------------------------------------------------------------ top bar, menu bar and the six bar panels
@@ -265,7 +236,7 @@ namespace Host
             vip.progressLabel = Label("VIP Progress", vipPanel, "");
             vip.leftDispaly = VipDisplay("VIP Left", vipPanel);
             vip.rightDisaply = VipDisplay("VIP Right", vipPanel);
-            vip.getLevelMark = new GameObject[vipNeed.Length - 1];
+            vip.getLevelMark = new GameObject[Data.main.vipLevelInfo.Count - 1];
             for (int i = 0; i < vip.getLevelMark.Length; i++)
             {
                 vip.getLevelMark[i] = Make("VIP Mark " + (i + 1), vipPanel);
