@@ -62,7 +62,7 @@ public class EndOfMatchTests
             Assert.Equal(stopped, GameManager.main.GameRemineTime());
 
             int saves = Saves(game);
-            game.Do("click GameSceneUI.ReviveConfirm");
+            Assert.Equal("", game.Do("click button:Revive Confirm"));
             Assert.Equal(11, GameSave.main.diamonds);
             Assert.False(GameSceneUI.main.revivePanel.activeSelf);
             Assert.Equal(100, GameManager.main.ballInformation.currentBlood);
@@ -107,7 +107,7 @@ public class EndOfMatchTests
         {
             GameSave.main.diamonds = 20;
             BloodOut(game);
-            game.Do("click GameSceneUI.ReviveCancel");
+            Assert.Equal("", game.Do("click button:Revive Cancel"));
             Assert.False(GameSceneUI.main.revivePanel.activeSelf);
             Assert.True(ResultShown);
             Assert.True(BallState.main.ContainState(BallStateType.Died));

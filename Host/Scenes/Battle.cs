@@ -110,8 +110,13 @@ namespace Host
             ui.revivePanel = Kit.Make("Revive Panel", canvas.transform, typeof(RectTransform));
             ui.revivePanel.SetActive(false);
             ui.reviveTitleLabel = Label("Revive Title", ui.revivePanel.transform, "");
-            ui.reviveCancel = Label("Revive Cancel", ui.revivePanel.transform, "");
-            ui.reviveCostLabel = Label("Revive Cost", ui.revivePanel.transform, "");
+            // Confirm shows the cost in diamonds; Cancel carries its label.
+            Button reviveConfirm = Kit.Add<Button>("Revive Confirm", ui.revivePanel.transform);
+            reviveConfirm.onClick.AddListener(ui.ReviveConfirm);
+            Button reviveCancel = Kit.Add<Button>("Revive Cancel", ui.revivePanel.transform);
+            reviveCancel.onClick.AddListener(ui.ReviveCancel);
+            ui.reviveCancel = Label("Revive Cancel Label", reviveCancel.transform, "");
+            ui.reviveCostLabel = Label("Revive Cost", reviveConfirm.transform, "");
             ui.scoreLabel = Label("Score", canvas.transform, "0");
             ui.coinLabel = Label("Coin", ui.coinPanel, "0");
 
