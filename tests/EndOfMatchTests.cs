@@ -112,6 +112,13 @@ public class EndOfMatchTests
             Assert.True(ResultShown);
             Assert.True(BallState.main.ContainState(BallStateType.Died));
             Assert.Equal(20, GameSave.main.diamonds);
+
+            // The result's restart plays the match again.
+            GameManager ended = GameManager.main;
+            Assert.Equal("", game.Do("click button:Restart"));
+            Assert.True(game.RunUntil(() => GameManager.main != ended && GameManager.main.ballInformation != null, 10f));
+            Assert.Equal("Demo 2", game.Scene);
+            Assert.False(ResultShown);
             Assert.Empty(EngineHost.Exceptions);
         }
     }
@@ -163,7 +170,7 @@ public class EndOfMatchTests
             Assert.Equal(Localization.Get("OK"), result.buttonLabel.text);
 
             // OK turns to the score chest: its bar fills, then the chest opens by itself.
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(result.scoreChestPanel.activeSelf);
             Assert.True(game.RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 60f));
             Assert.Equal(0, GameSave.main.freeScoreChestWaveNb);
@@ -171,7 +178,7 @@ public class EndOfMatchTests
             Assert.Equal("", game.Do("click button:Chest Close"));
 
             int saves = Saves(game);
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null && Saves(game) > saves, 10f));
             ActionResult loaded = null;
             Net.Instance.Send(1022, r => loaded = r, null, true);
@@ -192,7 +199,7 @@ public class EndOfMatchTests
         {
             BloodOut(game);
             Assert.Equal(Localization.Get("RETURNMENU"), GameResult.main.buttonLabel.text);
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 5f));
             Assert.Equal(CHEST_DRAW_STATE.IDLE, ChestManager.main.drawingState);
             Assert.Empty(EngineHost.Exceptions);
@@ -388,7 +395,7 @@ public class EndOfMatchTests
             Assert.True(ResultShown);
             Assert.Contains("Off line", game.Log);
             Assert.Equal(GameSceneUI.main.GetCurrentScore(), PlayerPrefs.GetInt("OfflineHighScore", -1));
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(game.RunUntil(() => game.Scene == "Login", 5f));
             Assert.Empty(EngineHost.Exceptions);
         }

@@ -293,6 +293,12 @@ namespace Host
             gameResult.numbers = Kit.BlankSprites("Result Digit", 10);
             gameResult.container = Kit.Make("Result Container", canvas.transform, typeof(RectTransform));
             gameResult.container.SetActive(false);
+            // OK (then back to the menu) and restart, each with its label; the result's code moves and scales them.
+            gameResult.corfirmButton = ResultButton("Result OK", gameResult.container.transform, gameResult.ButtonClick);
+            gameResult.restartButton = ResultButton("Restart", gameResult.container.transform, setting.ReloadScene);
+            gameResult.buttonCorfirm = gameResult.corfirmButton.GetComponent<RectTransform>();
+            gameResult.buttonLabel = Label("Result OK Label", gameResult.corfirmButton.transform, "");
+            gameResult.buttonLabel2 = Label("Restart Label", gameResult.restartButton.transform, "");
             FillUnder(gameResult, gameResult.container.transform);
             AddResultChest(canvas.transform);
 
@@ -432,6 +438,15 @@ namespace Host
 
             StartShowAudio audio = show.GetComponent<StartShowAudio>();
             audio.talking = new AudioClip[] { Kit.BlankClip("talking", 1f) };
+        }
+
+        // A result button: pressed as a Button; its ButtonClickAndScale (target itself, as when left empty) is what the result scales.
+        private static ButtonClickAndScale ResultButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
+        {
+            ButtonClickAndScale button = Kit.Make(name, parent, typeof(RectTransform), typeof(Button), typeof(ButtonClickAndScale)).GetComponent<ButtonClickAndScale>();
+            button.target = button.transform;
+            button.GetComponent<Button>().onClick.AddListener(onClick);
+            return button;
         }
 
         // The component's empty Text, Image, Toggle, GameObject and RectTransform fields, made under parent (a panel that
