@@ -224,7 +224,7 @@ public class EndOfMatchTests
             cn.sharesdk.unity3d.ResponseState? state = null;
             System.Collections.Hashtable shared = null;
             sdk.shareHandler = (id, s, platform, data) => { state = s; shared = data; handler(id, s, platform, data); };
-            game.Do("click GameManager.Share 22");
+            Assert.Equal("", game.Do("click button:Share WeChat"));
             Assert.Equal(cn.sharesdk.unity3d.ResponseState.Success, state);
             Assert.Equal(Application.persistentDataPath + "/Share.png", shared["imagePath"]);
             Assert.Equal((int)cn.sharesdk.unity3d.ContentType.Image, shared["type"]);

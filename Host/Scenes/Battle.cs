@@ -299,6 +299,12 @@ namespace Host
             gameResult.buttonCorfirm = gameResult.corfirmButton.GetComponent<RectTransform>();
             gameResult.buttonLabel = Label("Result OK Label", gameResult.corfirmButton.transform, "");
             gameResult.buttonLabel2 = Label("Restart Label", gameResult.restartButton.transform, "");
+            // The share panel: a button for each platform the game's accounts name, by its ShareSDK number.
+            gameResult.shareGo = Kit.Make("Share", gameResult.container.transform, typeof(RectTransform));
+            foreach ((string platform, int type) in new[] { ("Facebook", 10), ("GooglePlus", 14), ("WeChat", 22), ("QQ", 24) })
+            {
+                Kit.Add<Button>("Share " + platform, gameResult.shareGo.transform).onClick.AddListener(() => manager.Share(type));
+            }
             FillUnder(gameResult, gameResult.container.transform);
             AddResultChest(canvas.transform);
 
