@@ -41,6 +41,17 @@ public class EndOfMatchTests
         return game;
     }
 
+    // The ball rolled over each coin of the guide's stage as it comes out.
+    private static void RollOverCoins(PlayPath game)
+    {
+        foreach (GameItemPoint point in GameManager.main.itemPointList)
+        {
+            Assert.True(game.RunUntil(() => point.obj != null && point.obj.activeSelf, 1f));
+            GameManager.main.ballInformation.transform.position = point.obj.transform.position;
+            game.Frames(2);
+        }
+    }
+
     private static bool ResultShown => GameResult.main.container.activeSelf;
 
     private static int Saves(PlayPath game) => game.Actions.Count(a => a == 1021);
@@ -251,13 +262,15 @@ public class EndOfMatchTests
             tap();
             Assert.Equal(1f, Time.timeScale);
             // Each coin picked up steps on (SceneTreasure); a second after the last, the wave's targets are shown.
-            while (gm._guideIndex < 19) tap();
+            RollOverCoins(game);
+            Assert.Equal(19, gm._guideIndex);
             game.Do("wait 1.5");
             shows("GUIDE5");
             Assert.Equal(0f, Time.timeScale);
             tap(); tap(); shows("GUIDE6");
             tap(); shows("GUIDE16");
-            while (gm._guideIndex < 39) tap();
+            RollOverCoins(game);
+            Assert.Equal(39, gm._guideIndex);
             game.Do("wait 2.5");
             shows("GUIDE7");
             Assert.True(GameData.main.enemyList.Count > 0);

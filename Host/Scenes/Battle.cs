@@ -69,6 +69,12 @@ namespace Host
             Transform itemPanel = Kit.Make("Random Item Panel", null).transform;
             manager.randomItemPanel = itemPanel;
             ItemType[] itemTypes = { ItemType.Coin, ItemType.Coin, ItemType.Snowflake, ItemType.Treasure, ItemType.Coin, ItemType.Treasure };
+            if (guide)
+            {
+                // Each of the guide's two coin stages counts sixteen coins, and its coins do not come back.
+                itemTypes = new ItemType[16];
+                Array.Fill(itemTypes, ItemType.Coin);
+            }
             for (int i = 0; i < itemTypes.Length; i++)
             {
                 GameItemPoint point = Kit.Add<GameItemPoint>("Item Point " + i, itemPanel);
