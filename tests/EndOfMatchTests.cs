@@ -330,7 +330,7 @@ public class EndOfMatchTests
         }
     }
 
-    // The settings' tutorial entry plays the guide again, with the way out open and no reward at its end.
+    // The settings' tutorial entry plays the guide again, with the way out (Exit, back to the menu) open and no reward at its end.
     [Fact]
     public void TheSettingsTutorialEntryPlaysTheGuideAgainWithoutTheReward()
     {
@@ -345,6 +345,8 @@ public class EndOfMatchTests
             Assert.False(GameGrobal.guideReward);
             Assert.True(GameManager.main._exitButton.interactable);
             Assert.Equal(Localization.Get("GUIDE2"), GameManager.main._guideText.text);
+            Assert.Equal("", game.Do("click button:Exit"));
+            Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 10f));
             Assert.Empty(EngineHost.Exceptions);
         }
     }

@@ -326,6 +326,7 @@ namespace Host
                 manager._guideFrame = Kit.Make("Guide Frame", canvas.transform, typeof(RectTransform));
                 manager._guideMask = Kit.Make("Guide Mask", canvas.transform, typeof(RectTransform));
                 manager._exitButton = Kit.Add<Button>("Exit", canvas.transform);
+                manager._exitButton.onClick.AddListener(setting.BackMenu);
             }
         }
 
