@@ -30,6 +30,28 @@ public class EndOfMatchTests
         Assert.True(BallState.main.ContainState(BallStateType.Died));
     }
 
+    // A new account takes the login's guide offer: "Guide" at its first text.
+    private static PlayPath ToGuide()
+    {
+        PlayPath game = new PlayPath();
+        Assert.True(game.Register(PlayPath.NewName(), "secret1"));
+        Assert.True(game.User._guide.activeSelf);
+        game.Do("click UserManager.Guide true");
+        Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
+        return game;
+    }
+
+    // The ball rolled over each coin of the guide's stage as it comes out.
+    private static void RollOverCoins(PlayPath game)
+    {
+        foreach (GameItemPoint point in GameManager.main.itemPointList)
+        {
+            Assert.True(game.RunUntil(() => point.obj != null && point.obj.activeSelf, 1f));
+            GameManager.main.ballInformation.transform.position = point.obj.transform.position;
+            game.Frames(2);
+        }
+    }
+
     private static bool ResultShown => GameResult.main.container.activeSelf;
 
     private static int Saves(PlayPath game) => game.Actions.Count(a => a == 1021);
@@ -51,7 +73,7 @@ public class EndOfMatchTests
             Assert.Equal(stopped, GameManager.main.GameRemineTime());
 
             int saves = Saves(game);
-            game.Do("click GameSceneUI.ReviveConfirm");
+            Assert.Equal("", game.Do("click button:Revive Confirm"));
             Assert.Equal(11, GameSave.main.diamonds);
             Assert.False(GameSceneUI.main.revivePanel.activeSelf);
             Assert.Equal(100, GameManager.main.ballInformation.currentBlood);
@@ -96,11 +118,18 @@ public class EndOfMatchTests
         {
             GameSave.main.diamonds = 20;
             BloodOut(game);
-            game.Do("click GameSceneUI.ReviveCancel");
+            Assert.Equal("", game.Do("click button:Revive Cancel"));
             Assert.False(GameSceneUI.main.revivePanel.activeSelf);
             Assert.True(ResultShown);
             Assert.True(BallState.main.ContainState(BallStateType.Died));
             Assert.Equal(20, GameSave.main.diamonds);
+
+            // The result's restart plays the match again.
+            GameManager ended = GameManager.main;
+            Assert.Equal("", game.Do("click button:Restart"));
+            Assert.True(game.RunUntil(() => GameManager.main != ended && GameManager.main.ballInformation != null, 10f));
+            Assert.Equal("Demo 2", game.Scene);
+            Assert.False(ResultShown);
             Assert.Empty(EngineHost.Exceptions);
         }
     }
@@ -152,7 +181,7 @@ public class EndOfMatchTests
             Assert.Equal(Localization.Get("OK"), result.buttonLabel.text);
 
             // OK turns to the score chest: its bar fills, then the chest opens by itself.
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(result.scoreChestPanel.activeSelf);
             Assert.True(game.RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 60f));
             Assert.Equal(0, GameSave.main.freeScoreChestWaveNb);
@@ -160,7 +189,7 @@ public class EndOfMatchTests
             Assert.Equal("", game.Do("click button:Chest Close"));
 
             int saves = Saves(game);
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null && Saves(game) > saves, 10f));
             ActionResult loaded = null;
             Net.Instance.Send(1022, r => loaded = r, null, true);
@@ -181,7 +210,7 @@ public class EndOfMatchTests
         {
             BloodOut(game);
             Assert.Equal(Localization.Get("RETURNMENU"), GameResult.main.buttonLabel.text);
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 5f));
             Assert.Equal(CHEST_DRAW_STATE.IDLE, ChestManager.main.drawingState);
             Assert.Empty(EngineHost.Exceptions);
@@ -206,7 +235,7 @@ public class EndOfMatchTests
             cn.sharesdk.unity3d.ResponseState? state = null;
             System.Collections.Hashtable shared = null;
             sdk.shareHandler = (id, s, platform, data) => { state = s; shared = data; handler(id, s, platform, data); };
-            game.Do("click GameManager.Share 22");
+            Assert.Equal("", game.Do("click button:Share WeChat"));
             Assert.Equal(cn.sharesdk.unity3d.ResponseState.Success, state);
             Assert.Equal(Application.persistentDataPath + "/Share.png", shared["imagePath"]);
             Assert.Equal((int)cn.sharesdk.unity3d.ContentType.Image, shared["type"]);
@@ -218,13 +247,9 @@ public class EndOfMatchTests
     [Fact]
     public void TheGuideStepsThroughItsTextsAndItsEndPaysTheRewardInMain()
     {
-        using (PlayPath game = new PlayPath())
+        using (PlayPath game = ToGuide())
         {
-            Assert.True(game.Register(PlayPath.NewName(), "secret1"));
-            Assert.True(game.User._guide.activeSelf);
             Assert.True(GameGrobal.guideReward);
-            game.Do("click UserManager.Guide true");
-            Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
             GameManager gm = GameManager.main;
             Assert.False(gm._exitButton.interactable);
             Action<string> shows = key => Assert.Equal(Localization.Get(key), gm._guideText.text);
@@ -237,13 +262,15 @@ public class EndOfMatchTests
             tap();
             Assert.Equal(1f, Time.timeScale);
             // Each coin picked up steps on (SceneTreasure); a second after the last, the wave's targets are shown.
-            while (gm._guideIndex < 19) tap();
+            RollOverCoins(game);
+            Assert.Equal(19, gm._guideIndex);
             game.Do("wait 1.5");
             shows("GUIDE5");
             Assert.Equal(0f, Time.timeScale);
             tap(); tap(); shows("GUIDE6");
             tap(); shows("GUIDE16");
-            while (gm._guideIndex < 39) tap();
+            RollOverCoins(game);
+            Assert.Equal(39, gm._guideIndex);
             game.Do("wait 2.5");
             shows("GUIDE7");
             Assert.True(GameData.main.enemyList.Count > 0);
@@ -273,15 +300,13 @@ public class EndOfMatchTests
         }
     }
 
-    // Not touched fifteen seconds after the animals came, the guide skips the touch and goes on to the skill.
+    // Not touched fifteen seconds after the animals came, the guide skips the touch and goes on to the skill; the ball can
+    // then die there, as in any match.
     [Fact]
-    public void TheGuideSkipsTheTouchWhenNoAnimalTouchesTheBall()
+    public void TheGuideSkipsTheTouchWhenNoAnimalTouchesTheBallAndTheBallsDeathEndsInTheResult()
     {
-        using (PlayPath game = new PlayPath())
+        using (PlayPath game = ToGuide())
         {
-            Assert.True(game.Register(PlayPath.NewName(), "secret1"));
-            game.Do("click UserManager.Guide true");
-            Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
             GameManager gm = GameManager.main;
             while (gm._guideIndex < 19) game.Do("click GameManager.NextGuide");
             game.Do("wait 1.5");
@@ -294,11 +319,18 @@ public class EndOfMatchTests
             Assert.Equal(43, gm._guideIndex);
             game.Do("wait 5");
             Assert.Equal(Localization.Get("GUIDE11"), gm._guideText.text);
+
+            // After the skill, the ball's death in this first guide (entered from the login) prices the revive, then the result.
+            game.Do("click GameManager.NextGuide");
+            game.Do("wait 4");
+            game.Do("click GameManager.NextGuide");
+            BloodOut(game);
+            Assert.True(ResultShown);
             Assert.Empty(EngineHost.Exceptions);
         }
     }
 
-    // The settings' tutorial entry plays the guide again, with the way out open and no reward at its end.
+    // The settings' tutorial entry plays the guide again, with the way out (Exit, back to the menu) open and no reward at its end.
     [Fact]
     public void TheSettingsTutorialEntryPlaysTheGuideAgainWithoutTheReward()
     {
@@ -313,6 +345,8 @@ public class EndOfMatchTests
             Assert.False(GameGrobal.guideReward);
             Assert.True(GameManager.main._exitButton.interactable);
             Assert.Equal(Localization.Get("GUIDE2"), GameManager.main._guideText.text);
+            Assert.Equal("", game.Do("click button:Exit"));
+            Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 10f));
             Assert.Empty(EngineHost.Exceptions);
         }
     }
@@ -376,7 +410,7 @@ public class EndOfMatchTests
             Assert.True(ResultShown);
             Assert.Contains("Off line", game.Log);
             Assert.Equal(GameSceneUI.main.GetCurrentScore(), PlayerPrefs.GetInt("OfflineHighScore", -1));
-            game.Do("click GameResult.ButtonClick");
+            Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(game.RunUntil(() => game.Scene == "Login", 5f));
             Assert.Empty(EngineHost.Exceptions);
         }

@@ -80,6 +80,12 @@ namespace Host
             Transform itemPanel = Kit.Make("Random Item Panel", null).transform;
             manager.randomItemPanel = itemPanel;
             ItemType[] itemTypes = { ItemType.Coin, ItemType.Coin, ItemType.Snowflake, ItemType.Treasure, ItemType.Coin, ItemType.Treasure };
+            if (guide)
+            {
+                // Each of the guide's two coin stages counts sixteen coins, and its coins do not come back.
+                itemTypes = new ItemType[16];
+                Array.Fill(itemTypes, ItemType.Coin);
+            }
             for (int i = 0; i < itemTypes.Length; i++)
             {
                 GameItemPoint point = Kit.Add<GameItemPoint>("Item Point " + i, itemPanel);
@@ -121,8 +127,13 @@ namespace Host
             ui.revivePanel = Kit.Make("Revive Panel", canvas.transform, typeof(RectTransform));
             ui.revivePanel.SetActive(false);
             ui.reviveTitleLabel = Label("Revive Title", ui.revivePanel.transform, "");
-            ui.reviveCancel = Label("Revive Cancel", ui.revivePanel.transform, "");
-            ui.reviveCostLabel = Label("Revive Cost", ui.revivePanel.transform, "");
+            // Confirm shows the cost in diamonds; Cancel carries its label.
+            Button reviveConfirm = Kit.Add<Button>("Revive Confirm", ui.revivePanel.transform);
+            reviveConfirm.onClick.AddListener(ui.ReviveConfirm);
+            Button reviveCancel = Kit.Add<Button>("Revive Cancel", ui.revivePanel.transform);
+            reviveCancel.onClick.AddListener(ui.ReviveCancel);
+            ui.reviveCancel = Label("Revive Cancel Label", reviveCancel.transform, "");
+            ui.reviveCostLabel = Label("Revive Cost", reviveConfirm.transform, "");
             ui.scoreLabel = Label("Score", canvas.transform, "0");
             ui.coinLabel = Label("Coin", ui.coinPanel, "0");
 
@@ -301,6 +312,18 @@ namespace Host
             gameResult.numbers = Kit.BlankSprites("Result Digit", 10);
             gameResult.container = Kit.Make("Result Container", canvas.transform, typeof(RectTransform));
             gameResult.container.SetActive(false);
+            // OK (then back to the menu) and restart, each with its label; the result's code moves and scales them.
+            gameResult.corfirmButton = ResultButton("Result OK", gameResult.container.transform, gameResult.ButtonClick);
+            gameResult.restartButton = ResultButton("Restart", gameResult.container.transform, setting.ReloadScene);
+            gameResult.buttonCorfirm = gameResult.corfirmButton.GetComponent<RectTransform>();
+            gameResult.buttonLabel = Label("Result OK Label", gameResult.corfirmButton.transform, "");
+            gameResult.buttonLabel2 = Label("Restart Label", gameResult.restartButton.transform, "");
+            // The share panel: a button for each platform the game's accounts name, by its ShareSDK number.
+            gameResult.shareGo = Kit.Make("Share", gameResult.container.transform, typeof(RectTransform));
+            foreach ((string platform, int type) in new[] { ("Facebook", 10), ("GooglePlus", 14), ("WeChat", 22), ("QQ", 24) })
+            {
+                Kit.Add<Button>("Share " + platform, gameResult.shareGo.transform).onClick.AddListener(() => manager.Share(type));
+            }
             FillUnder(gameResult, gameResult.container.transform);
             AddResultChest(canvas.transform);
 
@@ -316,6 +339,7 @@ namespace Host
                 manager._guideFrame = Kit.Make("Guide Frame", canvas.transform, typeof(RectTransform));
                 manager._guideMask = Kit.Make("Guide Mask", canvas.transform, typeof(RectTransform));
                 manager._exitButton = Kit.Add<Button>("Exit", canvas.transform);
+                manager._exitButton.onClick.AddListener(setting.BackMenu);
             }
         }
 
@@ -441,6 +465,15 @@ namespace Host
 
             StartShowAudio audio = show.GetComponent<StartShowAudio>();
             audio.talking = new AudioClip[] { Kit.BlankClip("talking", 1f) };
+        }
+
+        // A result button: pressed as a Button; its ButtonClickAndScale (target itself, as when left empty) is what the result scales.
+        private static ButtonClickAndScale ResultButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
+        {
+            ButtonClickAndScale button = Kit.Make(name, parent, typeof(RectTransform), typeof(Button), typeof(ButtonClickAndScale)).GetComponent<ButtonClickAndScale>();
+            button.target = button.transform;
+            button.GetComponent<Button>().onClick.AddListener(onClick);
+            return button;
         }
 
         // The component's empty Text, Image, Toggle, GameObject and RectTransform fields, made under parent (a panel that
