@@ -30,17 +30,9 @@ public class BallEffect : MonoBehaviour
         invincibleInvoke.CancelInvoke();
         Singleton<BallState>.main.RemoveState(BallStateType.Invincible);
         SetParticleActive(false);
-        HealthManager health = Singleton<HealthManager>.main;
-        if (health != null)
-        {
-            health.InterruptSkill();
-        }
+        Singleton<HealthManager>.main.InterruptSkill();
         // As every other skill's end does, the end of invincibility starts the skill buttons cooling again.
-        BallSkillManager skills = Singleton<BallSkillManager>.main;
-        if (skills != null)
-        {
-            skills.StartCooling(true);
-        }
+        Singleton<BallSkillManager>.main.StartCooling(true);
     }
 
     public void InvincibleDurationPause()
@@ -50,10 +42,6 @@ public class BallEffect : MonoBehaviour
 
     void SetParticleActive(bool active)
     {
-        GameObject particle = Singleton<GameManager>.main.ballInvincibleParticle;
-        if (particle != null)
-        {
-            particle.SetActive(active);
-        }
+        Singleton<GameManager>.main.ballInvincibleParticle.SetActive(active);
     }
 }

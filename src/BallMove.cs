@@ -22,7 +22,7 @@ public class BallMove : MonoBehaviour, DoTimeEvent
     protected float _timeScale = 1f;
     private Vector3 _pauseVelocity;
 
-    protected virtual void Awake()
+    void Awake()
     {
         _rigidbody = GetComponent<Rigidbody>();
     }
@@ -30,15 +30,6 @@ public class BallMove : MonoBehaviour, DoTimeEvent
     void Start()
     {
         Singleton<GameManager>.main.AddBallTimeEvent<BallMove>(this);
-    }
-
-    void OnDestroy()
-    {
-        GameManager gameManager = Singleton<GameManager>.instance;
-        if (gameManager != null)
-        {
-            gameManager.RemoveBallTimeEvent<BallMove>(this);
-        }
     }
 
     void FixedUpdate()

@@ -3,20 +3,14 @@
  * first button that asks GetActive takes the group and gets true; the others get false until
  * ActiveAllButton frees the group again.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
 public class FB_ButtonGroup : MonoBehaviour
 {
-    private List<FB_Button> buttons = new List<FB_Button>();
     private FB_Button lastActiveButton;
 
     public void Add(FB_Button button)
     {
-        if (!buttons.Contains(button))
-        {
-            buttons.Add(button);
-        }
     }
 
     public bool GetActive(FB_Button button)

@@ -10,9 +10,6 @@ public class ShowBossName : Singleton<ShowBossName>
 
     public void ShowBossUI(int index, bool show)
     {
-        if (index >= 0 && index < bossNames.Length)
-        {
-            bossNames[index].SetActive(show);
-        }
+        bossNames[index].SetActive(show);
     }
 }
