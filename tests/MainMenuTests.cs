@@ -373,6 +373,12 @@ public class MainMenuTests
             Assert.True(game.RunUntil(() => EngineHost.ActiveScene == "Demo 2" && BallBuff.main != null, 10f));
             Assert.Equal(Data.main.propsList[0].function, BallBuff.main.roundTimeAdd);
             Assert.Equal(1f, BallBuff.main.addtiveCoin);
+
+            // The battle used the prop up: back in the menu its card offers it again.
+            Assert.Equal(new[] { 0, 0 }, Save.itemsPurchase);
+            game.Do("click GameSetting.BackMenu");
+            Assert.True(game.RunUntil(() => game.Scene == "Main" && UnityEngine.Object.FindObjectOfType<BuffItem>() != null, 20f));
+            Assert.True(Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0).buyPanel.activeSelf);
         }
     }
 
