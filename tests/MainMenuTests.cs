@@ -275,24 +275,25 @@ public class MainMenuTests
             game.Do("click OptionsManager.Select 3");
             Assert.Equal(1, SkillItemContainer.main.newNB);
             Assert.True(OptionsManager.main.optionInfos[(int)BarType.Skill].newTip.activeSelf);
-            int card = IndexOf<SkillItem>(s => s.skill.id == 4);
             Assert.Equal(SkillItem.SKILL_STATE.READY_TO_UNLOCK, Item<SkillItem>(s => s.skill.id == 4).skillState);
 
             int saves = Saves(game);
-            game.Do("click SkillItem#" + card + ".ButtonClick");
+            Assert.Equal("", game.Do("click button:Skill Button"));
             Settle(game);
             Assert.Equal(1, Save.skillsLevel[4]);
             Assert.Equal(25, Save.shardsNumber[29]);
             Assert.Equal(1, SkillItemContainer.main.newNB);
 
-            game.Do("click SkillItem#" + card + ".ButtonClick");
+            game.Do("click button:Skill Button");
             Assert.Equal(2, Save.skillsLevel[4]);
             Assert.Equal(5, Save.shardsNumber[29]);
             Assert.Equal(0, SkillItemContainer.main.newNB);
             Assert.False(OptionsManager.main.optionInfos[(int)BarType.Skill].newTip.activeSelf);
             Assert.Equal("5/40", Item<SkillItem>(s => s.skill.id == 4).progressLabel.text);
 
-            game.Do("click SkillItem#" + card + ".ButtonClick");
+            // Short of shards the card shows its progress, with no button and no "upgrade" label.
+            Assert.Contains("no live button", game.Do("click button:Skill Button"));
+            Assert.DoesNotContain(Localization.Get("UPGRADE"), game.Do("show"));
             Assert.Equal(2, Save.skillsLevel[4]);
             Assert.Equal(5, Save.shardsNumber[29]);
 
@@ -318,12 +319,12 @@ public class MainMenuTests
             Assert.Equal(2, OrnamentItemContainer.main.newNB);
 
             int saves = Saves(game);
-            int ball = IndexOf<OrnamentItem>(o => o.skinType == SKIN_TYPE.Ball && o.transform.GetSiblingIndex() == 6);
-            game.Do("click OrnamentItem#" + ball + ".ButtonClick");
+            OrnamentItem ball = Item<OrnamentItem>(o => o.skinType == SKIN_TYPE.Ball && o.transform.GetSiblingIndex() == 6);
+            ball.mainButton.onClick.Invoke();
             Settle(game);
             Assert.Equal(1, Save.ballSkinUnlocked[6]);
-            Assert.Equal(OrnamentItem.SKIN_STATE.UNLOCKED, Item<OrnamentItem>(o => o.skinType == SKIN_TYPE.Ball && o.transform.GetSiblingIndex() == 6).skinState);
-            game.Do("click OrnamentItem#" + ball + ".ButtonClick");
+            Assert.Equal(OrnamentItem.SKIN_STATE.UNLOCKED, ball.skinState);
+            ball.mainButton.onClick.Invoke();
             Settle(game);
             Assert.Equal(6, Save.ballSkinEquipped);
             Assert.Equal(OrnamentItem.SKIN_STATE.UNLOCKED, OrnamentItemContainer.main.ballRectTran.GetChild(0).GetComponent<OrnamentItem>().skinState);
@@ -353,15 +354,14 @@ public class MainMenuTests
         {
             Save.gold = 1000;
             int saves = Saves(game);
-            int time = IndexOf<BuffItem>(b => b.transform.GetSiblingIndex() == 0);
-            int coin = IndexOf<BuffItem>(b => b.transform.GetSiblingIndex() == 1);
-            game.Do("click BuffItem#" + time + ".BarClick");
+            BuffItem time = Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0);
+            time.button.onClick.Invoke();
             Assert.Equal(500, Save.gold);
             Assert.Equal(new[] { 1, 0 }, Save.itemsPurchase);
-            Assert.True(Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0).usePanel.activeSelf);
+            Assert.True(time.usePanel.activeSelf);
             Assert.Equal(500, Save.questProgress[QUEST_TYPE.USE_MONEY]);
 
-            game.Do("click BuffItem#" + coin + ".BarClick");
+            Item<BuffItem>(b => b.transform.GetSiblingIndex() == 1).button.onClick.Invoke();
             Assert.Equal(Localization.Get("NOT_ENOUGH_GOLD"), Tip);
             Assert.Equal(new[] { 1, 0 }, Save.itemsPurchase);
             Assert.Equal(500, Save.gold);

@@ -39,9 +39,27 @@ namespace Host
             });
             rankingRow = UiPrefab("Game Ranking Item", go => go.AddComponent<RankingItem>().rankIconSprite = Kit.BlankSprites("Rank Icon", 3));
             SpawnPool.RegisterPrefab("Game Ranking Item", rankingRow.transform);
-            SpawnPool.RegisterPrefab("Game Skill Item", UiPrefab("Game Skill Item", go => go.AddComponent<SkillItem>()).transform);
-            SpawnPool.RegisterPrefab("Game Ornament Item", UiPrefab("Game Ornament Item", go => go.AddComponent<OrnamentItem>()).transform);
-            SpawnPool.RegisterPrefab("Game Buff Item", UiPrefab("Game Buff Item", go => go.AddComponent<BuffItem>()).transform);
+            // The cards' buttons call their own card; the skill card's labels sit in the groups that RefreshInfo shows and hides.
+            SpawnPool.RegisterPrefab("Game Skill Item", UiPrefab("Game Skill Item", go =>
+            {
+                SkillItem card = go.AddComponent<SkillItem>();
+                card.buttonDisplay = Make("Skill Buttons", go.transform);
+                card.mainButton = Button(Make("Skill Button", card.buttonDisplay.transform), card.ButtonClick);
+                card.buttonLabel = Label("Skill Button Label", card.mainButton.transform, "");
+                card.progressDisplay = Make("Skill Progress", go.transform);
+                card.progressLabel = Label("Skill Progress Label", card.progressDisplay.transform, "");
+            }).transform);
+            SpawnPool.RegisterPrefab("Game Ornament Item", UiPrefab("Game Ornament Item", go =>
+            {
+                OrnamentItem card = go.AddComponent<OrnamentItem>();
+                card.buttonDisplay = Make("Skin Buttons", go.transform);
+                card.mainButton = Button(Make("Skin Button", card.buttonDisplay.transform), card.ButtonClick);
+            }).transform);
+            SpawnPool.RegisterPrefab("Game Buff Item", UiPrefab("Game Buff Item", go =>
+            {
+                BuffItem card = go.AddComponent<BuffItem>();
+                card.button = Button(Make("Prop Button", go.transform), card.BarClick);
+            }).transform);
             Kit.Scene("Main", Build);
         }
 
