@@ -184,7 +184,7 @@ public class LoginTests
             game.Frames(2);
             Assert.Equal(new[] { 1000, 1001, 1003, 1022, 1021 }, After(game, 1));
             string guest = GameSave.main.userName;
-            Assert.StartsWith("Guest", guest);
+            Assert.Contains("游客", guest);
             // A guest account has no old password to give.
             Assert.Equal(0, GameSave.main.isRegistered);
             Assert.False(game.User.OldPasswordInputField.interactable);
@@ -320,7 +320,7 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath())
         {
-            Ready(game);
+            string taken = RegisteredThenRestarted(game);
             game.Do("click UserManager.DeviceRegister");
             Assert.True(game.RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
             game.Do("click UserManager.Guide false");
@@ -329,9 +329,9 @@ public class LoginTests
             game.Do("click button:Bind Button");
             Assert.True(game.User.BindGameObject.activeSelf);
 
-            // A name in use (the guest's own) is refused.
+            // A name in use is refused.
             int before = game.Actions.Count;
-            game.Do("type UserManager.BindPidInputField " + GameSave.main.userName);
+            game.Do("type UserManager.BindPidInputField " + taken);
             game.Do("type UserManager.BindPasswordInputField secret1");
             game.Do("type UserManager.BindConfirmPasswordInputField secret1");
             game.Do("click UserManager.Bind");

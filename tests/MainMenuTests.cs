@@ -518,11 +518,15 @@ public class MainMenuTests
     [Fact]
     public void AGuestNameIsRenamedForFree()
     {
-        using (PlayPath game = ToMain())
+        using (PlayPath game = new PlayPath())
         {
-            Save.userName = "游客1";
-            SceneManager.LoadScene("Main");
-            Assert.True(game.RunUntil(() => ChangeNameIcon.main != null && ChangeNameIcon.main.renamePriceText.text == "0", 3f));
+            // A guest account, as "play as a guest" makes it, brought to "Main".
+            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            game.Do("click UserManager.DeviceRegister");
+            Assert.True(game.RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
+            game.Do("click UserManager.Guide false");
+            Assert.True(game.RunUntil(() => ChangeNameIcon.main != null, 60f));
+            Assert.Equal("0", ChangeNameIcon.main.renamePriceText.text);
             game.Do("type ChangeNameIcon.renameInputField Snow");
             game.Do("click ChangeNameIcon.Rename");
             Assert.Equal("Snow", Save.userName);
