@@ -12,9 +12,10 @@ public class MainMenuTests
     // The server's clock for these tests: 18:00, six hours before the day turns.
     private static readonly DateTime Evening = new DateTime(2030, 3, 14, 18, 0, 0, DateTimeKind.Utc);
 
-    private static PlayPath ToMain()
+    // setup may change the server further before it starts.
+    private static PlayPath ToMain(Action<Server.GameServer> setup = null)
     {
-        PlayPath game = new PlayPath(server => server.FixedDate = Evening);
+        PlayPath game = new PlayPath(server => { server.FixedDate = Evening; setup?.Invoke(server); });
         Assert.True(game.GoToMain());
         // The free chests read the server's time once the menu starts.
         Assert.True(game.RunUntil(() => FreeChestsMenu.main.getTimeSuccess, 10f));
@@ -416,18 +417,10 @@ public class MainMenuTests
     [Fact]
     public void TheRankingIsFilledInScoreOrderWithThePlayersRank()
     {
-        using (PlayPath game = ToMain())
+        // Two other accounts' best scores, kept by the server.
+        using (PlayPath game = ToMain(server => System.IO.File.WriteAllText(server.StoreFile,
+            "{'Ranking': [{'Id': -1, 'UserName': 'alice', 'Score': 900}, {'Id': -2, 'UserName': 'bob', 'Score': 100}]}")))
         {
-            foreach (var other in new[] { ("alice", 900), ("bob", 100) })
-            {
-                ActionParam param = new ActionParam();
-                param["UserName"] = other.Item1;
-                param["Score"] = other.Item2;
-                param["Head"] = 1;
-                bool done = false;
-                Net.Instance.Send(1020, r => done = true, param, true);
-                Assert.True(game.RunUntil(() => done, 5f));
-            }
             Save.highScore = 500;
             int answered = game.Actions.Count;
 
@@ -440,6 +433,15 @@ public class MainMenuTests
             Assert.Equal(new[] { "900", "500", "100" }, ranking.tranList.Select(t => t.GetComponent<RankingItem>().scoreLabel.text).ToArray());
             Assert.Equal(Save.userName, ranking.myRankingItem.nameLabel.text);
             Assert.Same(ranking.myRankingItem.rankIconSprite[1], ranking.myRankingItem.rankIcon.sprite);
+
+            // Renamed, the player keeps one line, under the new name.
+            Save.diamonds = 20;
+            game.Do("click button:Rename Button");
+            game.Do("type ChangeNameIcon.renameInputField Rena");
+            game.Do("click button:Rename Ok");
+            Assert.True(game.RunUntil(() => ranking.myRankingItem.nameLabel.text == "Rena", 5f));
+            game.Frames(2);
+            Assert.Equal(new[] { "alice", "Rena", "bob" }, ranking.tranList.Select(t => t.GetComponent<RankingItem>().nameLabel.text).ToArray());
         }
     }
 

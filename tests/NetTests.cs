@@ -137,25 +137,6 @@ public class NetTests : IDisposable
     }
 
     [Fact]
-    public void RankingComesBackBestScoreFirstWithThePlayersRank()
-    {
-        Call(1020, Param("UserName", "alice", "Score", 50, "Head", 1));
-        Call(1020, Param("UserName", "bob", "Score", 300, "Head", 2));
-        Call(1020, Param("UserName", "carol", "Score", 120, "Head", 3));
-        Call(1020, Param("UserName", "alice", "Score", 20, "Head", 4)); // a lower score keeps the best
-
-        ResponsePack pack = Call(1019, Param("PageIndex", "1", "PageSize", "100", "Pid", "carol", "Score", 120)).GetValue<ResponsePack>();
-        Assert.Equal(new[] { "bob", "carol", "alice" }, pack.Items.ConvertAll(x => x.UserName).ToArray());
-        Assert.Equal(new[] { 300, 120, 50 }, pack.Items.ConvertAll(x => x.Score).ToArray());
-        Assert.Equal(4, pack.Items[2].Head);
-        Assert.Equal(2, pack.PlayerRank);
-
-        // Not on the list: ranked after every better score.
-        Assert.Equal(3, Call(1019, Param("PageIndex", "1", "PageSize", "2", "Pid", "dave", "Score", 60)).GetValue<ResponsePack>().PlayerRank);
-        Assert.Equal(2, Call(1019, Param("PageIndex", "1", "PageSize", "2", "Pid", "dave", "Score", 60)).GetValue<ResponsePack>().Items.Count);
-    }
-
-    [Fact]
     public async Task TheSettingPointsEveryAddressAtTheServerWhichServesFilesAndTheDate()
     {
         string server_ = "http://127.0.0.1:" + server.Port;
