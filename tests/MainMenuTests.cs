@@ -239,6 +239,7 @@ public class MainMenuTests
             Assert.Equal(2, Save.VIPLevel);
             Assert.Equal("VIP.2", Shown("VIP Level"));
             Assert.True(MainVIP.main.tipObj.activeSelf);
+            Assert.EndsWith("VIP1", Shown("VIP Reward Text"));
 
             game.Do("click MainVIP.OpenVIP");
             game.Do("wait 1");
