@@ -267,6 +267,9 @@ public class LoginTests
             Assert.Equal(new[] { 1011, 1012, 1003, 1022, 1021 }, After(game, 1));
             Assert.Equal(name, GameSave.main.userName);
             Assert.Equal(2, GameSave.main.isRegistered);
+            // Skipping the guide leaves the login screens, the form with them.
+            game.Do("click button:GuideSkipButton");
+            Assert.False(game.User.RetailIdRegisterGameObject.activeInHierarchy);
 
             game.Start();
             Ready(game);

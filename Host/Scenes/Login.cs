@@ -123,7 +123,8 @@ namespace Host
             um.FastLoginGameObject = LoginKit.Panel("FastLoginPanel", root, false).gameObject;
             um.SelectGameObject = LoginKit.Panel("SelectPanel", root, false).gameObject;
 
-            Transform retail = LoginKit.Panel("RetailIdRegisterPanel", root, false);
+            // The retail-id form belongs to the login backdrop too (see the guide offers below): Guide() hides it with it.
+            Transform retail = LoginKit.Panel("RetailIdRegisterPanel", um.BgGameObject.transform, false);
             um.RetailIdRegisterGameObject = retail.gameObject;
             um.RetailIdRegisterPidInputField = LoginKit.Input("RetailIdRegisterPidInputField", retail);
             LoginKit.Button("RetailIdRegisterButton", retail, out unused, um.RetailIdRegister);
