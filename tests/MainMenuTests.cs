@@ -12,9 +12,10 @@ public class MainMenuTests
     // The server's clock for these tests: 18:00, six hours before the day turns.
     private static readonly DateTime Evening = new DateTime(2030, 3, 14, 18, 0, 0, DateTimeKind.Utc);
 
-    private static PlayPath ToMain()
+    // setup may change the server further before it starts.
+    private static PlayPath ToMain(Action<Server.GameServer> setup = null)
     {
-        PlayPath game = new PlayPath(server => server.FixedDate = Evening);
+        PlayPath game = new PlayPath(server => { server.FixedDate = Evening; setup?.Invoke(server); });
         Assert.True(game.GoToMain());
         // The free chests read the server's time once the menu starts.
         Assert.True(game.RunUntil(() => FreeChestsMenu.main.getTimeSuccess, 10f));
@@ -238,6 +239,7 @@ public class MainMenuTests
             Assert.Equal(2, Save.VIPLevel);
             Assert.Equal("VIP.2", Shown("VIP Level"));
             Assert.True(MainVIP.main.tipObj.activeSelf);
+            Assert.EndsWith("VIP1", Shown("VIP Reward Text"));
 
             game.Do("click MainVIP.OpenVIP");
             game.Do("wait 1");
@@ -275,24 +277,25 @@ public class MainMenuTests
             game.Do("click OptionsManager.Select 3");
             Assert.Equal(1, SkillItemContainer.main.newNB);
             Assert.True(OptionsManager.main.optionInfos[(int)BarType.Skill].newTip.activeSelf);
-            int card = IndexOf<SkillItem>(s => s.skill.id == 4);
             Assert.Equal(SkillItem.SKILL_STATE.READY_TO_UNLOCK, Item<SkillItem>(s => s.skill.id == 4).skillState);
 
             int saves = Saves(game);
-            game.Do("click SkillItem#" + card + ".ButtonClick");
+            Assert.Equal("", game.Do("click button:Skill Button"));
             Settle(game);
             Assert.Equal(1, Save.skillsLevel[4]);
             Assert.Equal(25, Save.shardsNumber[29]);
             Assert.Equal(1, SkillItemContainer.main.newNB);
 
-            game.Do("click SkillItem#" + card + ".ButtonClick");
+            game.Do("click button:Skill Button");
             Assert.Equal(2, Save.skillsLevel[4]);
             Assert.Equal(5, Save.shardsNumber[29]);
             Assert.Equal(0, SkillItemContainer.main.newNB);
             Assert.False(OptionsManager.main.optionInfos[(int)BarType.Skill].newTip.activeSelf);
             Assert.Equal("5/40", Item<SkillItem>(s => s.skill.id == 4).progressLabel.text);
 
-            game.Do("click SkillItem#" + card + ".ButtonClick");
+            // Short of shards the card shows its progress, with no button and no "upgrade" label.
+            Assert.Contains("no live button", game.Do("click button:Skill Button"));
+            Assert.DoesNotContain(Localization.Get("UPGRADE"), game.Do("show"));
             Assert.Equal(2, Save.skillsLevel[4]);
             Assert.Equal(5, Save.shardsNumber[29]);
 
@@ -318,12 +321,12 @@ public class MainMenuTests
             Assert.Equal(2, OrnamentItemContainer.main.newNB);
 
             int saves = Saves(game);
-            int ball = IndexOf<OrnamentItem>(o => o.skinType == SKIN_TYPE.Ball && o.transform.GetSiblingIndex() == 6);
-            game.Do("click OrnamentItem#" + ball + ".ButtonClick");
+            OrnamentItem ball = Item<OrnamentItem>(o => o.skinType == SKIN_TYPE.Ball && o.transform.GetSiblingIndex() == 6);
+            ball.mainButton.onClick.Invoke();
             Settle(game);
             Assert.Equal(1, Save.ballSkinUnlocked[6]);
-            Assert.Equal(OrnamentItem.SKIN_STATE.UNLOCKED, Item<OrnamentItem>(o => o.skinType == SKIN_TYPE.Ball && o.transform.GetSiblingIndex() == 6).skinState);
-            game.Do("click OrnamentItem#" + ball + ".ButtonClick");
+            Assert.Equal(OrnamentItem.SKIN_STATE.UNLOCKED, ball.skinState);
+            ball.mainButton.onClick.Invoke();
             Settle(game);
             Assert.Equal(6, Save.ballSkinEquipped);
             Assert.Equal(OrnamentItem.SKIN_STATE.UNLOCKED, OrnamentItemContainer.main.ballRectTran.GetChild(0).GetComponent<OrnamentItem>().skinState);
@@ -353,15 +356,14 @@ public class MainMenuTests
         {
             Save.gold = 1000;
             int saves = Saves(game);
-            int time = IndexOf<BuffItem>(b => b.transform.GetSiblingIndex() == 0);
-            int coin = IndexOf<BuffItem>(b => b.transform.GetSiblingIndex() == 1);
-            game.Do("click BuffItem#" + time + ".BarClick");
+            BuffItem time = Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0);
+            time.button.onClick.Invoke();
             Assert.Equal(500, Save.gold);
             Assert.Equal(new[] { 1, 0 }, Save.itemsPurchase);
-            Assert.True(Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0).usePanel.activeSelf);
+            Assert.True(time.usePanel.activeSelf);
             Assert.Equal(500, Save.questProgress[QUEST_TYPE.USE_MONEY]);
 
-            game.Do("click BuffItem#" + coin + ".BarClick");
+            Item<BuffItem>(b => b.transform.GetSiblingIndex() == 1).button.onClick.Invoke();
             Assert.Equal(Localization.Get("NOT_ENOUGH_GOLD"), Tip);
             Assert.Equal(new[] { 1, 0 }, Save.itemsPurchase);
             Assert.Equal(500, Save.gold);
@@ -373,6 +375,12 @@ public class MainMenuTests
             Assert.True(game.RunUntil(() => EngineHost.ActiveScene == "Demo 2" && BallBuff.main != null, 10f));
             Assert.Equal(Data.main.propsList[0].function, BallBuff.main.roundTimeAdd);
             Assert.Equal(1f, BallBuff.main.addtiveCoin);
+
+            // The battle used the prop up: back in the menu its card offers it again.
+            Assert.Equal(new[] { 0, 0 }, Save.itemsPurchase);
+            game.Do("click GameSetting.BackMenu");
+            Assert.True(game.RunUntil(() => game.Scene == "Main" && UnityEngine.Object.FindObjectOfType<BuffItem>() != null, 20f));
+            Assert.True(Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0).buyPanel.activeSelf);
         }
     }
 
@@ -410,18 +418,10 @@ public class MainMenuTests
     [Fact]
     public void TheRankingIsFilledInScoreOrderWithThePlayersRank()
     {
-        using (PlayPath game = ToMain())
+        // Two other accounts' best scores, kept by the server.
+        using (PlayPath game = ToMain(server => System.IO.File.WriteAllText(server.StoreFile,
+            "{'Ranking': [{'Id': -1, 'UserName': 'alice', 'Score': 900}, {'Id': -2, 'UserName': 'bob', 'Score': 100}]}")))
         {
-            foreach (var other in new[] { ("alice", 900), ("bob", 100) })
-            {
-                ActionParam param = new ActionParam();
-                param["UserName"] = other.Item1;
-                param["Score"] = other.Item2;
-                param["Head"] = 1;
-                bool done = false;
-                Net.Instance.Send(1020, r => done = true, param, true);
-                Assert.True(game.RunUntil(() => done, 5f));
-            }
             Save.highScore = 500;
             int answered = game.Actions.Count;
 
@@ -434,6 +434,15 @@ public class MainMenuTests
             Assert.Equal(new[] { "900", "500", "100" }, ranking.tranList.Select(t => t.GetComponent<RankingItem>().scoreLabel.text).ToArray());
             Assert.Equal(Save.userName, ranking.myRankingItem.nameLabel.text);
             Assert.Same(ranking.myRankingItem.rankIconSprite[1], ranking.myRankingItem.rankIcon.sprite);
+
+            // Renamed, the player keeps one line, under the new name.
+            Save.diamonds = 20;
+            game.Do("click button:Rename Button");
+            game.Do("type ChangeNameIcon.renameInputField Rena");
+            game.Do("click button:Rename Ok");
+            Assert.True(game.RunUntil(() => ranking.myRankingItem.nameLabel.text == "Rena", 5f));
+            game.Frames(2);
+            Assert.Equal(new[] { "alice", "Rena", "bob" }, ranking.tranList.Select(t => t.GetComponent<RankingItem>().nameLabel.text).ToArray());
         }
     }
 
@@ -512,11 +521,15 @@ public class MainMenuTests
     [Fact]
     public void AGuestNameIsRenamedForFree()
     {
-        using (PlayPath game = ToMain())
+        using (PlayPath game = new PlayPath())
         {
-            Save.userName = "游客1";
-            SceneManager.LoadScene("Main");
-            Assert.True(game.RunUntil(() => ChangeNameIcon.main != null && ChangeNameIcon.main.renamePriceText.text == "0", 3f));
+            // A guest account, as "play as a guest" makes it, brought to "Main".
+            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            game.Do("click UserManager.DeviceRegister");
+            Assert.True(game.RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
+            game.Do("click UserManager.Guide false");
+            Assert.True(game.RunUntil(() => ChangeNameIcon.main != null, 60f));
+            Assert.Equal("0", ChangeNameIcon.main.renamePriceText.text);
             game.Do("type ChangeNameIcon.renameInputField Snow");
             game.Do("click ChangeNameIcon.Rename");
             Assert.Equal("Snow", Save.userName);
