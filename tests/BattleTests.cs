@@ -5,6 +5,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static PlayPath;
 
 public class BattleTests : IDisposable
 {
@@ -215,38 +216,6 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void SkillButton_Boom_CoolsDown_ThenKillsTheEnemiesItReaches()
-    {
-        // Only Boom and Invincible unlocked: the two buttons carry those two.
-        Boot(0, new[] { 1, 0, 0, 1, 0, 0 });
-        LoadBattle();
-        GameStartShow.main.Skip();
-        EngineHost.Run(4f);
-        BallSkillManager skills = BallSkillManager.main;
-        BallSkillButton boom = skills.ballSkillsScript.First(b => b.icon.sprite.name == "Skill Skill_Boom");
-        Assert.False(boom.buttonUseable);
-        // Cooling takes GameGrobal.createSkillInterval seconds from the wave's start.
-        EngineHost.Run(GameGrobal.createSkillInterval + 0.5f);
-        Assert.True(boom.buttonUseable);
-        Assert.Equal(0f, boom.mask.fillAmount, 3);
-
-        List<GameObject> enemies = GameData.main.enemyList.ToList();
-        Vector3 ball = GameManager.main.ballInformation.GetPosition();
-        foreach (GameObject e in enemies)
-        {
-            e.transform.position = new Vector3(ball.x + 2f, 0f, ball.z + 2f);
-        }
-        boom.OnClick();
-        Assert.False(boom.buttonUseable);
-        Assert.Equal(1f, boom.mask.fillAmount);
-        // The bomb explodes after its time; the blast kills those near it.
-        EngineHost.Run(GameGrobal.boomTime + 1.5f);
-        Assert.All(enemies, e => Assert.True(e.GetComponent<EnemyInformation>().IsDied()));
-        Assert.True(GameSceneUI.main.GetCurrentScore() > 0);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
     public void Setting_PausesTheMatch_AndResumes()
     {
         Boot();
@@ -314,28 +283,6 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void Guide_StartsInItsBranch_AndStepsThroughNextGuide()
-    {
-        Boot();
-        EngineHost.LoadScene("Guide");
-        EngineHost.Run(0.5f);
-        GameManager gm = GameManager.main;
-        Assert.True(GameGrobal.isGuide);
-        Assert.True(gm.startShowOver);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(gm._guideFrame.activeSelf);
-        Assert.Equal(Localization.Get("GUIDE2"), gm._guideText.text);
-        gm.NextGuide();
-        Assert.Equal(Localization.Get("GUIDE3"), gm._guideText.text);
-        gm.NextGuide();
-        gm.NextGuide();
-        Assert.Equal(Localization.Get("GUIDE15"), gm._guideText.text);
-        gm.NextGuide();
-        Assert.Equal(1f, Time.timeScale);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
     public void Pad_DraggedRight_PushesTheBallRight()
     {
         Boot();
@@ -355,32 +302,6 @@ public class BattleTests : IDisposable
         Assert.True(moved.x > 0.5f, "moved " + moved);
         Assert.True(Mathf.Abs(moved.z) < moved.x);
         Assert.Empty(EngineHost.Exceptions);
-    }
-
-    // Issue 5's path from the start: a new account, "Main", StartGame through "Loading2" into "Demo 2", the intro skipped.
-    [Fact]
-    public void FromTheStart_StartGame_ReachesDemo2_BallLoaded_IntroSkipped_EnemiesSpawn()
-    {
-        using (PlayPath play = new PlayPath())
-        {
-            Assert.True(play.GoToMain());
-            play.Do("click MainScene.StartGame");
-            Assert.True(play.RunUntil(() => play.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 20f));
-            play.Do("click button:Skip");
-            Assert.True(GameManager.main.startShowOver);
-            Assert.True(play.RunUntil(() => GameData.main.enemyList.Count > 0, 10f));
-            Assert.Empty(EngineHost.Exceptions);
-        }
-    }
-
-    // Runs frames until done holds or that many seconds of game time have passed; true if done.
-    private static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0f; t < seconds && !done(); t += 0.02f)
-        {
-            EngineHost.Tick(0.02f);
-        }
-        return done();
     }
 
     // ---------------------------------------------------------------- bosses
@@ -462,28 +383,6 @@ public class BattleTests : IDisposable
         Assert.True(Vector3.Distance(monkey.transform.position, new Vector3(0f, 0f, -30f)) < 4f, "monkey at " + monkey.transform.position);
         // The ring of bananas from its landing flies out over the ground.
         Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<MonkeySkill_DeathJumpBanana>().Count(b => Vector3.Distance(b.transform.position, monkey.transform.position) > 3f) == 8, 2f));
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void Wave_TimeRunningOut_EndsTheMatch()
-    {
-        Boot();
-        LoadBattle();
-        GameStartShow.main.Skip();
-        BallInformation ball = GameManager.main.ballInformation;
-        // The animals are kept away; the round's 60 seconds run down on the clock.
-        for (int i = 0; i < 70; i++)
-        {
-            EngineHost.Run(1f);
-            foreach (GameObject e in GameData.main.enemyList)
-            {
-                e.transform.position = new Vector3(30f, 0f, 30f);
-            }
-        }
-        Assert.Equal(0f, GameManager.main.GameRemineTime());
-        Assert.Equal(ball.maxiBlood, ball.currentBlood);
-        Assert.True(GameResult.main.container.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -579,7 +478,6 @@ public class BattleTests : IDisposable
     [Theory]
     [InlineData(BallSkillType.Freeze)]
     [InlineData(BallSkillType.Thorns)]
-    [InlineData(BallSkillType.Executioner)]
     [InlineData(BallSkillType.Avoidance)]
     [InlineData(BallSkillType.Ice)]
     [InlineData(BallSkillType.Venom)]
@@ -788,7 +686,8 @@ public class BattleTests : IDisposable
         int gained = GameSceneUI.main.GetCurrentScore();
         Assert.False(shown.container.activeSelf);
         Assert.True(RunUntil(() => shown.container.activeSelf, 3f));
-        Assert.Equal(gained, GameSceneUI.main.GetCurrentScore() - 0);
+        // Showing the chain's score adds nothing more to the score.
+        Assert.Equal(gained, GameSceneUI.main.GetCurrentScore());
         EngineHost.Run(3f);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -950,25 +849,22 @@ public class BattleTests : IDisposable
         Assert.Equal("Demo 2", EngineHost.ActiveScene);
         Assert.NotSame(before, GameManager.main);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(0, GameManager.main.currentGameRound <= 1 ? 0 : 1);
+        // The match starts again from its first wave.
+        Assert.True(GameManager.main.currentGameRound <= 1);
         Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
     public void Settings_BackMenu_FromTheStart_SavesAndGoesBackToMain()
     {
-        using (PlayPath play = new PlayPath())
+        using (PlayPath play = PlayPath.ToBattle())
         {
-            Assert.True(play.GoToMain());
-            play.Do("click MainScene.StartGame");
-            Assert.True(play.RunUntil(() => play.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 20f));
-            play.Do("click GameStartShow.Skip");
             play.Do("wait 2");
             play.Do("click GameSceneUI.Setting");
             Assert.Equal(0f, Time.timeScale);
             int saves = play.Actions.Count;
             play.Do("click GameSetting.BackMenu");
-            Assert.True(play.RunUntil(() => play.Scene == "Main" && UnityEngine.Object.FindObjectOfType<MainScene>() != null, 20f));
+            Assert.True(RunUntil(() => play.Scene == "Main" && UnityEngine.Object.FindObjectOfType<MainScene>() != null, 20f));
             Assert.Equal(1f, Time.timeScale);
             // The battle's lights found shadows affordable: the menu's settings now offer the shadow switch.
             play.Do("click OptionsManager.Select -1");

@@ -3,23 +3,12 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayPath;
 
 // The end-of-match jobs from the start against the server stand-in: game over and the revive, the result and its score
 // chest, the share, the tutorial and offline play, through the game's own handlers as a player reaches them.
 public class EndOfMatchTests
 {
-    // A new account brought to "Main", StartGame into "Demo 2", the intro skipped, the first animals out.
-    private static PlayPath ToBattle()
-    {
-        PlayPath game = new PlayPath();
-        Assert.True(game.GoToMain());
-        game.Do("click MainScene.StartGame");
-        Assert.True(game.RunUntil(() => game.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 20f));
-        game.Do("click GameStartShow.Skip");
-        Assert.True(game.RunUntil(() => GameData.main.enemyList.Count > 0, 10f));
-        return game;
-    }
-
     // The ball loses all its blood, as from an animal's hit (a second after the last hit: a hit costs blood once a second).
     private static void BloodOut(PlayPath game)
     {
@@ -37,7 +26,7 @@ public class EndOfMatchTests
         Assert.True(game.Register(PlayPath.NewName(), "secret1"));
         Assert.True(game.User._guide.activeSelf);
         game.Do("click UserManager.Guide true");
-        Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
+        Assert.True(RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
         return game;
     }
 
@@ -46,7 +35,7 @@ public class EndOfMatchTests
     {
         foreach (GameItemPoint point in GameManager.main.itemPointList)
         {
-            Assert.True(game.RunUntil(() => point.obj != null && point.obj.activeSelf, 1f));
+            Assert.True(RunUntil(() => point.obj != null && point.obj.activeSelf, 1f));
             GameManager.main.ballInformation.transform.position = point.obj.transform.position;
             game.Frames(2);
         }
@@ -54,13 +43,11 @@ public class EndOfMatchTests
 
     private static bool ResultShown => GameResult.main.container.activeSelf;
 
-    private static int Saves(PlayPath game) => game.Actions.Count(a => a == 1021);
-
     // Job 1: the revive costs 10 diamonds times the revives so far, less the VIP discount; without enough, the result.
     [Fact]
     public void BloodOutOffersTheReviveThatPaysDiamondsWithTheVipDiscountAndGoesOnThenShortDiamondsEndIt()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             GameSave.main.VIPLevel = 2; // a tenth off
             GameSave.main.diamonds = 20;
@@ -72,7 +59,7 @@ public class EndOfMatchTests
             game.Do("wait 2");
             Assert.Equal(stopped, GameManager.main.GameRemineTime());
 
-            int saves = Saves(game);
+            int saves = game.Saves;
             Assert.Equal("", game.Do("click button:Revive Confirm"));
             Assert.Equal(11, GameSave.main.diamonds);
             Assert.False(GameSceneUI.main.revivePanel.activeSelf);
@@ -81,7 +68,7 @@ public class EndOfMatchTests
             // The clock goes on and the paid diamonds are saved.
             game.Do("wait 3");
             Assert.True(GameManager.main.GameRemineTime() < stopped);
-            Assert.True(Saves(game) > saves);
+            Assert.True(game.Saves > saves);
 
             // The second revive would cost 18.
             BloodOut(game);
@@ -96,7 +83,7 @@ public class EndOfMatchTests
     [Fact]
     public void TheReviveCountDownReachingZeroGoesToTheResultUnpaid()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             GameSave.main.diamonds = 20;
             BloodOut(game);
@@ -114,7 +101,7 @@ public class EndOfMatchTests
     [Fact]
     public void ReviveCancelGoesToTheResult()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             GameSave.main.diamonds = 20;
             BloodOut(game);
@@ -127,7 +114,7 @@ public class EndOfMatchTests
             // The result's restart plays the match again.
             GameManager ended = GameManager.main;
             Assert.Equal("", game.Do("click button:Restart"));
-            Assert.True(game.RunUntil(() => GameManager.main != ended && GameManager.main.ballInformation != null, 10f));
+            Assert.True(RunUntil(() => GameManager.main != ended && GameManager.main.ballInformation != null, 10f));
             Assert.Equal("Demo 2", game.Scene);
             Assert.False(ResultShown);
             Assert.Empty(EngineHost.Exceptions);
@@ -138,11 +125,11 @@ public class EndOfMatchTests
     [Fact]
     public void TimeOutGoesToTheResultWithoutTheRevive()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             GameSave.main.diamonds = 20;
             BallState.main.AddState(BallStateType.CantBeenAttack); // the animals cannot end it first
-            Assert.True(game.RunUntil(() => ResultShown, 70f));
+            Assert.True(RunUntil(() => ResultShown, 70f));
             Assert.Equal(0f, GameManager.main.GameRemineTime());
             Assert.Contains("Time Over", game.Log);
             Assert.False(GameSceneUI.main.revivePanel.activeSelf);
@@ -155,7 +142,7 @@ public class EndOfMatchTests
     [Fact]
     public void TheResultShowsTheMatchUnlocksAHeadIconDrawsAFullScoreChestAndSavesBackInMain()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             GameSave.main.freeScoreChestWaveNb = GameGrobal.scoreChestWaveNb;
             GameObject animal = GameData.main.enemyList.First();
@@ -183,17 +170,17 @@ public class EndOfMatchTests
             // OK turns to the score chest: its bar fills, then the chest opens by itself.
             Assert.Equal("", game.Do("click button:Result OK"));
             Assert.True(result.scoreChestPanel.activeSelf);
-            Assert.True(game.RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 60f));
+            Assert.True(RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 60f));
             Assert.Equal(0, GameSave.main.freeScoreChestWaveNb);
             Assert.Equal(Localization.Get("RETURNMENU"), result.buttonLabel.text);
             Assert.Equal("", game.Do("click button:Chest Close"));
 
-            int saves = Saves(game);
+            int saves = game.Saves;
             Assert.Equal("", game.Do("click button:Result OK"));
-            Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null && Saves(game) > saves, 10f));
+            Assert.True(RunUntil(() => game.Scene == "Main" && MainScene.main != null && game.Saves > saves, 10f));
             ActionResult loaded = null;
             Net.Instance.Send(1022, r => loaded = r, null, true);
-            Assert.True(game.RunUntil(() => loaded != null, 5f));
+            Assert.True(RunUntil(() => loaded != null, 5f));
             Assert.Equal(score, loaded.Get<int>("HighScore"));
             Assert.Equal(GameSave.main.gold, loaded.Get<int>("Gold"));
             Assert.Equal(needed, int.Parse(loaded.Get<string>("AnimalsKillCount").Split(',')[kind]));
@@ -206,12 +193,12 @@ public class EndOfMatchTests
     [Fact]
     public void WithTheScoreChestShortTheResultButtonGoesStraightBackToMain()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             BloodOut(game);
             Assert.Equal(Localization.Get("RETURNMENU"), GameResult.main.buttonLabel.text);
             Assert.Equal("", game.Do("click button:Result OK"));
-            Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 5f));
+            Assert.True(RunUntil(() => game.Scene == "Main" && MainScene.main != null, 5f));
             Assert.Equal(CHEST_DRAW_STATE.IDLE, ChestManager.main.drawingState);
             Assert.Empty(EngineHost.Exceptions);
         }
@@ -221,7 +208,7 @@ public class EndOfMatchTests
     [Fact]
     public void ShareSendsTheResultsScreenshotAndTheHandlerGetsTheAnswer()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             string shot = Path.Combine(Application.persistentDataPath, "Share.png");
             File.Delete(shot);
@@ -290,7 +277,7 @@ public class EndOfMatchTests
             tap();
             Assert.False(GameGrobal.isGuide);
 
-            Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 20f));
+            Assert.True(RunUntil(() => game.Scene == "Main" && MainScene.main != null, 20f));
             game.Frames(2);
             Assert.Equal(50, GameSave.main.diamonds);
             Assert.True(game.User._guideEnd.activeSelf);
@@ -340,13 +327,13 @@ public class EndOfMatchTests
             game.Do("click OptionsManager.Select -1");
             Assert.Equal(Localization.Get("TUTORIAL1"), UnityEngine.Object.FindObjectOfType<Tutorial>().text.text);
             Assert.Equal("", game.Do("click button:Tutorial Button"));
-            Assert.True(game.RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
+            Assert.True(RunUntil(() => game.Scene == "Guide" && GameManager.main != null && GameManager.main._guideIndex == -1, 20f));
             Assert.True(GameGrobal.isGuide);
             Assert.False(GameGrobal.guideReward);
             Assert.True(GameManager.main._exitButton.interactable);
             Assert.Equal(Localization.Get("GUIDE2"), GameManager.main._guideText.text);
             Assert.Equal("", game.Do("click button:Exit"));
-            Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 10f));
+            Assert.True(RunUntil(() => game.Scene == "Main" && MainScene.main != null, 10f));
             Assert.Empty(EngineHost.Exceptions);
         }
     }
@@ -364,9 +351,9 @@ public class EndOfMatchTests
             PlayerPrefs.SetInt("UserIcon", 3);
             game.Server.Stop();
             game.Do("click UserManager.SaveData");
-            Assert.True(game.RunUntil(() => !CheckNetwork.main.isNetwork, 5f));
+            Assert.True(RunUntil(() => !CheckNetwork.main.isNetwork, 5f));
             float lost = Time.time;
-            Assert.True(game.RunUntil(() => CheckNetwork.main.popup.activeSelf, 15f));
+            Assert.True(RunUntil(() => CheckNetwork.main.popup.activeSelf, 15f));
             Assert.InRange(Time.time - lost, 10f, 10.2f);
             Assert.False(GameSave.main.isOnline);
             Assert.Equal(Localization.Get("NONETWORK"), CheckNetwork.main.tipText.text);
@@ -378,7 +365,7 @@ public class EndOfMatchTests
             Assert.Equal(new[] { 2, 1, 1, 1, 0, 0 }, GameSave.main.skillsLevel); // skill 2 needs no shards: level 1
             Assert.Equal(1, GameSave.main.animalSkinEquipped);
             Assert.Equal(3, GameSave.main.userIcon);
-            Assert.True(game.RunUntil(() => game.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 10f));
+            Assert.True(RunUntil(() => game.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 10f));
             Assert.Equal("Ball_" + (BALL_SKINS)2 + "(Clone)", GameManager.main.ballInformation.name);
             Assert.Empty(EngineHost.Exceptions);
         }
@@ -388,11 +375,11 @@ public class EndOfMatchTests
     [Fact]
     public void WithoutTheServerInAMatchTimeStopsThenContinuingOfflineResumesIt()
     {
-        using (PlayPath game = ToBattle())
+        using (PlayPath game = PlayPath.ToBattle())
         {
             game.Server.Stop();
             game.Do("click UserManager.SaveData");
-            Assert.True(game.RunUntil(() => CheckNetwork.main.popup.activeSelf, 20f));
+            Assert.True(RunUntil(() => CheckNetwork.main.popup.activeSelf, 20f));
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(Localization.Get("OFFLINECONTINUE"), CheckNetwork.main.buttonText2.text);
             float remain = GameManager.main.GameRemineTime();
@@ -411,7 +398,7 @@ public class EndOfMatchTests
             Assert.Contains("Off line", game.Log);
             Assert.Equal(GameSceneUI.main.GetCurrentScore(), PlayerPrefs.GetInt("OfflineHighScore", -1));
             Assert.Equal("", game.Do("click button:Result OK"));
-            Assert.True(game.RunUntil(() => game.Scene == "Login", 5f));
+            Assert.True(RunUntil(() => game.Scene == "Login", 5f));
             Assert.Empty(EngineHost.Exceptions);
         }
     }

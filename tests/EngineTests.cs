@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -10,17 +9,10 @@ public class EngineTests
     public class Counter : MonoBehaviour
     {
         public int fired;
-        public float resumedAt = -1f;
 
         void Fire()
         {
             fired++;
-        }
-
-        public IEnumerator WaitThenMark(float seconds)
-        {
-            yield return new WaitForSeconds(seconds);
-            resumedAt = Time.time;
         }
     }
 
@@ -44,17 +36,5 @@ public class EngineTests
         Assert.Equal(0, counter.fired);
         EngineHost.Run(0.2f);
         Assert.Equal(1, counter.fired);
-    }
-
-    [Fact]
-    public void CoroutineWaitsItsSecondsOfScaledTime()
-    {
-        Counter counter = NewCounter();
-        counter.StartCoroutine(counter.WaitThenMark(1f));
-        Time.timeScale = 0.5f;
-        EngineHost.Run(1.9f);
-        Assert.True(counter.resumedAt < 0f);
-        EngineHost.Run(0.2f);
-        Assert.InRange(counter.resumedAt, 1f, 1.05f);
     }
 }

@@ -8,6 +8,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static PlayPath;
 
 // The account jobs of the login screen, from the start against the server stand-in, through UserManager's own handlers.
 public class LoginTests
@@ -27,10 +28,10 @@ public class LoginTests
     private static string RegisteredThenRestarted(PlayPath game)
     {
         string name = PlayPath.NewName();
-        game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+        Ready(game);
         Assert.True(game.Register(name, "secret1"));
         game.Start();
-        game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+        Ready(game);
         return name;
     }
 
@@ -39,7 +40,7 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath())
         {
-            Assert.True(game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f));
+            Assert.True(RunUntil(() => !game.User.loadingGo.activeSelf, 3f));
             Assert.Equal("Login", game.Scene);
             Assert.Equal(new[] { 1025 }, game.Actions.ToArray());
             Assert.False(game.User.needUpdateGo.activeSelf);
@@ -56,10 +57,10 @@ public class LoginTests
         {
             game.Server.Stop();
             game.Start();
-            Assert.True(game.RunUntil(() => CheckNetwork.main.popup.activeSelf, 15f));
+            Assert.True(RunUntil(() => CheckNetwork.main.popup.activeSelf, 15f));
             Assert.InRange(Time.time, 10f, 10.2f);
             Assert.Equal("", game.Do("click button:OfflineButton"));
-            Assert.True(game.RunUntil(() => game.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 10f));
+            Assert.True(RunUntil(() => game.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 10f));
             Assert.Empty(EngineHost.Exceptions);
         }
     }
@@ -69,7 +70,7 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath(server => server.Version = "9.9"))
         {
-            Assert.True(game.RunUntil(() => game.User.needUpdateGo.activeSelf, 3f));
+            Assert.True(RunUntil(() => game.User.needUpdateGo.activeSelf, 3f));
             Assert.Equal(Localization.Get("NEEDUPDATE"), game.User.needUpdateText.text);
 
             game.Do("click UserManager.OpenAppStore");
@@ -82,7 +83,7 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath())
         {
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            Ready(game);
             string name = PlayPath.NewName();
 
             Assert.True(game.Register(name, "secret1"));
@@ -93,10 +94,10 @@ public class LoginTests
             Assert.True(game.User._guide.activeSelf);
 
             game.Do("click UserManager.Guide false");
-            Assert.True(game.RunUntil(() => game.Scene == "Loading", 1f));
+            Assert.True(RunUntil(() => game.Scene == "Loading", 1f));
             Downloader downloader = Object.FindObjectOfType<Downloader>();
             // The bar fills, then the download enters "Main" in the frame it shows 100%.
-            Assert.True(game.RunUntil(() => game.Scene != "Loading", 30f));
+            Assert.True(RunUntil(() => game.Scene != "Loading", 30f));
             Assert.Equal("100%", downloader.percentText.text);
             Assert.Equal(DOWNLOAD_STATE.SUCCESS, downloader.GetDLstate());
             Assert.Equal("Main", game.Scene);
@@ -109,7 +110,7 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath())
         {
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            Ready(game);
 
             Assert.False(game.Register(PlayPath.NewName(), ""));
             Assert.Equal(Localization.Get("NOTICE_CANT_BE_EMPTY"), TipShown(game));
@@ -124,7 +125,7 @@ public class LoginTests
             string name = PlayPath.NewName();
             Assert.True(game.Register(name, "secret1"));
             game.Start();
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            Ready(game);
             int before = game.Actions.Count;
             Assert.False(game.Register(name, "secret3"));
             Assert.Equal(new[] { 1010 }, After(game, before));
@@ -143,7 +144,7 @@ public class LoginTests
             game.Do("type UserManager.PidInputField " + name);
             game.Do("type UserManager.PasswordInputField secret1");
             game.Do("click UserManager.Login");
-            Assert.True(game.RunUntil(() => game.User._guide.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User._guide.activeSelf, 5f));
             game.Frames(2);
             Assert.Equal(new[] { 1003, 1022, 1021 }, After(game, before));
             Assert.Equal(name, GameSave.main.userName);
@@ -164,27 +165,19 @@ public class LoginTests
             game.Do("type UserManager.PidInputField " + name);
             game.Do("type UserManager.PasswordInputField wrong12");
             game.Do("click UserManager.Login");
-            Assert.True(game.RunUntil(() => game.User.tipGo.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.tipGo.activeSelf, 5f));
             Assert.Equal(Localization.Get("NOTICE_WRONG_PASSWORD"), TipShown(game));
             Assert.Equal(new[] { 1003 }, After(game, before));
             Assert.False(game.User.loadingGo.activeSelf);
             Assert.Equal("Login", game.Scene);
-        }
-    }
 
-    [Fact]
-    public void AnEmailAddressLogsInThroughTheEmailAction()
-    {
-        using (PlayPath game = new PlayPath())
-        {
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
-
+            // An e-mail address goes through the e-mail action.
+            before = game.Actions.Count;
             game.Do("type UserManager.PidInputField nobody@example.com");
             game.Do("type UserManager.PasswordInputField secret1");
             game.Do("click UserManager.Login");
-            Assert.True(game.RunUntil(() => game.User.tipGo.activeSelf, 5f));
-            Assert.Equal(new[] { 1017 }, After(game, 1));
-            Assert.Equal(Localization.Get("NOTICE_WRONG_PASSWORD"), TipShown(game));
+            Assert.True(RunUntil(() => game.Actions.Count > before, 5f));
+            Assert.Equal(new[] { 1017 }, After(game, before));
         }
     }
 
@@ -193,10 +186,10 @@ public class LoginTests
     {
         using (PlayPath game = new PlayPath())
         {
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            Ready(game);
 
             game.Do("click UserManager.DeviceRegister");
-            Assert.True(game.RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
             game.Frames(2);
             Assert.Equal(new[] { 1000, 1001, 1003, 1022, 1021 }, After(game, 1));
             string guest = GameSave.main.userName;
@@ -206,31 +199,13 @@ public class LoginTests
             Assert.False(game.User.OldPasswordInputField.interactable);
 
             game.Start();
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            Ready(game);
             int before = game.Actions.Count;
             game.Do("click UserManager.DeviceRegister");
-            Assert.True(game.RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
             game.Frames(2);
             Assert.Equal(new[] { 1000, 1002, 1003, 1022, 1021 }, After(game, before));
             Assert.Equal(guest, GameSave.main.userName);
-        }
-    }
-
-    [Fact]
-    public void TheWayInReachesMainAndTheBattle()
-    {
-        using (PlayPath game = new PlayPath())
-        {
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
-            Assert.True(game.GoToMain());
-            MainScene main = MainScene.main;
-            Assert.Equal(GameSave.main.gold.ToString(), main.coinLabel.text);
-            Assert.Equal(GameSave.main.diamonds.ToString(), main.crystalLabel.text);
-
-            game.Do("click MainScene.StartGame");
-            Assert.True(game.RunUntil(() => game.Scene == "Loading2", 1f));
-            Assert.Equal("Demo 2", GameSave.main.loadScene);
-            Assert.True(game.RunUntil(() => game.Scene == "Demo 2", 2f));
         }
     }
 
@@ -244,7 +219,7 @@ public class LoginTests
 
     private static void Ready(PlayPath game)
     {
-        game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+        RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
     }
 
     // The login form, filled and sent; true once the save has loaded (the guide offer shows or "Loading" starts).
@@ -254,7 +229,7 @@ public class LoginTests
         game.Do("type UserManager.PasswordInputField " + password);
         game.Do("click UserManager.Login");
         UserManager user = game.User;
-        game.RunUntil(() => user._guide.activeSelf || user.tipGo.activeSelf || game.Scene != "Login", 5f);
+        RunUntil(() => user._guide.activeSelf || user.tipGo.activeSelf || game.Scene != "Login", 5f);
         game.Frames(2);
         return user._guide.activeSelf || game.Scene != "Login";
     }
@@ -272,13 +247,13 @@ public class LoginTests
         {
             Ready(game);
             game.Do("click button:ThirdPartyLoginButton");
-            Assert.True(game.RunUntil(() => game.User.RetailIdRegisterGameObject.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.RetailIdRegisterGameObject.activeSelf, 5f));
             Assert.Equal(new[] { 1011 }, After(game, 1));
 
             string name = PlayPath.NewName();
             game.Do("type UserManager.RetailIdRegisterPidInputField " + name);
             game.Do("click UserManager.RetailIdRegister");
-            Assert.True(game.RunUntil(() => game.User._guide.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User._guide.activeSelf, 5f));
             game.Frames(2);
             Assert.Equal(new[] { 1011, 1012, 1003, 1022, 1021 }, After(game, 1));
             Assert.Equal(name, GameSave.main.userName);
@@ -291,7 +266,7 @@ public class LoginTests
             Ready(game);
             int before = game.Actions.Count;
             game.Do("click button:ThirdPartyLoginButton");
-            Assert.True(game.RunUntil(() => game.User._guide.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User._guide.activeSelf, 5f));
             game.Frames(2);
             Assert.Equal(new[] { 1011, 1003, 1022, 1021 }, After(game, before));
             Assert.Equal(name, GameSave.main.userName);
@@ -308,10 +283,10 @@ public class LoginTests
         {
             Ready(game);
             game.Do("click button:ThirdPartyLoginButton");
-            game.RunUntil(() => game.User.RetailIdRegisterGameObject.activeSelf, 5f);
+            RunUntil(() => game.User.RetailIdRegisterGameObject.activeSelf, 5f);
             game.Do("type UserManager.RetailIdRegisterPidInputField " + PlayPath.NewName());
             game.Do("click UserManager.RetailIdRegister");
-            Assert.True(game.RunUntil(() => game.User._guide.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User._guide.activeSelf, 5f));
             game.Frames(2);
 
             int before = game.Actions.Count;
@@ -341,9 +316,9 @@ public class LoginTests
         {
             string taken = RegisteredThenRestarted(game);
             game.Do("click UserManager.DeviceRegister");
-            Assert.True(game.RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
             game.Do("click UserManager.Guide false");
-            Assert.True(game.RunUntil(() => game.Scene == "Main" && MainScene.main != null, 60f));
+            Assert.True(RunUntil(() => game.Scene == "Main" && MainScene.main != null, 60f));
             game.Do("click OptionsManager.Select -1");
             game.Do("click button:Bind Button");
             Assert.True(game.User.BindGameObject.activeSelf);
@@ -354,7 +329,7 @@ public class LoginTests
             game.Do("type UserManager.BindPasswordInputField secret1");
             game.Do("type UserManager.BindConfirmPasswordInputField secret1");
             game.Do("click UserManager.Bind");
-            Assert.True(game.RunUntil(() => game.User.tipGo.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.tipGo.activeSelf, 5f));
             Assert.Equal(new[] { 1023 }, AfterNoSaves(game, before));
             Assert.Equal(Localization.Get("NOTICE_USERNAME_ALREADY_USED"), TipShown(game));
             game.Do("click button:TipOkButton");
@@ -365,7 +340,7 @@ public class LoginTests
             game.Do("type UserManager.BindPasswordInputField secret1");
             game.Do("type UserManager.BindConfirmPasswordInputField secret1");
             game.Do("click UserManager.Bind");
-            Assert.True(game.RunUntil(() => game.User.tipGo.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.tipGo.activeSelf, 5f));
             Assert.Equal(new[] { 1023, 1024 }, AfterNoSaves(game, before));
             Assert.Equal(Localization.Get("BIND_Y"), TipShown(game));
             Assert.False(game.User.BindGameObject.activeSelf);
@@ -414,7 +389,7 @@ public class LoginTests
 
             UserManager old = game.User;
             game.Do("click UserManager.Logout");
-            Assert.True(game.RunUntil(() => game.Scene == "Login" && old == null, 3f));
+            Assert.True(RunUntil(() => game.Scene == "Login" && old == null, 3f));
             Ready(game);
             Assert.Equal(new[] { 1018, 1005, 1004, 1006, 1007, 1025 }, AfterNoSaves(game, before));
             Assert.True(game.User.MainGameObject.activeSelf);

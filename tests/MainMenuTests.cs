@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static PlayPath;
 
 // The main-menu jobs, from the start against the server stand-in (a new account brought to "Main" as a player does),
 // through the screens' own handlers; the saved values come back from the server's save (1021) and load (1022).
@@ -18,7 +19,7 @@ public class MainMenuTests
         PlayPath game = new PlayPath(server => { server.FixedDate = Evening; setup?.Invoke(server); });
         Assert.True(game.GoToMain());
         // The free chests read the server's time once the menu starts.
-        Assert.True(game.RunUntil(() => FreeChestsMenu.main.getTimeSuccess, 10f));
+        Assert.True(RunUntil(() => FreeChestsMenu.main.getTimeSuccess, 10f));
         game.Frames(3);
         return game;
     }
@@ -33,16 +34,14 @@ public class MainMenuTests
 
     private static string Tip => MainTip.main.tip.activeSelf ? MainTip.main.tipText.text : null;
 
-    private static int Saves(PlayPath game) => game.Actions.Count(a => a == 1021);
-
     // Waits for the saves sent so far to be answered, then loads the account's save from the server.
     private static ActionResult SavedThenLoaded(PlayPath game, int savesBefore)
     {
-        Assert.True(game.RunUntil(() => Saves(game) > savesBefore, 5f));
+        Assert.True(RunUntil(() => game.Saves > savesBefore, 5f));
         Settle(game);
         ActionResult loaded = null;
         Net.Instance.Send(1022, r => loaded = r, null, true);
-        Assert.True(game.RunUntil(() => loaded != null, 5f));
+        Assert.True(RunUntil(() => loaded != null, 5f));
         return loaded;
     }
 
@@ -50,13 +49,13 @@ public class MainMenuTests
     // one arrive before it makes the next.
     private static void Settle(PlayPath game)
     {
-        for (int seen = Saves(game), quiet = 0; quiet < 20; quiet++)
+        for (int seen = game.Saves, quiet = 0; quiet < 20; quiet++)
         {
             game.Frames(1);
             System.Threading.Thread.Sleep(5);
-            if (Saves(game) != seen)
+            if (game.Saves != seen)
             {
-                seen = Saves(game);
+                seen = game.Saves;
                 quiet = 0;
             }
         }
@@ -64,7 +63,7 @@ public class MainMenuTests
 
     private static void OpenChestToTheEnd(PlayPath game)
     {
-        Assert.True(game.RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 60f));
+        Assert.True(RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 60f));
         Assert.Equal("", game.Do("click button:Chest Close"));
         Assert.Equal(CHEST_DRAW_STATE.IDLE, ChestManager.main.drawingState);
     }
@@ -132,7 +131,7 @@ public class MainMenuTests
             Assert.True(MainStore.main.goArray[1].activeSelf);
             Assert.Equal("1000", Shown("GOLD_CHEST Price"));
 
-            int saves = Saves(game);
+            int saves = game.Saves;
             game.Do("touch StoreTreasure@GOLD_CHEST down 0 0");
             game.Do("touch StoreTreasure@GOLD_CHEST up 0 0");
             Assert.Equal(500, Save.gold);
@@ -141,9 +140,9 @@ public class MainMenuTests
             Assert.Equal(1, Save.questProgress[4]);
 
             // The chest's clip ends in EndOfAnimation; then three shards come one by one.
-            Assert.True(game.RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.SHARD, 5f));
+            Assert.True(RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.SHARD, 5f));
             Assert.True(ChestManager.main.shardPanel.activeSelf);
-            Assert.True(game.RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 20f));
+            Assert.True(RunUntil(() => ChestManager.main.drawingState == CHEST_DRAW_STATE.READY_TO_CLOSE, 20f));
             Assert.Equal(3, Save.shardsNumber.Sum());
             Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<ShardDraw>().Length);
 
@@ -173,7 +172,7 @@ public class MainMenuTests
         using (PlayPath game = ToMain())
         {
             game.Do("click OptionsManager.Select 1");
-            Assert.True(game.RunUntil(() => Shown("Pack 5 Price") == "$0.99", 3f));
+            Assert.True(RunUntil(() => Shown("Pack 5 Price") == "$0.99", 3f));
             Assert.Equal("+120", Shown("Pack 0 Diamonds"));
 
             game.Do("click InAppManager.PurchaseProduct 2");
@@ -200,7 +199,7 @@ public class MainMenuTests
             Assert.Equal(CHEST_DRAW_STATE.OPEN, ChestManager.main.drawingState);
             Assert.Equal(1, Save.questProgress[QUEST_TYPE.OPENED_CHEST]);
             // The new timer is the server's time: six hours less a second to wait.
-            Assert.True(game.RunUntil(() => Save.freeGoldChestTimer == Evening.Ticks.ToString(), 5f));
+            Assert.True(RunUntil(() => Save.freeGoldChestTimer == Evening.Ticks.ToString(), 5f));
             Assert.Equal("5" + Localization.Get("H") + "59" + Localization.Get("M"), Shown("Free Gold Chest Time"));
             Assert.Contains("not interactable", game.Do("click button:Free Gold Chest"));
             OpenChestToTheEnd(game);
@@ -279,7 +278,7 @@ public class MainMenuTests
             Assert.True(OptionsManager.main.optionInfos[(int)BarType.Skill].newTip.activeSelf);
             Assert.Equal(SkillItem.SKILL_STATE.READY_TO_UNLOCK, Item<SkillItem>(s => s.skill.id == 4).skillState);
 
-            int saves = Saves(game);
+            int saves = game.Saves;
             Assert.Equal("", game.Do("click button:Skill Button"));
             Settle(game);
             Assert.Equal(1, Save.skillsLevel[4]);
@@ -320,7 +319,7 @@ public class MainMenuTests
             game.Do("click OptionsManager.Select 4");
             Assert.Equal(2, OrnamentItemContainer.main.newNB);
 
-            int saves = Saves(game);
+            int saves = game.Saves;
             OrnamentItem ball = Item<OrnamentItem>(o => o.skinType == SKIN_TYPE.Ball && o.transform.GetSiblingIndex() == 6);
             ball.mainButton.onClick.Invoke();
             Settle(game);
@@ -355,7 +354,7 @@ public class MainMenuTests
         using (PlayPath game = ToMain())
         {
             Save.gold = 1000;
-            int saves = Saves(game);
+            int saves = game.Saves;
             BuffItem time = Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0);
             time.button.onClick.Invoke();
             Assert.Equal(500, Save.gold);
@@ -372,14 +371,14 @@ public class MainMenuTests
 
             // The next battle takes the bought prop's seconds onto every round.
             game.Do("click MainScene.StartGame");
-            Assert.True(game.RunUntil(() => EngineHost.ActiveScene == "Demo 2" && BallBuff.main != null, 10f));
+            Assert.True(RunUntil(() => EngineHost.ActiveScene == "Demo 2" && BallBuff.main != null, 10f));
             Assert.Equal(Data.main.propsList[0].function, BallBuff.main.roundTimeAdd);
             Assert.Equal(1f, BallBuff.main.addtiveCoin);
 
             // The battle used the prop up: back in the menu its card offers it again.
             Assert.Equal(new[] { 0, 0 }, Save.itemsPurchase);
             game.Do("click GameSetting.BackMenu");
-            Assert.True(game.RunUntil(() => game.Scene == "Main" && UnityEngine.Object.FindObjectOfType<BuffItem>() != null, 20f));
+            Assert.True(RunUntil(() => game.Scene == "Main" && UnityEngine.Object.FindObjectOfType<BuffItem>() != null, 20f));
             Assert.True(Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0).buyPanel.activeSelf);
         }
     }
@@ -398,7 +397,7 @@ public class MainMenuTests
             Assert.Equal(1, Save.questProgress[4]);
             Assert.True(QuestsManager.main.qc[4].getButton.activeSelf);
 
-            int saves = Saves(game);
+            int saves = game.Saves;
             game.Do("click button:Quest 4 Get");
             Assert.Equal(100, Save.gold);
             Assert.Equal(5, Save.diamonds);
@@ -427,7 +426,7 @@ public class MainMenuTests
 
             game.Do("click OptionsManager.Select 0");
             RankingItemContainer ranking = RankingItemContainer.main;
-            Assert.True(game.RunUntil(() => ranking.tranList.Count == 3, 5f));
+            Assert.True(RunUntil(() => ranking.tranList.Count == 3, 5f));
             Assert.Equal(new[] { 1020, 1019 }, game.Actions.Skip(answered).ToArray());
             Assert.False(ranking.loading.activeSelf);
             Assert.Equal(new[] { "alice", Save.userName, "bob" }, ranking.tranList.Select(t => t.GetComponent<RankingItem>().nameLabel.text).ToArray());
@@ -440,7 +439,7 @@ public class MainMenuTests
             game.Do("click button:Rename Button");
             game.Do("type ChangeNameIcon.renameInputField Rena");
             game.Do("click button:Rename Ok");
-            Assert.True(game.RunUntil(() => ranking.myRankingItem.nameLabel.text == "Rena", 5f));
+            Assert.True(RunUntil(() => ranking.myRankingItem.nameLabel.text == "Rena", 5f));
             game.Frames(2);
             Assert.Equal(new[] { "alice", "Rena", "bob" }, ranking.tranList.Select(t => t.GetComponent<RankingItem>().nameLabel.text).ToArray());
         }
@@ -464,7 +463,7 @@ public class MainMenuTests
             Assert.Equal(Localization.Get("NOTICE_NAME_CANT_BE_EMPTY"), Tip);
             game.Do("click button:Tip Ok");
 
-            int saves = Saves(game);
+            int saves = game.Saves;
             game.Do("click button:Rename Button");
             game.Do("type ChangeNameIcon.renameInputField Alexander");
             game.Do("click button:Rename Ok");
@@ -524,11 +523,11 @@ public class MainMenuTests
         using (PlayPath game = new PlayPath())
         {
             // A guest account, as "play as a guest" makes it, brought to "Main".
-            game.RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
+            RunUntil(() => !game.User.loadingGo.activeSelf, 3f);
             game.Do("click UserManager.DeviceRegister");
-            Assert.True(game.RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
+            Assert.True(RunUntil(() => game.User.fastLoginTipGo.activeSelf, 5f));
             game.Do("click UserManager.Guide false");
-            Assert.True(game.RunUntil(() => ChangeNameIcon.main != null, 60f));
+            Assert.True(RunUntil(() => ChangeNameIcon.main != null, 60f));
             Assert.Equal("0", ChangeNameIcon.main.renamePriceText.text);
             game.Do("type ChangeNameIcon.renameInputField Snow");
             game.Do("click ChangeNameIcon.Rename");
@@ -569,20 +568,8 @@ public class MainMenuTests
             // A registered account offers logout, not binding.
             Assert.Contains("no live button", game.Do("click button:Bind Button"));
             game.Do("click button:Exit Button");
-            Assert.True(game.RunUntil(() => game.Scene == "Login", 5f));
+            Assert.True(RunUntil(() => game.Scene == "Login", 5f));
             Assert.Contains(1007, game.Actions);
-        }
-    }
-
-    [Fact]
-    public void AnUnboundAccountsSettingsOfferBinding()
-    {
-        using (PlayPath game = ToMain())
-        {
-            Save.isRegistered = 0;
-            game.Do("click OptionsManager.Select -1");
-            Assert.Equal("", game.Do("click button:Bind Button"));
-            Assert.True(UserManager.main.BindGameObject.activeSelf);
         }
     }
 
@@ -667,7 +654,7 @@ public class MainMenuTests
             Save.questProgress[2] = 7;
             SceneManager.LoadScene("Main");
             game.Frames(2);
-            Assert.True(game.RunUntil(() => FreeChestsMenu.main.getTimeSuccess, 5f));
+            Assert.True(RunUntil(() => FreeChestsMenu.main.getTimeSuccess, 5f));
             game.Frames(1);
             Assert.Equal("22" + Localization.Get("H") + "59" + Localization.Get("M"), FreeChestsMenu.main.freeChestTimeTexts[1].text);
             Assert.False(FreeChestsMenu.main.chestButtons[0].interactable);

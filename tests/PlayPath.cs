@@ -9,6 +9,7 @@ using System.Threading;
 using Host;
 using Server;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// The game started the way the host starts it, for tests: a game server on loopback (GAME_SERVER points the game at it),
@@ -81,6 +82,9 @@ public sealed class PlayPath : IDisposable
     // The ids of the actions the server answered, in order.
     public List<int> Actions => Answers.ConvertAll(a => a.Key);
 
+    // The saves (1021) the server answered.
+    public int Saves => Actions.FindAll(a => a == 1021).Count;
+
     // What the server printed (the e-mail codes among it).
     public string ServerOutput => serverOut.ToString();
 
@@ -108,7 +112,7 @@ public sealed class PlayPath : IDisposable
     }
 
     // Runs frames until done holds or that many seconds of game time have passed; true if done.
-    public bool RunUntil(Func<bool> done, float seconds)
+    public static bool RunUntil(Func<bool> done, float seconds)
     {
         for (float t = 0f; t < seconds; t += Commands.Step)
         {
@@ -152,6 +156,19 @@ public sealed class PlayPath : IDisposable
             Do("click UserManager.Guide false");
         }
         return RunUntil(() => Scene == "Main" && UnityEngine.Object.FindObjectOfType<MainScene>() != null, 60f);
+    }
+
+    // A new account brought to "Main", StartGame into "Demo 2", the intro skipped with its button, the first animals out.
+    public static PlayPath ToBattle()
+    {
+        PlayPath game = new PlayPath();
+        Assert.True(game.GoToMain());
+        game.Do("click MainScene.StartGame");
+        Assert.True(RunUntil(() => game.Scene == "Demo 2" && GameManager.main != null && GameManager.main.ballInformation != null, 20f));
+        Assert.Equal("", game.Do("click button:Skip"));
+        Assert.True(GameManager.main.startShowOver);
+        Assert.True(RunUntil(() => GameData.main.enemyList.Count > 0, 10f));
+        return game;
     }
 
     public void Dispose()
