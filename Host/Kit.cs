@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -42,6 +44,24 @@ namespace Host
         public static T Add<T>(string name, Transform parent) where T : Component
         {
             return Make(name, parent, typeof(T)).GetComponent<T>();
+        }
+
+        public static Text Label(string name, Transform parent, string text)
+        {
+            Text label = Add<Text>(name, parent);
+            label.text = text;
+            return label;
+        }
+
+        // A Button on go whose listener (set in the inspector) calls onClick.
+        public static Button Button(GameObject go, UnityAction onClick)
+        {
+            Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+            if (onClick != null)
+            {
+                button.onClick.AddListener(onClick);
+            }
+            return button;
         }
 
         // Registers a scene builder: on load, runs build(), then AutoFill over every object made in it,

@@ -126,16 +126,16 @@ namespace Host
             ui.settingPanel.SetActive(false);
             ui.revivePanel = Kit.Make("Revive Panel", canvas.transform, typeof(RectTransform));
             ui.revivePanel.SetActive(false);
-            ui.reviveTitleLabel = Label("Revive Title", ui.revivePanel.transform, "");
+            ui.reviveTitleLabel = Kit.Label("Revive Title", ui.revivePanel.transform, "");
             // Confirm shows the cost in diamonds; Cancel carries its label.
             Button reviveConfirm = Kit.Add<Button>("Revive Confirm", ui.revivePanel.transform);
             reviveConfirm.onClick.AddListener(ui.ReviveConfirm);
             Button reviveCancel = Kit.Add<Button>("Revive Cancel", ui.revivePanel.transform);
             reviveCancel.onClick.AddListener(ui.ReviveCancel);
-            ui.reviveCancel = Label("Revive Cancel Label", reviveCancel.transform, "");
-            ui.reviveCostLabel = Label("Revive Cost", reviveConfirm.transform, "");
-            ui.scoreLabel = Label("Score", canvas.transform, "0");
-            ui.coinLabel = Label("Coin", ui.coinPanel, "0");
+            ui.reviveCancel = Kit.Label("Revive Cancel Label", reviveCancel.transform, "");
+            ui.reviveCostLabel = Kit.Label("Revive Cost", reviveConfirm.transform, "");
+            ui.scoreLabel = Kit.Label("Score", canvas.transform, "0");
+            ui.coinLabel = Kit.Label("Coin", ui.coinPanel, "0");
 
             GameObject scorePanel = Kit.Make("Score Panel", canvas.transform, typeof(RectTransform));
             Animation.RegisterClip(scorePanel, "Score Plus", 0.5f, false);
@@ -147,8 +147,8 @@ namespace Host
             for (int i = 0; i < 4; i++)
             {
                 ScoreBoard board = Kit.Make("Score Board " + i, clock, typeof(RectTransform), typeof(ScoreBoard)).GetComponent<ScoreBoard>();
-                board.backUp = Label("Back Up", board.transform, "0");
-                board.backDown = Label("Back Down", board.transform, "0");
+                board.backUp = Kit.Label("Back Up", board.transform, "0");
+                board.backDown = Kit.Label("Back Down", board.transform, "0");
                 board.frontBoardPanel = Kit.Make("Front Board Panel", board.transform, typeof(RectTransform)).transform;
                 manager.scoreBoards[i] = board;
             }
@@ -167,8 +167,8 @@ namespace Host
                     GameObject item = Kit.Make("Wave Target " + i, ui.targetInfoPanel, typeof(RectTransform), typeof(WaveTargetItem));
                     WaveTargetItem wti = item.GetComponent<WaveTargetItem>();
                     wti.index = i;
-                    wti.nbLabel = Label("Nb", item.transform, "");
-                    wti.completeLabel = Label("Complete", item.transform, "OK");
+                    wti.nbLabel = Kit.Label("Nb", item.transform, "");
+                    wti.completeLabel = Kit.Label("Complete", item.transform, "OK");
                     Animation.RegisterClip(item, "Wave Tip In", 0.3f, false);
                     Animation.RegisterClip(item, "Wave Tip Out " + i, 0.5f, false, (0.5f, "OutAnimationOver"));
                     target = wti;
@@ -316,8 +316,8 @@ namespace Host
             gameResult.corfirmButton = ResultButton("Result OK", gameResult.container.transform, gameResult.ButtonClick);
             gameResult.restartButton = ResultButton("Restart", gameResult.container.transform, setting.ReloadScene);
             gameResult.buttonCorfirm = gameResult.corfirmButton.GetComponent<RectTransform>();
-            gameResult.buttonLabel = Label("Result OK Label", gameResult.corfirmButton.transform, "");
-            gameResult.buttonLabel2 = Label("Restart Label", gameResult.restartButton.transform, "");
+            gameResult.buttonLabel = Kit.Label("Result OK Label", gameResult.corfirmButton.transform, "");
+            gameResult.buttonLabel2 = Kit.Label("Restart Label", gameResult.restartButton.transform, "");
             // The share panel: a button for each platform the game's accounts name, by its ShareSDK number.
             gameResult.shareGo = Kit.Make("Share", gameResult.container.transform, typeof(RectTransform));
             foreach ((string platform, int type) in new[] { ("Facebook", 10), ("GooglePlus", 14), ("WeChat", 22), ("QQ", 24) })
@@ -335,7 +335,7 @@ namespace Host
                     manager._guideArray[i] = Kit.Make("Guide " + i, canvas.transform, typeof(RectTransform));
                     manager._guideArray[i].SetActive(false);
                 }
-                manager._guideText = Label("Guide Text", canvas.transform, "");
+                manager._guideText = Kit.Label("Guide Text", canvas.transform, "");
                 manager._guideFrame = Kit.Make("Guide Frame", canvas.transform, typeof(RectTransform));
                 manager._guideMask = Kit.Make("Guide Mask", canvas.transform, typeof(RectTransform));
                 manager._exitButton = Kit.Add<Button>("Exit", canvas.transform);
@@ -500,13 +500,6 @@ namespace Host
                     f.SetValue(owner, Kit.Make(f.Name, parent, typeof(RectTransform)).GetComponent<RectTransform>());
                 }
             }
-        }
-
-        private static Text Label(string name, Transform parent, string text)
-        {
-            Text t = Kit.Add<Text>(name, parent);
-            t.text = text;
-            return t;
         }
 
         // Panels under parent, hidden until their code shows one.

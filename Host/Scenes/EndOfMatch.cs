@@ -27,7 +27,7 @@ namespace Host
             chests.closeButton = Kit.Make("Chest Close", canvas, typeof(RectTransform), typeof(Button));
             chests.closeButton.SetActive(false);
             chests.closeButton.GetComponent<Button>().onClick.AddListener(() => ChestManager.main.CloseShardUI());
-            chests.closeButtonLabel = Label("Chest Close Label", chests.closeButton.transform, "");
+            chests.closeButtonLabel = Kit.Label("Chest Close Label", chests.closeButton.transform, "");
         }
 
         // The settings' tutorial entry: a button that plays the guide again.
@@ -35,7 +35,7 @@ namespace Host
         {
             Tutorial tutorial = Kit.Make("Tutorial Button", settingPanel, typeof(RectTransform), typeof(Image), typeof(Button), typeof(Tutorial)).GetComponent<Tutorial>();
             tutorial.bg = tutorial.GetComponent<Image>();
-            tutorial.text = Label("Tutorial Text", tutorial.transform, "");
+            tutorial.text = Kit.Label("Tutorial Text", tutorial.transform, "");
             tutorial.GetComponent<Button>().onClick.AddListener(tutorial.Click);
         }
     }

@@ -87,8 +87,8 @@ namespace Host
             CheckNetwork check = Kit.Make("CheckNetwork", null, typeof(RectTransform), typeof(CheckNetwork)).GetComponent<CheckNetwork>();
             Transform popup = LoginKit.Panel("NoNetworkPopup", check.transform, false);
             check.popup = popup.gameObject;
-            check.titleText = LoginKit.Label("NoNetworkTitle", popup);
-            check.tipText = LoginKit.Label("NoNetworkTip", popup);
+            check.titleText = Kit.Label("NoNetworkTitle", popup, "");
+            check.tipText = Kit.Label("NoNetworkTip", popup, "");
             check.button1 = LoginKit.Button("QuitButton", popup, out check.buttonText, check.Quit).gameObject;
             // The offline button also closes the popup (nothing in the code hides it once play is offline).
             check.button2 = LoginKit.Button("OfflineButton", popup, out check.buttonText2, () => { check.Button(); popup.gameObject.SetActive(false); check.OffLineMode(); }).gameObject;
@@ -116,9 +116,9 @@ namespace Host
 
             Transform login = LoginKit.Panel("LoginPanel", root, false);
             um.LoginGameObject = login.gameObject;
-            um.loginTitleLabel = LoginKit.Label("LoginTitle", login);
-            um.loginUsernameLabel = LoginKit.Label("LoginUsernameLabel", login);
-            um.loginPasswordLabel = LoginKit.Label("LoginPasswordLabel", login);
+            um.loginTitleLabel = Kit.Label("LoginTitle", login, "");
+            um.loginUsernameLabel = Kit.Label("LoginUsernameLabel", login, "");
+            um.loginPasswordLabel = Kit.Label("LoginPasswordLabel", login, "");
             um.PidInputField = LoginKit.Input("PidInputField", login);
             um.PasswordInputField = LoginKit.Input("PasswordInputField", login);
             LoginKit.Button("LoginButton", login, out um.loginButtonLabel, um.Login);
@@ -127,10 +127,10 @@ namespace Host
 
             Transform register = LoginKit.Panel("RegisterPanel", root, false);
             um.RegisterGameObject = register.gameObject;
-            um.registerTitleLabel = LoginKit.Label("RegisterTitle", register);
-            um.registerUsernameLabel = LoginKit.Label("RegisterUsernameLabel", register);
-            um.registerPasswordLabel = LoginKit.Label("RegisterPasswordLabel", register);
-            um.registerConfirmPasswordLabel = LoginKit.Label("RegisterConfirmPasswordLabel", register);
+            um.registerTitleLabel = Kit.Label("RegisterTitle", register, "");
+            um.registerUsernameLabel = Kit.Label("RegisterUsernameLabel", register, "");
+            um.registerPasswordLabel = Kit.Label("RegisterPasswordLabel", register, "");
+            um.registerConfirmPasswordLabel = Kit.Label("RegisterConfirmPasswordLabel", register, "");
             um.RegisterPidInputField = LoginKit.Input("RegisterPidInputField", register);
             um.RegisterPasswordInputField = LoginKit.Input("RegisterPasswordInputField", register);
             um.ConfirmRegisterPasswordInputField = LoginKit.Input("ConfirmRegisterPasswordInputField", register);
@@ -139,8 +139,8 @@ namespace Host
 
             Transform fastRegister = LoginKit.Panel("FastRegisterPanel", root, false);
             um.FastRegisterGameObject = fastRegister.gameObject;
-            um.fastTitleLabel = LoginKit.Label("FastRegisterTitle", fastRegister);
-            um.fastUsernameLabel = LoginKit.Label("FastRegisterUsernameLabel", fastRegister);
+            um.fastTitleLabel = Kit.Label("FastRegisterTitle", fastRegister, "");
+            um.fastUsernameLabel = Kit.Label("FastRegisterUsernameLabel", fastRegister, "");
             um.FastRegisterPidInputField = LoginKit.Input("FastRegisterPidInputField", fastRegister);
             LoginKit.Button("FastRegisterButton", fastRegister, out um.fastSendLabel, um.ClickFastRegister);
 
@@ -193,9 +193,9 @@ namespace Host
 
             Transform bind = LoginKit.Panel("BindPanel", root, false);
             um.BindGameObject = bind.gameObject;
-            um.bindUsernameLabel = LoginKit.Label("BindUsernameLabel", bind);
-            um.bindPasswordLabel = LoginKit.Label("BindPasswordLabel", bind);
-            um.bindConfirmPasswordLabel = LoginKit.Label("BindConfirmPasswordLabel", bind);
+            um.bindUsernameLabel = Kit.Label("BindUsernameLabel", bind, "");
+            um.bindPasswordLabel = Kit.Label("BindPasswordLabel", bind, "");
+            um.bindConfirmPasswordLabel = Kit.Label("BindConfirmPasswordLabel", bind, "");
             um.BindPidInputField = LoginKit.Input("BindPidInputField", bind);
             um.BindPasswordInputField = LoginKit.Input("BindPasswordInputField", bind);
             um.BindConfirmPasswordInputField = LoginKit.Input("BindConfirmPasswordInputField", bind);
@@ -205,36 +205,36 @@ namespace Host
             // The popups.
             Transform update = LoginKit.Panel("NeedUpdatePanel", root, false);
             um.needUpdateGo = update.gameObject;
-            um.needUpdateTitleText = LoginKit.Label("NeedUpdateTitle", update);
-            um.needUpdateText = LoginKit.Label("NeedUpdateTip", update);
+            um.needUpdateTitleText = Kit.Label("NeedUpdateTitle", update, "");
+            um.needUpdateText = Kit.Label("NeedUpdateTip", update, "");
             LoginKit.Button("UpdateButton", update, out um.needUpdateButtonText, um.OpenAppStore);
             LoginKit.Button("OfflineButton", update, out um.needUpdateButtonText2, () => Singleton<CheckNetwork>.main.OffLineMode());
 
             // The guide offers belong to the login backdrop: Guide() hides it, and them with it.
             Transform fastTip = LoginKit.Panel("FastLoginTip", um.BgGameObject.transform, false);
             um.fastLoginTipGo = fastTip.gameObject;
-            um.fastLoginTipTitle = LoginKit.Label("FastLoginTipTitle", fastTip);
-            um.fastLoginTipText = LoginKit.Label("FastLoginTipText", fastTip);
+            um.fastLoginTipTitle = Kit.Label("FastLoginTipTitle", fastTip, "");
+            um.fastLoginTipText = Kit.Label("FastLoginTipText", fastTip, "");
             LoginKit.Button("FastLoginTipOkButton", fastTip, out um.fastLoginTipButton1, () => um.Guide(true));
             LoginKit.Button("FastLoginTipCancelButton", fastTip, out um.fastLoginTipButton2, () => um.Guide(false));
 
             Transform guide = LoginKit.Panel("Guide", um.BgGameObject.transform, false);
             um._guide = guide.gameObject;
-            um._guideTitle = LoginKit.Label("GuideTitle", guide);
-            um._guideTip = LoginKit.Label("GuideTip", guide);
+            um._guideTitle = Kit.Label("GuideTitle", guide, "");
+            um._guideTip = Kit.Label("GuideTip", guide, "");
             LoginKit.Button("GuideOkButton", guide, out um._guideButton1, () => um.Guide(true));
             LoginKit.Button("GuideSkipButton", guide, out um._guideButton2, () => um.Guide(false));
 
             Transform guideEnd = LoginKit.Panel("GuideEnd", root, false);
             um._guideEnd = guideEnd.gameObject;
-            um._guideEndTitle = LoginKit.Label("GuideEndTitle", guideEnd);
-            um._guideEndTip = LoginKit.Label("GuideEndTip", guideEnd);
+            um._guideEndTitle = Kit.Label("GuideEndTitle", guideEnd, "");
+            um._guideEndTip = Kit.Label("GuideEndTip", guideEnd, "");
             LoginKit.Button("GuideEndOkButton", guideEnd, out um._guideEndButton1, () => um._guideEnd.SetActive(false));
 
             Transform tip = LoginKit.Panel("Tip", root, false);
             um.tipGo = tip.gameObject;
-            um.tipTitle = LoginKit.Label("TipTitle", tip);
-            um.tipText = LoginKit.Label("TipText", tip);
+            um.tipTitle = Kit.Label("TipTitle", tip, "");
+            um.tipText = Kit.Label("TipText", tip, "");
             LoginKit.Button("TipOkButton", tip, out unused, () => um.tipGo.SetActive(false));
 
             um.loadingGo = LoginKit.Panel("Loading", root, false).gameObject;
@@ -265,11 +265,6 @@ namespace Host
                 return go.transform;
             }
 
-            public static Text Label(string name, Transform parent)
-            {
-                return Kit.Add<Text>(name, parent);
-            }
-
             // An InputField with its placeholder child.
             public static InputField Input(string name, Transform parent)
             {
@@ -281,12 +276,8 @@ namespace Host
             // A Button with its label child; the listener is what the inspector's On Click would call.
             public static Button Button(string name, Transform parent, out Text label, UnityAction onClick)
             {
-                Button button = Kit.Make(name, parent, typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
-                label = Kit.Add<Text>(name + "Label", button.transform);
-                if (onClick != null)
-                {
-                    button.onClick.AddListener(onClick);
-                }
+                Button button = Kit.Button(Kit.Make(name, parent, typeof(RectTransform), typeof(Image)), onClick);
+                label = Kit.Label(name + "Label", button.transform, "");
                 return button;
             }
 

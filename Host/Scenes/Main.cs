@@ -44,21 +44,21 @@ namespace Host
             {
                 SkillItem card = go.AddComponent<SkillItem>();
                 card.buttonDisplay = Make("Skill Buttons", go.transform);
-                card.mainButton = Button(Make("Skill Button", card.buttonDisplay.transform), card.ButtonClick);
-                card.buttonLabel = Label("Skill Button Label", card.mainButton.transform, "");
+                card.mainButton = Kit.Button(Make("Skill Button", card.buttonDisplay.transform), card.ButtonClick);
+                card.buttonLabel = Kit.Label("Skill Button Label", card.mainButton.transform, "");
                 card.progressDisplay = Make("Skill Progress", go.transform);
-                card.progressLabel = Label("Skill Progress Label", card.progressDisplay.transform, "");
+                card.progressLabel = Kit.Label("Skill Progress Label", card.progressDisplay.transform, "");
             }).transform);
             SpawnPool.RegisterPrefab("Game Ornament Item", UiPrefab("Game Ornament Item", go =>
             {
                 OrnamentItem card = go.AddComponent<OrnamentItem>();
                 card.buttonDisplay = Make("Skin Buttons", go.transform);
-                card.mainButton = Button(Make("Skin Button", card.buttonDisplay.transform), card.ButtonClick);
+                card.mainButton = Kit.Button(Make("Skin Button", card.buttonDisplay.transform), card.ButtonClick);
             }).transform);
             SpawnPool.RegisterPrefab("Game Buff Item", UiPrefab("Game Buff Item", go =>
             {
                 BuffItem card = go.AddComponent<BuffItem>();
-                card.button = Button(Make("Prop Button", go.transform), card.BarClick);
+                card.button = Kit.Button(Make("Prop Button", go.transform), card.BarClick);
             }).transform);
             Kit.Scene("Main", Build);
         }
@@ -82,11 +82,11 @@ namespace Host
 
             // ------------------------------------------------------------ top bar, menu bar and the six bar panels
             MainScene main = Kit.Add<MainScene>("MainScene", null);
-            main.coinLabel = Label("Gold", canvas, "0");
-            main.crystalLabel = Label("Diamonds", canvas, "0");
-            main.freeChestLabel = Label("Free Chest Label", canvas, "");
-            main.startButtonLabel = Label("Start Label", canvas, "");
-            main.questsLabel = Label("Quests Label", canvas, "");
+            main.coinLabel = Kit.Label("Gold", canvas, "0");
+            main.crystalLabel = Kit.Label("Diamonds", canvas, "0");
+            main.freeChestLabel = Kit.Label("Free Chest Label", canvas, "");
+            main.startButtonLabel = Kit.Label("Start Label", canvas, "");
+            main.questsLabel = Kit.Label("Quests Label", canvas, "");
 
             string[] panelNames = { "Ranking Panel", "Store Panel", "Start Panel", "Skill Panel", "Ornament Panel", "Setting Panel" };
             Transform[] panels = new Transform[panelNames.Length];
@@ -105,7 +105,7 @@ namespace Host
             for (int i = 0; i < optionKeys.Length; i++)
             {
                 Transform option = Make("Option " + optionKeys[i], options.transform).transform;
-                Label("Option Label " + i, option, optionKeys[i]);
+                Kit.Label("Option Label " + i, option, optionKeys[i]);
                 GameObject newTip = Make("New " + optionKeys[i], option);
                 newTip.SetActive(false);
                 option.localScale = i == 2 ? Vector3.one : Vector3.one * 0.9f;
@@ -113,28 +113,28 @@ namespace Host
             }
             options.selectedIMG = Make("Selected", options.transform);
             options.startButton = Make("Start Button", canvas);
-            Button(options.startButton, () => MainScene.main.StartGame());
+            Kit.Button(options.startButton, () => MainScene.main.StartGame());
             options.title = Ui<Image>("Title", canvas);
             options.titleSprite = Kit.BlankSprites("Title", 6);
-            options.settingLabel = Label("Setting Label", canvas, "");
-            options.propTipLabel = Label("Prop Tip", panels[2], "");
+            options.settingLabel = Kit.Label("Setting Label", canvas, "");
+            options.propTipLabel = Kit.Label("Prop Tip", panels[2], "");
 
             // ------------------------------------------------------------ the shared notice
             MainTip tip = Kit.Add<MainTip>("MainTip", null);
             tip.tip = Make("Tip", canvas);
             tip.tip.SetActive(false);
-            tip.titleText = Label("Tip Title", tip.tip.transform, "");
-            tip.tipText = Label("Tip Text", tip.tip.transform, "");
+            tip.titleText = Kit.Label("Tip Title", tip.tip.transform, "");
+            tip.tipText = Kit.Label("Tip Text", tip.tip.transform, "");
             tip.submitButton = Make("Tip Submit", tip.tip.transform);
             tip.submitButton2 = Make("Tip Ok", tip.tip.transform);
             tip.cancelButton = Make("Tip Cancel", tip.tip.transform);
-            tip.tipOk = Label("Tip Submit Label", tip.submitButton.transform, "");
-            tip.tipOk2 = Label("Tip Ok Label", tip.submitButton2.transform, "");
-            tip.tipCancel = Label("Tip Cancel Label", tip.cancelButton.transform, "");
+            tip.tipOk = Kit.Label("Tip Submit Label", tip.submitButton.transform, "");
+            tip.tipOk2 = Kit.Label("Tip Ok Label", tip.submitButton2.transform, "");
+            tip.tipCancel = Kit.Label("Tip Cancel Label", tip.cancelButton.transform, "");
             GameObject tipBox = tip.tip;
-            Button buyButton = Button(tip.submitButton, null);
-            Button(tip.submitButton2, () => tipBox.SetActive(false));
-            Button(tip.cancelButton, () => tipBox.SetActive(false));
+            Button buyButton = Kit.Button(tip.submitButton, null);
+            Kit.Button(tip.submitButton2, () => tipBox.SetActive(false));
+            Kit.Button(tip.cancelButton, () => tipBox.SetActive(false));
             foreach (string icon in new[] { "tipIcon", "tipIcon1", "tipIcon2", "tipIcon3" })
             {
                 GameObject go = Make("Tip Icon " + icon.Substring(7), tip.tip.transform);
@@ -146,7 +146,7 @@ namespace Host
             main.Popup.SetActive(false);
             main.FreeChest = Make("Free Chest", main.Popup.transform);
             main.FreeChest.SetActive(false);
-            Button(Make("Free Chest Button", canvas), () => MainScene.main.OpenFreeChestWindow());
+            Kit.Button(Make("Free Chest Button", canvas), () => MainScene.main.OpenFreeChestWindow());
 
             // ------------------------------------------------------------ store: diamond packs and chests
             MainStore store = Kit.Add<MainStore>("MainStore", null);
@@ -160,22 +160,22 @@ namespace Host
                 store.goArray[i] = Make(pages[i], panels[1]);
                 store.goArray[i].SetActive(i == 0);
                 int page = i;
-                store.buttonArray[i] = (RectTransform)Button(Make(pages[i] + " Tab", panels[1]), () => MainStore.main.SelectPanel(page)).transform;
+                store.buttonArray[i] = (RectTransform)Kit.Button(Make(pages[i] + " Tab", panels[1]), () => MainStore.main.SelectPanel(page)).transform;
                 store.buttonArray[i].localScale = i == 0 ? Vector3.one : Vector3.one * 0.7f;
                 store.buttonMaskArray[i] = Make(pages[i] + " Tab Mask", store.buttonArray[i]);
                 store.buttonMaskArray[i].SetActive(i != 0);
             }
             store.currentChoosePanel = STORE_PAGE.DIAMS;
             store.storeTreasurePanel = store.goArray[1].transform;
-            store.getPurple = Label("Get Purple", store.goArray[1].transform, "");
-            store.getOrange = Label("Get Orange", store.goArray[1].transform, "");
+            store.getPurple = Kit.Label("Get Purple", store.goArray[1].transform, "");
+            store.getOrange = Kit.Label("Get Orange", store.goArray[1].transform, "");
             store.storeTreasures = new List<StoreTreasure>();
             foreach (CHEST_TYPES type in new[] { CHEST_TYPES.GOLD_CHEST, CHEST_TYPES.GOLD_CHEST_X5, CHEST_TYPES.DIAM_CHEST, CHEST_TYPES.DIAM_CHEST_X5 })
             {
                 StoreTreasure treasure = Ui<StoreTreasure>(type.ToString(), store.goArray[1].transform);
                 treasure.treasureType = type;
-                treasure.title = Label(type + " Title", treasure.transform, "");
-                treasure.priceText = Label(type + " Price", treasure.transform, "");
+                treasure.title = Kit.Label(type + " Title", treasure.transform, "");
+                treasure.priceText = Kit.Label(type + " Price", treasure.transform, "");
                 store.storeTreasures.Add(treasure);
             }
 
@@ -188,11 +188,11 @@ namespace Host
             for (int i = 0; i < 6; i++)
             {
                 int pack = i;
-                Transform packGo = Button(Make("Pack " + i, store.goArray[0].transform), () => InAppManager.main.PurchaseProduct(pack)).transform;
-                inApp.diamsText[i] = Label("Pack " + i + " Diamonds", packGo, "");
-                inApp.priceText[i] = Label("Pack " + i + " Price", packGo, "");
-                inApp.nameText[i] = Label("Pack " + i + " Offer", packGo, "");
-                inApp.itemName[i] = Label("Pack " + i + " Name", packGo, "");
+                Transform packGo = Kit.Button(Make("Pack " + i, store.goArray[0].transform), () => InAppManager.main.PurchaseProduct(pack)).transform;
+                inApp.diamsText[i] = Kit.Label("Pack " + i + " Diamonds", packGo, "");
+                inApp.priceText[i] = Kit.Label("Pack " + i + " Price", packGo, "");
+                inApp.nameText[i] = Kit.Label("Pack " + i + " Offer", packGo, "");
+                inApp.itemName[i] = Kit.Label("Pack " + i + " Name", packGo, "");
                 inApp.frame[i] = Make("Pack " + i + " Frame", packGo);
             }
 
@@ -212,14 +212,14 @@ namespace Host
             chests.shardCards = new[] { shardCard };
             chests.closeButton = Make("Chest Close", canvas);
             chests.closeButton.SetActive(false);
-            Button(chests.closeButton, () => ChestManager.main.CloseShardUI());
-            chests.closeButtonLabel = Label("Chest Close Label", chests.closeButton.transform, "");
+            Kit.Button(chests.closeButton, () => ChestManager.main.CloseShardUI());
+            chests.closeButtonLabel = Kit.Label("Chest Close Label", chests.closeButton.transform, "");
 
             // ------------------------------------------------------------ free chests
             FreeChestsMenu free = Kit.Add<FreeChestsMenu>("FreeChestsMenu", null);
             free.freeChestPanel = main.FreeChest;
             Transform freePanel = main.FreeChest.transform;
-            free.title = Label("Free Title", freePanel, "");
+            free.title = Kit.Label("Free Title", freePanel, "");
             free.chestTitles = new Text[3];
             free.chestButtons = new Button[3];
             free.freeChestTimeTexts = new Text[3];
@@ -228,30 +228,30 @@ namespace Host
             for (int i = 0; i < 3; i++)
             {
                 int index = i;
-                free.chestButtons[i] = Button(Make(freeNames[i], freePanel), () => FreeChestsMenu.main.Collect(index));
-                free.chestTitles[i] = Label(freeNames[i] + " Title", freePanel, "");
-                free.freeChestTimeTexts[i] = Label(freeNames[i] + " Time", freePanel, "");
+                free.chestButtons[i] = Kit.Button(Make(freeNames[i], freePanel), () => FreeChestsMenu.main.Collect(index));
+                free.chestTitles[i] = Kit.Label(freeNames[i] + " Title", freePanel, "");
+                free.freeChestTimeTexts[i] = Kit.Label(freeNames[i] + " Time", freePanel, "");
             }
             free.chestButtons[2].gameObject.SetActive(false);
             GameObject scoreProgress = Make("Score Chest Progress", freePanel);
             free.scoreChestProgress = Ui<Image>("Score Chest Bar", scoreProgress.transform);
-            free.scoreChestProgressLabel = Label("Score Chest Count", scoreProgress.transform, "");
+            free.scoreChestProgressLabel = Kit.Label("Score Chest Count", scoreProgress.transform, "");
             free.adGo = Make("Ad Button", freePanel);
-            Button(free.adGo, () => FreeChestsMenu.main.ShowAd());
-            free.adText = Label("Ad Label", free.adGo.transform, "");
+            Kit.Button(free.adGo, () => FreeChestsMenu.main.ShowAd());
+            free.adText = Kit.Label("Ad Label", free.adGo.transform, "");
             free.newTip = Make("Free Chest New", canvas);
-            Button(Make("Free Chest Close", freePanel), () => FreeChestsMenu.main.Close());
+            Kit.Button(Make("Free Chest Close", freePanel), () => FreeChestsMenu.main.Close());
 
             // ------------------------------------------------------------ VIP
             MainVIP vip = Kit.Add<MainVIP>("MainVIP", null);
-            Button(Make("VIP Button", canvas), () => MainVIP.main.OpenVIP());
-            vip.vipLevelLabel = Label("VIP Level", canvas, "");
+            Kit.Button(Make("VIP Button", canvas), () => MainVIP.main.OpenVIP());
+            vip.vipLevelLabel = Kit.Label("VIP Level", canvas, "");
             vip.popUPPanel = main.Popup;
             vip.vipPanel = Make("VIP Panel", main.Popup.transform);
             vip.vipPanel.SetActive(false);
             Transform vipPanel = vip.vipPanel.transform;
             vip.progressBar = Ui<Image>("VIP Bar", vipPanel);
-            vip.progressLabel = Label("VIP Progress", vipPanel, "");
+            vip.progressLabel = Kit.Label("VIP Progress", vipPanel, "");
             vip.leftDispaly = VipDisplay("VIP Left", vipPanel);
             vip.rightDisaply = VipDisplay("VIP Right", vipPanel);
             vip.getLevelMark = new GameObject[Data.main.vipLevelInfo.Count - 1];
@@ -259,21 +259,21 @@ namespace Host
             {
                 vip.getLevelMark[i] = Make("VIP Mark " + (i + 1), vipPanel);
             }
-            Button(Make("VIP Close", vipPanel), () => MainVIP.main.CloseVIP());
-            vip.tipDiamondEvent = Label("VIP Tip", vipPanel, "");
+            Kit.Button(Make("VIP Close", vipPanel), () => MainVIP.main.CloseVIP());
+            vip.tipDiamondEvent = Kit.Label("VIP Tip", vipPanel, "");
             vip.tipObj = Make("VIP Reward", canvas);
             vip.tipObj.SetActive(false);
-            vip.unlockVIPNbLabel = Label("VIP Reward Text", vip.tipObj.transform, "");
-            vip.getCoinLabel = Label("VIP Reward Gold", vip.tipObj.transform, "");
+            vip.unlockVIPNbLabel = Kit.Label("VIP Reward Text", vip.tipObj.transform, "");
+            vip.getCoinLabel = Kit.Label("VIP Reward Gold", vip.tipObj.transform, "");
             vip.rareObj = Make("VIP Reward Rare", vip.tipObj.transform);
             vip.legendObj = Make("VIP Reward Legend", vip.tipObj.transform);
-            Button(Make("VIP Get Reward", vip.tipObj.transform), () => MainVIP.main.GetReward());
+            Kit.Button(Make("VIP Get Reward", vip.tipObj.transform), () => MainVIP.main.GetReward());
 
             // ------------------------------------------------------------ daily quests (on the start panel)
             QuestsManager quests = Kit.Add<QuestsManager>("QuestsManager", null);
             Transform questPanel = Make("Quests", panels[2]).transform;
-            quests.title = Label("Quests Title", questPanel, "");
-            quests.refreshTime = Label("Quests Refresh", questPanel, "");
+            quests.title = Kit.Label("Quests Title", questPanel, "");
+            quests.refreshTime = Kit.Label("Quests Refresh", questPanel, "");
             quests.progress = Ui<Image>("Stars Bar", questPanel);
             quests.starImage = new Image[3];
             for (int i = 0; i < 3; i++)
@@ -284,16 +284,16 @@ namespace Host
             quests.starText = new Text[4];
             for (int i = 0; i < 4; i++)
             {
-                quests.starText[i] = Label("Stars " + i, questPanel, "");
+                quests.starText[i] = Kit.Label("Stars " + i, questPanel, "");
             }
             int questCount = Data.main == null ? 7 : Math.Min(7, Data.main.quests.Count);
             quests.qc = new QuestCard[questCount];
             for (int i = 0; i < questCount; i++)
             {
                 QuestCard card = Ui<QuestCard>("Quest " + i, questPanel);
-                card.title = Label("Quest " + i + " Title", card.transform, "");
-                card.description = Label("Quest " + i + " Text", card.transform, "");
-                card.progressText = Label("Quest " + i + " Count", card.transform, "");
+                card.title = Kit.Label("Quest " + i + " Title", card.transform, "");
+                card.description = Kit.Label("Quest " + i + " Text", card.transform, "");
+                card.progressText = Kit.Label("Quest " + i + " Count", card.transform, "");
                 card.progress = Ui<Image>("Quest " + i + " Bar", card.transform);
                 card.startImage = new Image[3];
                 for (int s = 0; s < 3; s++)
@@ -304,7 +304,7 @@ namespace Host
                 card.getButton = Make("Quest " + i + " Get", card.transform);
                 card.getButton.SetActive(false);
                 card.button = card.getButton.AddComponent<Button>();
-                card.getButtonText = Label("Quest " + i + " Get Label", card.getButton.transform, "");
+                card.getButtonText = Kit.Label("Quest " + i + " Get Label", card.getButton.transform, "");
                 card.completed = Make("Quest " + i + " Done", card.transform);
                 quests.qc[i] = card;
             }
@@ -327,8 +327,8 @@ namespace Host
             ornaments.ballRectTran.name = "Ball Skins";
             ornaments.animalRectTran = (RectTransform)Make("Animal Skins", ornaments.scrollRect.viewport, typeof(GridLayoutGroup)).transform;
             Grid(ornaments.animalRectTran.gameObject, 200f, 20f);
-            ornaments.ballButton = Button(Make("Ball Tab", panels[4]), () => OrnamentItemContainer.main.SelectPanel(0)).gameObject;
-            ornaments.animalButton = Button(Make("Animal Tab", panels[4]), () => OrnamentItemContainer.main.SelectPanel(1)).gameObject;
+            ornaments.ballButton = Kit.Button(Make("Ball Tab", panels[4]), () => OrnamentItemContainer.main.SelectPanel(0)).gameObject;
+            ornaments.animalButton = Kit.Button(Make("Animal Tab", panels[4]), () => OrnamentItemContainer.main.SelectPanel(1)).gameObject;
             ornaments.ballButtonMask = Make("Ball Tab Mask", ornaments.ballButton.transform);
             ornaments.animalButtonMask = Make("Animal Tab Mask", ornaments.animalButton.transform);
 
@@ -348,7 +348,7 @@ namespace Host
 
             // ------------------------------------------------------------ profile: name and avatar
             ChangeNameIcon profile = Kit.Add<ChangeNameIcon>("Profile", canvas);
-            profile.nameText = Label("Player Name", profile.transform, "");
+            profile.nameText = Kit.Label("Player Name", profile.transform, "");
             profile.headIcon = Ui<Image>("Player Icon", profile.transform);
             profile.newTip = Make("Profile New", profile.transform);
             profile.newTip.SetActive(false);
@@ -358,21 +358,21 @@ namespace Host
             profile.renamaeGo = Make("Rename", main.Popup.transform);
             profile.renamaeGo.SetActive(false);
             profile.renameInputField = Ui<InputField>("Rename Input", profile.renamaeGo.transform);
-            profile.renameTitle = Label("Rename Title", profile.renamaeGo.transform, "");
-            profile.renamePriceText = Label("Rename Price", profile.renamaeGo.transform, "");
-            profile.renameCancel = Label("Rename Cancel", profile.renamaeGo.transform, "");
-            profile.renameTip = Label("Rename Tip", profile.renamaeGo.transform, "");
-            Button(Make("Rename Ok", profile.renamaeGo.transform), () => ChangeNameIcon.main.Rename());
+            profile.renameTitle = Kit.Label("Rename Title", profile.renamaeGo.transform, "");
+            profile.renamePriceText = Kit.Label("Rename Price", profile.renamaeGo.transform, "");
+            profile.renameCancel = Kit.Label("Rename Cancel", profile.renamaeGo.transform, "");
+            profile.renameTip = Kit.Label("Rename Tip", profile.renamaeGo.transform, "");
+            Kit.Button(Make("Rename Ok", profile.renamaeGo.transform), () => ChangeNameIcon.main.Rename());
             profile.changeIconGo = Make("Change Icon", main.Popup.transform);
             profile.changeIconGo.SetActive(false);
-            profile.changeHeadIconTitle = Label("Change Icon Title", profile.changeIconGo.transform, "");
+            profile.changeHeadIconTitle = Kit.Label("Change Icon Title", profile.changeIconGo.transform, "");
             profile.content = (RectTransform)Make("Icons", profile.changeIconGo.transform).transform;
             // The avatar template: picture, button, price tag (with its text first), "New" badge and selection frame.
             HeadIconGameObject template = Ui<HeadIconGameObject>("Head Icon", profile.content);
             template._headIcon = template.gameObject.AddComponent<Image>();
             template._button = template.gameObject.AddComponent<Button>();
             template._pice = Make("Price", template.transform);
-            Label("Price Text", template._pice.transform, "");
+            Kit.Label("Price Text", template._pice.transform, "");
             template._new = Make("New", template.transform);
             template._new.SetActive(false);
             template._select = Make("Select", template.transform);
@@ -381,8 +381,8 @@ namespace Host
             profile.buyIcon = buyButton;
             // The profile's buttons open its two windows over the pop-up layer.
             GameObject popup = main.Popup, rename = profile.renamaeGo, changeIcon = profile.changeIconGo;
-            Button(Make("Rename Button", profile.transform), () => { popup.SetActive(true); rename.SetActive(true); });
-            Button(Make("Change Icon Button", profile.transform), () => { popup.SetActive(true); changeIcon.SetActive(true); });
+            Kit.Button(Make("Rename Button", profile.transform), () => { popup.SetActive(true); rename.SetActive(true); });
+            Kit.Button(Make("Change Icon Button", profile.transform), () => { popup.SetActive(true); changeIcon.SetActive(true); });
 
             // ------------------------------------------------------------ settings (setting panel)
             MainSetting setting = Kit.Add<MainSetting>("MainSetting", panels[5]);
@@ -393,17 +393,17 @@ namespace Host
             setting.shakeToggle = Toggle("VibrateToggle", settingPanel, () => MainSetting.main.SwitchShake());
             setting.sildeControl = Ui<Image>("Drag Control", settingPanel);
             setting.padControl = Ui<Image>("Pad Control", settingPanel);
-            Button(setting.sildeControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Silde));
-            Button(setting.padControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Pad));
+            Kit.Button(setting.sildeControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Silde));
+            Kit.Button(setting.padControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Pad));
             setting.sildeSprites = Kit.BlankSprites("Drag", 2);
             setting.padSprites = Kit.BlankSprites("Pad", 2);
             setting.gravitySprites = Kit.BlankSprites("Gravity", 2);
             foreach (string field in new[] { "shadowLabel", "soundLabel", "musicLabel", "shakeLabel", "tutorialLabel", "inputLabel", "dragLabel", "dpadLabel", "binding", "logout", "logout2" })
             {
-                typeof(MainSetting).GetField(field).SetValue(setting, Label("Setting " + field, settingPanel, ""));
+                typeof(MainSetting).GetField(field).SetValue(setting, Kit.Label("Setting " + field, settingPanel, ""));
             }
-            setting.bindButtonGo = Button(Make("Bind Button", settingPanel), () => MainSetting.main.Bind()).gameObject;
-            setting.exitButtonGo = Button(Make("Exit Button", settingPanel), () => MainSetting.main.Exit()).gameObject;
+            setting.bindButtonGo = Kit.Button(Make("Bind Button", settingPanel), () => MainSetting.main.Bind()).gameObject;
+            setting.exitButtonGo = Kit.Button(Make("Exit Button", settingPanel), () => MainSetting.main.Exit()).gameObject;
             Scenes.AddTutorialEntry(settingPanel);
 
             // Fields the editor leaves empty; the fill would have given them a stray card under the lists.
@@ -440,24 +440,6 @@ namespace Host
             return Make(name, parent, typeof(T)).GetComponent<T>();
         }
 
-        private static Text Label(string name, Transform parent, string text)
-        {
-            Text label = Ui<Text>(name, parent);
-            label.text = text;
-            return label;
-        }
-
-        // A Button on go whose listener (set in the inspector) calls onClick.
-        private static Button Button(GameObject go, UnityAction onClick)
-        {
-            Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
-            if (onClick != null)
-            {
-                button.onClick.AddListener(onClick);
-            }
-            return button;
-        }
-
         private static Toggle Toggle(string name, Transform parent, UnityAction onChanged)
         {
             Toggle toggle = Ui<Toggle>(name, parent);
@@ -472,8 +454,8 @@ namespace Host
             return new VIPDisplay
             {
                 dispalyObj = go,
-                diamonsLabel = Label(name + " Diamonds", go.transform, ""),
-                levelDisplayLabel = Label(name + " Level", go.transform, ""),
+                diamonsLabel = Kit.Label(name + " Diamonds", go.transform, ""),
+                levelDisplayLabel = Kit.Label(name + " Level", go.transform, ""),
             };
         }
 
