@@ -106,6 +106,20 @@ namespace Host
             }
         }
 
+        // A UI prefab: its root is a RectTransform (what a pool and ChestManager read; Prefab's root is a plain Transform),
+        // with those components, built and filled as the editor would.
+        public static GameObject UiPrefab(string name, Action<GameObject> build, params Type[] components)
+        {
+            GameObject root = null;
+            EngineHost.CreatePrefab(name + " (holder)", holder =>
+            {
+                root = new GameObject(name, components.Prepend(typeof(RectTransform)).ToArray());
+                build?.Invoke(root);
+                AutoFill(root);
+            });
+            return root;
+        }
+
         public static Sprite BlankSprite(string name)
         {
             Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));

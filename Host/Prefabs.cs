@@ -24,16 +24,10 @@ namespace Host
             RegisterUIEffects();
         }
 
-        // A prefab built and filled as the editor would.
-        internal static GameObject Build(string name, Action<GameObject> build)
-        {
-            return Kit.Prefab(name, build);
-        }
-
         // A prefab that a pool spawns by name.
         private static GameObject Pooled(string name, Action<GameObject> build, params Type[] components)
         {
-            GameObject prefab = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? UIPrefab(name, build, components) : Build(name, go =>
+            GameObject prefab = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? Kit.UiPrefab(name, build, components) : Kit.Prefab(name, go =>
             {
                 foreach (Type c in components)
                 {
@@ -43,19 +37,6 @@ namespace Host
             });
             SpawnPool.RegisterPrefab(name, prefab.transform);
             return prefab;
-        }
-
-        // A UI prefab: its root is a RectTransform (Kit.Prefab's root is a plain Transform).
-        private static GameObject UIPrefab(string name, Action<GameObject> build, Type[] components)
-        {
-            GameObject ui = null;
-            EngineHost.CreatePrefab(name + " (holder)", holder =>
-            {
-                ui = new GameObject(name, components);
-                build?.Invoke(ui);
-                Kit.AutoFill(ui);
-            });
-            return ui;
         }
 
         private static T Collider<T>(GameObject go, bool trigger) where T : Collider
@@ -138,7 +119,7 @@ namespace Host
             foreach (BALL_SKINS skin in Enum.GetValues(typeof(BALL_SKINS)))
             {
                 string name = "Ball_" + skin;
-                GameObject ball = Build(name, go =>
+                GameObject ball = Kit.Prefab(name, go =>
                 {
                     go.tag = "Snow Ball";
                     Rigidbody rb = Body(go, false, true);
@@ -189,7 +170,7 @@ namespace Host
                 foreach (EnemyType type in Enum.GetValues(typeof(EnemyType)))
                 {
                     string name = type + "_" + skin;
-                    GameObject enemy = Build(name, go => Enemy(go, type));
+                    GameObject enemy = Kit.Prefab(name, go => Enemy(go, type));
                     EngineHost.RegisterAsset("Skin/Enemy/" + skin + "/" + name, enemy);
                     EngineHost.RegisterAsset(name, enemy);
                 }

@@ -325,7 +325,7 @@ namespace Host
                 Kit.Add<Button>("Share " + platform, gameResult.shareGo.transform).onClick.AddListener(() => manager.Share(type));
             }
             FillUnder(gameResult, gameResult.container.transform);
-            AddResultChest(canvas.transform);
+            AddChestOpening(canvas.transform);
 
             if (guide)
             {

@@ -1,5 +1,5 @@
-// Pieces of the end-of-match jobs that the scene builders add: the chest opening that a full score chest draws through on
-// "Demo 2"'s result, and the tutorial entry of "Main"'s settings.
+// Pieces that the scene builders add: the chest opening of "Main"'s store and free chests, which a full score chest draws
+// through on "Demo 2"'s result too, and the tutorial entry of "Main"'s settings.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,8 +8,8 @@ namespace Host
 {
     public static partial class Scenes
     {
-        // The result's chest opening: the same panels as "Main"'s, over the game canvas.
-        internal static void AddResultChest(Transform canvas)
+        // The chest opening's panels, over the scene's canvas.
+        internal static void AddChestOpening(Transform canvas)
         {
             ChestManager chests = Kit.Add<ChestManager>("ChestManager", null);
             chests.background = Kit.Make("Chest Background", canvas, typeof(RectTransform));
@@ -24,9 +24,9 @@ namespace Host
             chests.shardPanel = Kit.Make("Shard Panel", canvas, typeof(RectTransform));
             chests.shardPanel.SetActive(false);
             chests.shardCards = new[] { MainMenuScene.shardCard };
-            chests.closeButton = Kit.Make("Chest Close", canvas, typeof(RectTransform), typeof(Button));
+            chests.closeButton = Kit.Make("Chest Close", canvas, typeof(RectTransform));
             chests.closeButton.SetActive(false);
-            chests.closeButton.GetComponent<Button>().onClick.AddListener(() => ChestManager.main.CloseShardUI());
+            Kit.Button(chests.closeButton, () => ChestManager.main.CloseShardUI());
             chests.closeButtonLabel = Kit.Label("Chest Close Label", chests.closeButton.transform, "");
         }
 

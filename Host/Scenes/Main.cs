@@ -24,7 +24,7 @@ namespace Host
 
         public static void Register()
         {
-            shardCard = UiPrefab("Shard Card", go =>
+            shardCard = Kit.UiPrefab("Shard Card", go =>
             {
                 ShardDraw draw = go.AddComponent<ShardDraw>();
                 draw.animator = go.AddComponent<Animator>();
@@ -37,10 +37,10 @@ namespace Host
                 Animator.RegisterEvents(go, "Gold", (1.2f, "EndOfSell"));
                 Animator.RegisterEvents(go, "Diam", (1.2f, "EndOfSell"));
             });
-            rankingRow = UiPrefab("Game Ranking Item", go => go.AddComponent<RankingItem>().rankIconSprite = Kit.BlankSprites("Rank Icon", 3));
+            rankingRow = Kit.UiPrefab("Game Ranking Item", go => go.AddComponent<RankingItem>().rankIconSprite = Kit.BlankSprites("Rank Icon", 3));
             SpawnPool.RegisterPrefab("Game Ranking Item", rankingRow.transform);
             // The cards' buttons call their own card; the skill card's labels sit in the groups that RefreshInfo shows and hides.
-            SpawnPool.RegisterPrefab("Game Skill Item", UiPrefab("Game Skill Item", go =>
+            SpawnPool.RegisterPrefab("Game Skill Item", Kit.UiPrefab("Game Skill Item", go =>
             {
                 SkillItem card = go.AddComponent<SkillItem>();
                 card.buttonDisplay = Make("Skill Buttons", go.transform);
@@ -49,31 +49,18 @@ namespace Host
                 card.progressDisplay = Make("Skill Progress", go.transform);
                 card.progressLabel = Kit.Label("Skill Progress Label", card.progressDisplay.transform, "");
             }).transform);
-            SpawnPool.RegisterPrefab("Game Ornament Item", UiPrefab("Game Ornament Item", go =>
+            SpawnPool.RegisterPrefab("Game Ornament Item", Kit.UiPrefab("Game Ornament Item", go =>
             {
                 OrnamentItem card = go.AddComponent<OrnamentItem>();
                 card.buttonDisplay = Make("Skin Buttons", go.transform);
                 card.mainButton = Kit.Button(Make("Skin Button", card.buttonDisplay.transform), card.ButtonClick);
             }).transform);
-            SpawnPool.RegisterPrefab("Game Buff Item", UiPrefab("Game Buff Item", go =>
+            SpawnPool.RegisterPrefab("Game Buff Item", Kit.UiPrefab("Game Buff Item", go =>
             {
                 BuffItem card = go.AddComponent<BuffItem>();
                 card.button = Kit.Button(Make("Prop Button", go.transform), card.BarClick);
             }).transform);
             Kit.Scene("Main", Build);
-        }
-
-        // A UI prefab: its root is a RectTransform (what a pool and ChestManager read), filled as the editor would.
-        private static GameObject UiPrefab(string name, Action<GameObject> build)
-        {
-            GameObject root = null;
-            EngineHost.CreatePrefab(name + " (asset)", holder =>
-            {
-                root = new GameObject(name, typeof(RectTransform));
-                build(root);
-                Kit.AutoFill(root);
-            });
-            return root;
         }
 
         private static void Build()
@@ -114,7 +101,7 @@ namespace Host
             options.selectedIMG = Make("Selected", options.transform);
             options.startButton = Make("Start Button", canvas);
             Kit.Button(options.startButton, () => MainScene.main.StartGame());
-            options.title = Ui<Image>("Title", canvas);
+            options.title = Kit.Add<Image>("Title", canvas);
             options.titleSprite = Kit.BlankSprites("Title", 6);
             options.settingLabel = Kit.Label("Setting Label", canvas, "");
             options.propTipLabel = Kit.Label("Prop Tip", panels[2], "");
@@ -172,7 +159,7 @@ namespace Host
             store.storeTreasures = new List<StoreTreasure>();
             foreach (CHEST_TYPES type in new[] { CHEST_TYPES.GOLD_CHEST, CHEST_TYPES.GOLD_CHEST_X5, CHEST_TYPES.DIAM_CHEST, CHEST_TYPES.DIAM_CHEST_X5 })
             {
-                StoreTreasure treasure = Ui<StoreTreasure>(type.ToString(), store.goArray[1].transform);
+                StoreTreasure treasure = Kit.Add<StoreTreasure>(type.ToString(), store.goArray[1].transform);
                 treasure.treasureType = type;
                 treasure.title = Kit.Label(type + " Title", treasure.transform, "");
                 treasure.priceText = Kit.Label(type + " Price", treasure.transform, "");
@@ -197,23 +184,7 @@ namespace Host
             }
 
             // ------------------------------------------------------------ chest opening
-            ChestManager chests = Kit.Add<ChestManager>("ChestManager", null);
-            chests.background = Make("Chest Background", canvas);
-            chests.background.SetActive(false);
-            chests.chestPanel = Make("Chest Panel", canvas, typeof(ChestPanel));
-            chests.chestPanel.SetActive(false);
-            chests.chestImage = Ui<Image>("Chest Image", chests.chestPanel.transform);
-            chests.chestImages = Kit.BlankSprites("Chest", Enum.GetValues(typeof(CHEST_TYPES)).Length);
-            // The chest's clip (trigger "Go") ends by handing over to the shards.
-            chests.animator = chests.chestPanel.AddComponent<Animator>();
-            Animator.RegisterEvents(chests.chestPanel, "Go", (1f, "EndOfAnimation"));
-            chests.shardPanel = Make("Shard Panel", canvas);
-            chests.shardPanel.SetActive(false);
-            chests.shardCards = new[] { shardCard };
-            chests.closeButton = Make("Chest Close", canvas);
-            chests.closeButton.SetActive(false);
-            Kit.Button(chests.closeButton, () => ChestManager.main.CloseShardUI());
-            chests.closeButtonLabel = Kit.Label("Chest Close Label", chests.closeButton.transform, "");
+            Scenes.AddChestOpening(canvas);
 
             // ------------------------------------------------------------ free chests
             FreeChestsMenu free = Kit.Add<FreeChestsMenu>("FreeChestsMenu", null);
@@ -234,7 +205,7 @@ namespace Host
             }
             free.chestButtons[2].gameObject.SetActive(false);
             GameObject scoreProgress = Make("Score Chest Progress", freePanel);
-            free.scoreChestProgress = Ui<Image>("Score Chest Bar", scoreProgress.transform);
+            free.scoreChestProgress = Kit.Add<Image>("Score Chest Bar", scoreProgress.transform);
             free.scoreChestProgressLabel = Kit.Label("Score Chest Count", scoreProgress.transform, "");
             free.adGo = Make("Ad Button", freePanel);
             Kit.Button(free.adGo, () => FreeChestsMenu.main.ShowAd());
@@ -250,7 +221,7 @@ namespace Host
             vip.vipPanel = Make("VIP Panel", main.Popup.transform);
             vip.vipPanel.SetActive(false);
             Transform vipPanel = vip.vipPanel.transform;
-            vip.progressBar = Ui<Image>("VIP Bar", vipPanel);
+            vip.progressBar = Kit.Add<Image>("VIP Bar", vipPanel);
             vip.progressLabel = Kit.Label("VIP Progress", vipPanel, "");
             vip.leftDispaly = VipDisplay("VIP Left", vipPanel);
             vip.rightDisaply = VipDisplay("VIP Right", vipPanel);
@@ -274,11 +245,11 @@ namespace Host
             Transform questPanel = Make("Quests", panels[2]).transform;
             quests.title = Kit.Label("Quests Title", questPanel, "");
             quests.refreshTime = Kit.Label("Quests Refresh", questPanel, "");
-            quests.progress = Ui<Image>("Stars Bar", questPanel);
+            quests.progress = Kit.Add<Image>("Stars Bar", questPanel);
             quests.starImage = new Image[3];
             for (int i = 0; i < 3; i++)
             {
-                quests.starImage[i] = Ui<Image>("Star " + i, questPanel);
+                quests.starImage[i] = Kit.Add<Image>("Star " + i, questPanel);
             }
             quests.starSprite = Kit.BlankSprites("Star", 2);
             quests.starText = new Text[4];
@@ -290,15 +261,15 @@ namespace Host
             quests.qc = new QuestCard[questCount];
             for (int i = 0; i < questCount; i++)
             {
-                QuestCard card = Ui<QuestCard>("Quest " + i, questPanel);
+                QuestCard card = Kit.Add<QuestCard>("Quest " + i, questPanel);
                 card.title = Kit.Label("Quest " + i + " Title", card.transform, "");
                 card.description = Kit.Label("Quest " + i + " Text", card.transform, "");
                 card.progressText = Kit.Label("Quest " + i + " Count", card.transform, "");
-                card.progress = Ui<Image>("Quest " + i + " Bar", card.transform);
+                card.progress = Kit.Add<Image>("Quest " + i + " Bar", card.transform);
                 card.startImage = new Image[3];
                 for (int s = 0; s < 3; s++)
                 {
-                    card.startImage[s] = Ui<Image>("Quest " + i + " Star " + s, card.transform);
+                    card.startImage[s] = Kit.Add<Image>("Quest " + i + " Star " + s, card.transform);
                 }
                 card.startSprite = Kit.BlankSprites("Star", 2);
                 card.getButton = Make("Quest " + i + " Get", card.transform);
@@ -349,7 +320,7 @@ namespace Host
             // ------------------------------------------------------------ profile: name and avatar
             ChangeNameIcon profile = Kit.Add<ChangeNameIcon>("Profile", canvas);
             profile.nameText = Kit.Label("Player Name", profile.transform, "");
-            profile.headIcon = Ui<Image>("Player Icon", profile.transform);
+            profile.headIcon = Kit.Add<Image>("Player Icon", profile.transform);
             profile.newTip = Make("Profile New", profile.transform);
             profile.newTip.SetActive(false);
             int icons = Data.main == null ? 0 : Data.main.headIcon.Count;
@@ -357,7 +328,7 @@ namespace Host
             profile.popupGo = main.Popup;
             profile.renamaeGo = Make("Rename", main.Popup.transform);
             profile.renamaeGo.SetActive(false);
-            profile.renameInputField = Ui<InputField>("Rename Input", profile.renamaeGo.transform);
+            profile.renameInputField = Kit.Add<InputField>("Rename Input", profile.renamaeGo.transform);
             profile.renameTitle = Kit.Label("Rename Title", profile.renamaeGo.transform, "");
             profile.renamePriceText = Kit.Label("Rename Price", profile.renamaeGo.transform, "");
             profile.renameCancel = Kit.Label("Rename Cancel", profile.renamaeGo.transform, "");
@@ -368,7 +339,7 @@ namespace Host
             profile.changeHeadIconTitle = Kit.Label("Change Icon Title", profile.changeIconGo.transform, "");
             profile.content = (RectTransform)Make("Icons", profile.changeIconGo.transform).transform;
             // The avatar template: picture, button, price tag (with its text first), "New" badge and selection frame.
-            HeadIconGameObject template = Ui<HeadIconGameObject>("Head Icon", profile.content);
+            HeadIconGameObject template = Kit.Add<HeadIconGameObject>("Head Icon", profile.content);
             template._headIcon = template.gameObject.AddComponent<Image>();
             template._button = template.gameObject.AddComponent<Button>();
             template._pice = Make("Price", template.transform);
@@ -391,8 +362,8 @@ namespace Host
             setting.effectToggle = Toggle("SoundToggle", settingPanel, () => MainSetting.main.SwitchAudioEffect());
             setting.shadowToggle = Toggle("ShadowToggle", settingPanel, () => MainSetting.main.SwitchShadow());
             setting.shakeToggle = Toggle("VibrateToggle", settingPanel, () => MainSetting.main.SwitchShake());
-            setting.sildeControl = Ui<Image>("Drag Control", settingPanel);
-            setting.padControl = Ui<Image>("Pad Control", settingPanel);
+            setting.sildeControl = Kit.Add<Image>("Drag Control", settingPanel);
+            setting.padControl = Kit.Add<Image>("Pad Control", settingPanel);
             Kit.Button(setting.sildeControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Silde));
             Kit.Button(setting.padControl.gameObject, () => MainSetting.main.SelectControlType((int)ControlType.Pad));
             setting.sildeSprites = Kit.BlankSprites("Drag", 2);
@@ -435,14 +406,9 @@ namespace Host
             return Kit.Make(name, parent, all);
         }
 
-        private static T Ui<T>(string name, Transform parent) where T : Component
-        {
-            return Make(name, parent, typeof(T)).GetComponent<T>();
-        }
-
         private static Toggle Toggle(string name, Transform parent, UnityAction onChanged)
         {
-            Toggle toggle = Ui<Toggle>(name, parent);
+            Toggle toggle = Kit.Add<Toggle>(name, parent);
             toggle.onValueChanged.AddListener(on => onChanged());
             return toggle;
         }
@@ -470,7 +436,7 @@ namespace Host
         // A horizontal scroll view: the view, and a content strip laid out as a grid.
         private static FBScrollRect Scroll(string name, Transform parent, out RectTransform content)
         {
-            FBScrollRect scroll = Ui<FBScrollRect>(name, parent);
+            FBScrollRect scroll = Kit.Add<FBScrollRect>(name, parent);
             scroll.vertical = false;
             scroll.viewport = (RectTransform)Make(name + " View", scroll.transform).transform;
             scroll.viewport.sizeDelta = new Vector2(900f, 400f);
