@@ -18,6 +18,9 @@ namespace Host
 
         private const int MaxDepth = 3;
 
+        // Where AutoFill makes the objects it gives, if not under their component.
+        private static Transform under;
+
         // Creates a GameObject under parent (null = scene root) with those components; with a RectTransform if listed,
         // if the parent has one, or if a component is a UI one.
         public static GameObject Make(string name, Transform parent, params Type[] components)
@@ -148,22 +151,21 @@ namespace Host
             return new Material { name = name };
         }
 
-        // Fills the empty serialized references of the project's components on root and its children.
-        public static void AutoFill(GameObject root)
+        // Fills the empty serialized references of the project's components on root and its children. The objects it makes
+        // go under parent where one is given (a panel that shows and hides them together), else under their component.
+        public static void AutoFill(GameObject root, Transform parent = null)
         {
-            if (made != null)
-            {
-                Fill(root, 0);
-                return;
-            }
-            made = new List<GameObject> { root };
+            List<GameObject> outer = made;
+            made ??= new List<GameObject> { root };
+            under = parent;
             try
             {
                 Fill(root, 0);
             }
             finally
             {
-                made = null;
+                made = outer;
+                under = null;
             }
         }
 
@@ -357,8 +359,9 @@ namespace Host
 
         private static GameObject Child(string name, Component owner, bool forceRect)
         {
-            bool rect = forceRect || owner.transform is RectTransform;
-            return rect ? Make(name, owner.transform, typeof(RectTransform)) : Make(name, owner.transform);
+            Transform parent = under ?? owner.transform;
+            bool rect = forceRect || parent is RectTransform;
+            return rect ? Make(name, parent, typeof(RectTransform)) : Make(name, parent);
         }
 
         // The roots of everything made so far in this scene (or prefab).

@@ -231,7 +231,7 @@ namespace Host
             SnowBallSildeControl slideControl = slide.GetComponent<SnowBallSildeControl>();
             slideControl.uicamera = uiCamera.GetComponent<Camera>();
             slideControl.sliderActive = Kit.Make("Silde Active", slide.transform, typeof(RectTransform), typeof(SnowBallSildeActive)).GetComponent<RectTransform>();
-            FillUnder(setting, ui.settingPanel.transform);
+            Kit.AutoFill(controls, ui.settingPanel.transform);
             setting.musicToggle.onValueChanged.AddListener(on => setting.SwitchMusic());
             setting.effectToggle.onValueChanged.AddListener(on => setting.SwitchAudioEffect());
             setting.shakeToggle.onValueChanged.AddListener(on => setting.SwitchShake());
@@ -324,7 +324,7 @@ namespace Host
             {
                 Kit.Add<Button>("Share " + platform, gameResult.shareGo.transform).onClick.AddListener(() => manager.Share(type));
             }
-            FillUnder(gameResult, gameResult.container.transform);
+            Kit.AutoFill(result, gameResult.container.transform);
             AddChestOpening(canvas.transform);
 
             if (guide)
@@ -474,32 +474,6 @@ namespace Host
             button.target = button.transform;
             button.GetComponent<Button>().onClick.AddListener(onClick);
             return button;
-        }
-
-        // The component's empty Text, Image, Toggle, GameObject and RectTransform fields, made under parent (a panel that
-        // shows and hides them together), as the editor's fill would make them under the component.
-        private static void FillUnder(Component owner, Transform parent)
-        {
-            foreach (System.Reflection.FieldInfo f in owner.GetType().GetFields())
-            {
-                Type t = f.FieldType;
-                if (f.GetValue(owner) is UnityEngine.Object o && o != null)
-                {
-                    continue;
-                }
-                if (t == typeof(Text) || t == typeof(Image) || t == typeof(Toggle))
-                {
-                    f.SetValue(owner, Kit.Make(f.Name, parent, typeof(RectTransform), t).GetComponent(t));
-                }
-                else if (t == typeof(GameObject))
-                {
-                    f.SetValue(owner, Kit.Make(f.Name, parent, typeof(RectTransform)));
-                }
-                else if (t == typeof(RectTransform))
-                {
-                    f.SetValue(owner, Kit.Make(f.Name, parent, typeof(RectTransform)).GetComponent<RectTransform>());
-                }
-            }
         }
 
         // Panels under parent, hidden until their code shows one.
