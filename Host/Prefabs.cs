@@ -143,22 +143,16 @@ namespace Host
             }
         }
 
-        // The ball's scripts: BallInformation and the parts it reaches (found by name, so that the prefab follows them).
+        // The ball's scripts: BallInformation and the parts it reaches (a skin's own kind of BallMove stays).
         private static void AddBallParts(GameObject go)
         {
-            foreach (string part in new[] { "BallInformation", "BallMove", "BallEffect" })
+            foreach (Type t in new[] { typeof(BallInformation), typeof(BallMove), typeof(BallEffect) })
             {
-                Type t = ProjectType(part);
-                if (t != null && go.GetComponent(t) == null)
+                if (go.GetComponent(t) == null)
                 {
                     go.AddComponent(t);
                 }
             }
-        }
-
-        internal static Type ProjectType(string name)
-        {
-            return typeof(GameManager).Assembly.GetType(name);
         }
 
         // ---------------------------------------------------------------- enemies
@@ -248,21 +242,13 @@ namespace Host
         private static void Boss(GameObject go, EnemyType type)
         {
             bool elephant = type == EnemyType.Elephant;
-            foreach (string part in elephant
-                ? new[] { "ElephantInformation", "ElephantAnimation", "ElephantBlood", "ElephantBody", "ElephantEffect", "ElephantLocation", "ElephantMove", "ElephantAttack", "ElephantSkill" }
-                : new[] { "MonkeyInformation", "MonkeyAnimation", "MonkeyBlood", "MonkeyBody", "MonkeyEffect", "MonkeyLocation", "MonkeyMove", "MonkeyAttack", "MonkeySkill" })
+            foreach (Type t in elephant
+                ? new[] { typeof(ElephantInformation), typeof(ElephantAnimation), typeof(ElephantBlood), typeof(ElephantBody), typeof(ElephantEffect), typeof(ElephantLocation), typeof(ElephantMove), typeof(ElephantAttack), typeof(ElephantSkill) }
+                : new[] { typeof(MonkeyInformation), typeof(MonkeyAnimation), typeof(MonkeyBlood), typeof(MonkeyBody), typeof(MonkeyEffect), typeof(MonkeyLocation), typeof(MonkeyMove), typeof(MonkeyAttack), typeof(MonkeySkill) })
             {
-                Type t = ProjectType(part);
-                if (t != null)
-                {
-                    go.AddComponent(t);
-                }
+                go.AddComponent(t);
             }
-            EnemyBody eb = go.GetComponent<EnemyBody>();
-            if (eb != null)
-            {
-                eb.bodyMesh = go.transform.Find("Body").GetComponent<SkinnedMeshRenderer>();
-            }
+            go.GetComponent<EnemyBody>().bodyMesh = go.transform.Find("Body").GetComponent<SkinnedMeshRenderer>();
             // First show: the name comes up at its end.
             Animator.RegisterEvents(go, "Show", (1.5f, "BossShowOver"));
             // Melee: the swing starts, lands (costs the ball blood) and ends.
@@ -480,16 +466,12 @@ namespace Host
                 item.swordPositionPanel = Kit.Make("Sword Position Panel", go.transform).transform;
                 item.swordUpPoint = Kit.Make("Sword Up Point", go.transform).transform;
                 item.swordUpPoint.localPosition = new Vector3(0f, 2f, 0f);
-                Type sword = ProjectType("Sword");
                 for (int i = 0; i < 4; i++)
                 {
                     Kit.Make("Sword Position " + i, item.swordPositionPanel);
                     GameObject blade = Kit.Make("Sword " + i, item.swordPanel);
                     Collider<BoxCollider>(blade, true);
-                    if (sword != null)
-                    {
-                        blade.AddComponent(sword);
-                    }
+                    blade.AddComponent<Sword>();
                 }
             }, typeof(SwordItem));
             Pooled("IceRainItem", go => { Body(go, false, true); Collider<SphereCollider>(go, true); }, typeof(IceRainItem));
@@ -498,11 +480,7 @@ namespace Host
                 Body(go, true, false);
                 Collider<SphereCollider>(go, true).radius = 8f;
                 go.AddComponent<NavMeshObstacle>();
-                Type missile = ProjectType("Missile");
-                if (missile != null)
-                {
-                    go.AddComponent(missile);
-                }
+                go.AddComponent<Missile>();
                 go.GetComponent<BigMissile>().firePositionPanel = Kit.Make("Fire Positions", go.transform).transform;
                 Kit.Make("Fire Position 0", go.GetComponent<BigMissile>().firePositionPanel);
                 Kit.Make("Fire Position 1", go.GetComponent<BigMissile>().firePositionPanel);
@@ -516,11 +494,7 @@ namespace Host
             {
                 Body(go, false, false);
                 Collider<SphereCollider>(go, true);
-                Type missile = ProjectType("Missile");
-                if (missile != null)
-                {
-                    go.AddComponent(missile);
-                }
+                go.AddComponent<Missile>();
             });
             Pooled("Dizziness", go =>
             {

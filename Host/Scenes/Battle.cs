@@ -268,19 +268,15 @@ namespace Host
             countDown.GetComponent<SkillCountDownTip>().skillCountDownIMG = Images("Count Down", countDown.transform, 2);
 
             GameObject managers = Kit.Make("Skill Managers", null);
-            foreach (string name in new[]
+            foreach (Type t in new[]
             {
-                "IceRainManager", "MissileManager", "SwordManager", "ThunderManager", "TornadoManager", "BlackHoleManager", "PoliceManager",
-                "TrailManager", "VirusManager", "RandomkillManager", "RejectionManager", "RudeDashManager", "HealthManager", "DizzinessManager",
-                "IceBulletManager", "MultipleTornadoManager", "BearThrowIceCubeManager",
-                "BallState", "BallBuff", "MyTimer", "ShowBossName", "RoundTip", "QuestsManager",
+                typeof(IceRainManager), typeof(MissileManager), typeof(SwordManager), typeof(ThunderManager), typeof(TornadoManager), typeof(BlackHoleManager),
+                typeof(PoliceManager), typeof(TrailManager), typeof(VirusManager), typeof(RandomkillManager), typeof(RejectionManager), typeof(RudeDashManager),
+                typeof(HealthManager), typeof(DizzinessManager), typeof(IceBulletManager), typeof(MultipleTornadoManager), typeof(BearThrowIceCubeManager),
+                typeof(BallState), typeof(BallBuff), typeof(MyTimer), typeof(ShowBossName), typeof(RoundTip), typeof(QuestsManager),
             })
             {
-                Type t = ProjectType(name);
-                if (t != null)
-                {
-                    Kit.Make(name, managers.transform, t);
-                }
+                Kit.Make(t.Name, managers.transform, t);
             }
             // The bosses' name cards: the monkey's, then the elephant's.
             managers.GetComponentInChildren<ShowBossName>().bossNames = HiddenPanels(canvas.transform, "Boss Name Monkey", "Boss Name Elephant");
@@ -402,12 +398,7 @@ namespace Host
 
         private static void BuildStartShow(GameObject gameCanvas)
         {
-            GameObject show = Kit.Make("Start Show", null, typeof(GameStartShow), typeof(StartShowAudio));
-            Type change = ProjectType("StartShowChangeCameraPosition");
-            if (change != null)
-            {
-                show.AddComponent(change);
-            }
+            GameObject show = Kit.Make("Start Show", null, typeof(GameStartShow), typeof(StartShowAudio), typeof(StartShowChangeCameraPosition));
             GameStartShow startShow = show.GetComponent<GameStartShow>();
 
             // Two places the camera turns around, each with its path in: the path flies toward the arena's middle.
