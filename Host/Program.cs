@@ -24,11 +24,11 @@ namespace Host
 
     public static class Program
     {
-        // Options: --data DIR (or env GAME_DATA), --prefs FILE (or env PLAYERPREFS_FILE).
+        // Options: --data DIR, --prefs FILE (or env PLAYERPREFS_FILE).
         // The game server's address is read by the game's NetWriter from env GAME_SERVER.
         public static int Main(string[] args)
         {
-            string data = Environment.GetEnvironmentVariable("GAME_DATA");
+            string data = null;
             string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
             for (int i = 0; i + 1 < args.Length; i++)
             {
