@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -15,6 +17,9 @@ namespace Host
         private static List<GameObject> made;
 
         private const int MaxDepth = 3;
+
+        // Where AutoFill makes the objects it gives, if not under their component.
+        private static Transform under;
 
         // Creates a GameObject under parent (null = scene root) with those components; with a RectTransform if listed,
         // if the parent has one, or if a component is a UI one.
@@ -42,6 +47,24 @@ namespace Host
         public static T Add<T>(string name, Transform parent) where T : Component
         {
             return Make(name, parent, typeof(T)).GetComponent<T>();
+        }
+
+        public static Text Label(string name, Transform parent, string text)
+        {
+            Text label = Add<Text>(name, parent);
+            label.text = text;
+            return label;
+        }
+
+        // A Button on go whose listener (set in the inspector) calls onClick.
+        public static Button Button(GameObject go, UnityAction onClick)
+        {
+            Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+            if (onClick != null)
+            {
+                button.onClick.AddListener(onClick);
+            }
+            return button;
         }
 
         // Registers a scene builder: on load, runs build(), then AutoFill over every object made in it,
@@ -86,6 +109,20 @@ namespace Host
             }
         }
 
+        // A UI prefab: its root is a RectTransform (what a pool and ChestManager read; Prefab's root is a plain Transform),
+        // with those components, built and filled as the editor would.
+        public static GameObject UiPrefab(string name, Action<GameObject> build, params Type[] components)
+        {
+            GameObject root = null;
+            EngineHost.CreatePrefab(name + " (holder)", holder =>
+            {
+                root = new GameObject(name, components.Prepend(typeof(RectTransform)).ToArray());
+                build?.Invoke(root);
+                AutoFill(root);
+            });
+            return root;
+        }
+
         public static Sprite BlankSprite(string name)
         {
             Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
@@ -114,22 +151,21 @@ namespace Host
             return new Material { name = name };
         }
 
-        // Fills the empty serialized references of the project's components on root and its children.
-        public static void AutoFill(GameObject root)
+        // Fills the empty serialized references of the project's components on root and its children. The objects it makes
+        // go under parent where one is given (a panel that shows and hides them together), else under their component.
+        public static void AutoFill(GameObject root, Transform parent = null)
         {
-            if (made != null)
-            {
-                Fill(root, 0);
-                return;
-            }
-            made = new List<GameObject> { root };
+            List<GameObject> outer = made;
+            made ??= new List<GameObject> { root };
+            under = parent;
             try
             {
                 Fill(root, 0);
             }
             finally
             {
-                made = null;
+                made = outer;
+                under = null;
             }
         }
 
@@ -323,8 +359,9 @@ namespace Host
 
         private static GameObject Child(string name, Component owner, bool forceRect)
         {
-            bool rect = forceRect || owner.transform is RectTransform;
-            return rect ? Make(name, owner.transform, typeof(RectTransform)) : Make(name, owner.transform);
+            Transform parent = under ?? owner.transform;
+            bool rect = forceRect || parent is RectTransform;
+            return rect ? Make(name, parent, typeof(RectTransform)) : Make(name, parent);
         }
 
         // The roots of everything made so far in this scene (or prefab).
