@@ -160,11 +160,6 @@ namespace UnityEngine
             EngineHost.StopCoroutines(this, c => c.methodName == methodName);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineHost.StopCoroutines(this, c => c == routine);
-        }
-
         public void StopCoroutine(IEnumerator routine)
         {
             EngineHost.StopCoroutines(this, c => c.routine == routine);

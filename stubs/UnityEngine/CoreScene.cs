@@ -26,7 +26,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -44,8 +43,7 @@ namespace UnityEngine
             get { return EngineHost.ActiveScene; }
         }
 
-        // The host sets it to NotReachable to play a device with no network.
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void Quit()
         {

@@ -55,22 +55,10 @@ namespace UnityEngine
             _touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
         }
 
-        public static void SetKey(KeyCode key, bool held)
-        {
-            if (held) _keys.Add(key); else _keys.Remove(key);
-        }
-
         // True for the frame in which the button went down; the host clears it after that frame.
         public static void SetMouseButtonDown(int button, bool down)
         {
             if (down) _mouseButtonsDown.Add(button); else _mouseButtonsDown.Remove(button);
-        }
-
-        public static void Clear()
-        {
-            _touches = new Touch[0];
-            _keys.Clear();
-            _mouseButtonsDown.Clear();
         }
     }
 

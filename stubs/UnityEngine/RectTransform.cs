@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     // A Transform with a rectangle. The pivot sits at localPosition; anchoredPosition is the pivot's
     // offset from the anchor point in the parent's rectangle (Unity's rule), so the two are always
-    // consistent. Changing anchors, pivot or size keeps the anchoredPosition of this rectangle and
+    // consistent. Changing anchors or size keeps the anchoredPosition of this rectangle and
     // of the rectangles below it, as Unity does.
     public class RectTransform : Transform
     {
@@ -30,12 +30,6 @@ namespace UnityEngine
         {
             get { return m_SizeDelta; }
             set { List<KeyValuePair<RectTransform, Vector2>> kept = Keep(); m_SizeDelta = value; Restore(kept); }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { List<KeyValuePair<RectTransform, Vector2>> kept = Keep(); m_Pivot = value; Restore(kept); }
         }
 
         public Vector2 anchoredPosition
