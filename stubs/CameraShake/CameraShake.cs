@@ -7,9 +7,6 @@ public class CameraShake : MonoBehaviour
     // The live CameraShake (the last one woken).
     public static CameraShake instance { get; private set; }
 
-    // Cameras shaken when DoShake is given none (the inspector's list); empty means Camera.main.
-    public List<Camera> cameras = new List<Camera>();
-
     private class Shake
     {
         public Transform target;
@@ -54,8 +51,7 @@ public class CameraShake : MonoBehaviour
 
     public void DoShake(int numberOfShakes, Vector3 shakeAmount, Vector3 rotationAmount, float distance, float speed, float decay, float guiShakeModifier, bool multiplyByTimeScale)
     {
-        Camera[] targets = cameras.Count > 0 ? cameras.ToArray() : new Camera[] { Camera.main };
-        DoShake(targets, numberOfShakes, shakeAmount, rotationAmount, distance, speed, decay, guiShakeModifier, multiplyByTimeScale);
+        DoShake(new Camera[] { Camera.main }, numberOfShakes, shakeAmount, rotationAmount, distance, speed, decay, guiShakeModifier, multiplyByTimeScale);
     }
 
     // Each camera makes numberOfShakes moves of shakeAmount * distance and turns of rotationAmount (degrees),

@@ -1,5 +1,4 @@
 // Stand-in for LumenWorks.Framework.IO.Csv (CsvReader), handing on to the CsvHelper package's CsvParser.
-using System;
 using System.Globalization;
 using System.IO;
 using CsvHelper;
@@ -45,8 +44,6 @@ namespace LumenWorks.Framework.IO.Csv
         {
             get
             {
-                if (field < 0 || field >= parser.Count)
-                    throw new ArgumentOutOfRangeException("field", field, "No such field in the current record.");
                 return parser[field];
             }
         }

@@ -17,8 +17,6 @@ namespace DG.Tweening
     public enum LoopType
     {
         Restart,
-        Yoyo,
-        Incremental,
     }
 
     public enum PathType
@@ -50,7 +48,6 @@ namespace DG.Tweening
         internal float delay;
         internal float delayElapsed;
         internal int loops = 1;
-        internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve easeCurve;
         internal bool speedBased;
@@ -71,9 +68,6 @@ namespace DG.Tweening
 
         // Sets the target to the value at eased progress e (0 = start, 1 = end of one loop).
         internal abstract void Apply(float e);
-
-        // Moves the start forward by one loop's change (LoopType.Incremental).
-        internal abstract void Increment();
 
         internal void Advance(float dt)
         {
@@ -103,7 +97,6 @@ namespace DG.Tweening
                 else
                 {
                     position = duration > 0f ? position - duration : 0f;
-                    if (loopType == LoopType.Incremental) Increment();
                     if (duration <= 0f) break;
                 }
             }
@@ -130,10 +123,6 @@ namespace DG.Tweening
         private float EasedProgress()
         {
             float p = duration > 0f ? position / duration : 1f;
-            if (loopType == LoopType.Yoyo && (complete ? completedLoops % 2 == 0 : completedLoops % 2 == 1))
-            {
-                p = 1f - p;
-            }
             if (easeCurve != null) return easeCurve.Evaluate(p);
             if (ease == Ease.OutQuad) return -p * (p - 2f);
             return p;
@@ -163,15 +152,6 @@ namespace DG.Tweening
             if (loops < 0) return 0f;
             int counted = position >= duration ? completedLoops - 1 : completedLoops;
             return (counted * duration + position) / (duration * loops);
-        }
-
-        internal float ElapsedDirectional()
-        {
-            if (!started || duration <= 0f) return complete ? 1f : 0f;
-            float p = position / duration;
-            bool backwards = loopType == LoopType.Yoyo && completedLoops > 0
-                && (complete ? completedLoops % 2 == 0 : completedLoops % 2 == 1);
-            return backwards ? 1f - p : p;
         }
 
         private static void Call(TweenCallback callback)
@@ -232,11 +212,6 @@ namespace DG.Tweening
             Vector3 v = start + change * e;
             if (snapping) v = new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z));
             setter(v);
-        }
-
-        internal override void Increment()
-        {
-            start += change;
         }
     }
 
@@ -321,12 +296,6 @@ namespace DG.Tweening
             float seg = lengths[i] - lengths[i - 1];
             float f = seg > 0f ? (d - lengths[i - 1]) / seg : 1f;
             transform.position = Vector3.Lerp(points[i - 1], points[i], f);
-        }
-
-        internal override void Increment()
-        {
-            Vector3 shift = points[points.Count - 1] - points[0];
-            for (int i = 0; i < points.Count; i++) points[i] += shift;
         }
     }
 

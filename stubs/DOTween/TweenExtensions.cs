@@ -22,14 +22,13 @@ namespace DG.Tweening
         // loops -1 plays forever.
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            return t.SetLoops(loops, t.loopType);
+            return t.SetLoops(loops, LoopType.Restart);
         }
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
             if (t.started) return t;
             t.loops = loops == 0 ? 1 : loops;
-            t.loopType = loopType;
             return t;
         }
 
@@ -109,10 +108,10 @@ namespace DG.Tweening
             return t.Elapsed(includeLoops);
         }
 
-        // 0..1 within the current loop, going back down during the backward half of a Yoyo.
+        // 0..1 within the current loop (loops only restart, so never backward).
         public static float ElapsedDirectionalPercentage(this Tween t)
         {
-            return t.ElapsedDirectional();
+            return t.Elapsed(false);
         }
     }
 }

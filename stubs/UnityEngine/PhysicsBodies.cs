@@ -25,7 +25,6 @@ namespace UnityEngine
         private Vector3 angularVelocity;
         private float angularDrag = 0.05f;
         private Vector3 pendingForce;
-        private Vector3 pendingTorque;
 
         public Vector3 velocity
         {
@@ -55,20 +54,14 @@ namespace UnityEngine
         }
 
         // The inertia tensor is taken as the mass, so a torque turns the body about the torque's axis.
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        // The code gives impulses only: the angular velocity changes at once.
+        public void AddTorque(Vector3 torque, ForceMode mode)
         {
             if (isKinematic)
             {
                 return;
             }
-            if (mode == ForceMode.Impulse)
-            {
-                angularVelocity = angularVelocity + torque * (1f / mass);
-            }
-            else
-            {
-                pendingTorque = pendingTorque + torque;
-            }
+            angularVelocity = angularVelocity + torque * (1f / mass);
         }
 
         internal bool IsDynamic
@@ -80,9 +73,7 @@ namespace UnityEngine
         internal void Integrate(float dt)
         {
             Vector3 force = pendingForce;
-            Vector3 torque = pendingTorque;
             pendingForce = Vector3.zero;
-            pendingTorque = Vector3.zero;
             if (isKinematic)
             {
                 return;
@@ -102,7 +93,7 @@ namespace UnityEngine
             linearVelocity = v;
             transform.position = transform.position + v * dt;
 
-            Vector3 w = (angularVelocity + torque * (dt / mass)) * Mathf.Clamp01(1f - angularDrag * dt);
+            Vector3 w = angularVelocity * Mathf.Clamp01(1f - angularDrag * dt);
             angularVelocity = w;
             float speed = w.magnitude;
             if (speed > 1e-6f)
