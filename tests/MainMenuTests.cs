@@ -356,10 +356,11 @@ public class MainMenuTests
             Save.gold = 1000;
             int saves = game.Saves;
             BuffItem time = Item<BuffItem>(b => b.transform.GetSiblingIndex() == 0);
+            Assert.False(time.alreadyUseLabel.gameObject.activeInHierarchy);
             time.button.onClick.Invoke();
             Assert.Equal(500, Save.gold);
             Assert.Equal(new[] { 1, 0 }, Save.itemsPurchase);
-            Assert.True(time.usePanel.activeSelf);
+            Assert.True(time.alreadyUseLabel.gameObject.activeInHierarchy);
             Assert.Equal(500, Save.questProgress[QUEST_TYPE.USE_MONEY]);
 
             Item<BuffItem>(b => b.transform.GetSiblingIndex() == 1).button.onClick.Invoke();

@@ -39,7 +39,7 @@ namespace Host
             });
             rankingRow = Kit.UiPrefab("Game Ranking Item", go => go.AddComponent<RankingItem>().rankIconSprite = Kit.BlankSprites("Rank Icon", 3));
             SpawnPool.RegisterPrefab("Game Ranking Item", rankingRow.transform);
-            // The cards' buttons call their own card; the skill card's labels sit in the groups that RefreshInfo shows and hides.
+            // The cards' buttons call their own card; their labels sit in the groups that the cards show and hide.
             SpawnPool.RegisterPrefab("Game Skill Item", Kit.UiPrefab("Game Skill Item", go =>
             {
                 SkillItem card = go.AddComponent<SkillItem>();
@@ -54,11 +54,19 @@ namespace Host
                 OrnamentItem card = go.AddComponent<OrnamentItem>();
                 card.buttonDisplay = Make("Skin Buttons", go.transform);
                 card.mainButton = Kit.Button(Make("Skin Button", card.buttonDisplay.transform), card.ButtonClick);
+                card.buttonLabel = Kit.Label("Skin Button Label", card.mainButton.transform, "");
+                card.progressDisplay = Make("Skin Progress", go.transform);
+                card.progressLabel = Kit.Label("Skin Progress Label", card.progressDisplay.transform, "");
             }).transform);
             SpawnPool.RegisterPrefab("Game Buff Item", Kit.UiPrefab("Game Buff Item", go =>
             {
                 BuffItem card = go.AddComponent<BuffItem>();
                 card.button = Kit.Button(Make("Prop Button", go.transform), card.BarClick);
+                // "Bought" shows with the use panel, the price with the buy panel.
+                card.usePanel = Make("Use Panel", go.transform);
+                card.alreadyUseLabel = Kit.Label("alreadyUseLabel", card.usePanel.transform, "");
+                card.buyPanel = Make("Buy Panel", go.transform);
+                card.costMoneyLabel = Kit.Label("costMoneyLabel", card.buyPanel.transform, "");
             }).transform);
             Kit.Scene("Main", Build);
         }
