@@ -128,8 +128,9 @@ namespace Host
                     sc.radius = 1f;
                     if (skin == BALL_SKINS.HEDGEHOG)
                     {
-                        // The hedgehog's skill dashes: its ball moves with the dashing kind of BallMove.
+                        // The hedgehog's skill dashes: its ball moves with the dashing kind of BallMove, and RudeDash ends the dash.
                         go.AddComponent<BallMoveHedgehog>();
+                        go.AddComponent<RudeDash>();
                     }
                     AddBallParts(go);
                     GameObject magnet = Kit.Make("Magnet", go.transform, typeof(SphereCollider));

@@ -520,8 +520,11 @@ public class BattleTests : IDisposable
         Assert.True(BallState.main.ContainState(state));
         if (skill == BallSkillType.Aggression)
         {
-            // The hedgehog dashes the way it faces.
+            // The hedgehog dashes the way it faces, until a wall at the arena's border ends the dash.
             Assert.True(Vector3.Distance(GameManager.main.ballInformation.GetPosition(), start) > 2f);
+            Assert.True(RunUntil(() => !BallState.main.ContainState(state), 10f));
+            Vector3 end = GameManager.main.ballInformation.GetPosition();
+            Assert.True(Mathf.Abs(end.x) < 40f && Mathf.Abs(end.z) < 40f);
         }
         Assert.Empty(EngineHost.Exceptions);
     }

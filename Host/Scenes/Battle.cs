@@ -60,6 +60,15 @@ namespace Host
             floor.isTrigger = true;
             floor.size = new Vector3(80f, 1f, 80f);
             floor.center = new Vector3(0f, -0.5f, 0f);
+            // Solid walls tagged "Wall" close the floor's border: they end the hedgehog's dash and keep the ball in the arena.
+            for (int i = 0; i < 4; i++)
+            {
+                BoxCollider wall = Kit.Make("Wall " + i, null, typeof(BoxCollider)).GetComponent<BoxCollider>();
+                wall.tag = "Wall";
+                wall.size = i < 2 ? new Vector3(2f, 10f, 84f) : new Vector3(84f, 10f, 2f);
+                float side = i % 2 == 0 ? 41f : -41f;
+                wall.transform.position = i < 2 ? new Vector3(side, 5f, 0f) : new Vector3(0f, 5f, side);
+            }
 
             // ------------------------------------------------------------ game manager and its helpers
             GameObject gm = Kit.Make("GameManager", null, typeof(GameManager), typeof(GameData), typeof(GamePoolManager), typeof(ScoreManager),
