@@ -359,6 +359,10 @@ public class UserManager : Singleton<UserManager>
             Net.Instance.Send(1003, LoginCallback, p, true);
             loadingGo.SetActive(true);
         }
+        else
+        {
+            Tip("NOTICE_USERNAME_ALREADY_USED");
+        }
     }
 
     public void DeviceRegister()

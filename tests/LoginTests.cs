@@ -275,6 +275,23 @@ public class LoginTests
         }
     }
 
+    // A retail id already taken is refused with the taken-name message.
+    [Fact]
+    public void ATakenRetailIdIsRefusedWithTheMessage()
+    {
+        using (PlayPath game = new PlayPath())
+        {
+            string taken = RegisteredThenRestarted(game);
+            game.Do("click button:ThirdPartyLoginButton");
+            Assert.True(RunUntil(() => game.User.RetailIdRegisterGameObject.activeSelf, 5f));
+            game.Do("type UserManager.RetailIdRegisterPidInputField " + taken);
+            game.Do("click UserManager.RetailIdRegister");
+            Assert.True(RunUntil(() => game.User.tipGo.activeSelf, 5f));
+            Assert.Equal(Localization.Get("NOTICE_USERNAME_ALREADY_USED"), TipShown(game));
+            Assert.False(game.User.loadingGo.activeSelf);
+        }
+    }
+
     // CheckAuth shows what is bound: the platform the account signed in with, and the device once bound and until cancelled.
     [Fact]
     public void TheAuthButtonsShowTheBindingsAndTheDeviceButtonBindsAndCancels()
