@@ -154,7 +154,6 @@ public class MainSetting : Singleton<MainSetting>
 
 	public void SwitchShadow()
 	{
-		PlayerPrefs.SetString("Shadow", shadowToggle.isOn ? "on" : "off");
 		if (shadowToggle.isOn) 
 		{
 			PlayerPrefs.SetInt ("Shadow", 0);
@@ -165,6 +164,7 @@ public class MainSetting : Singleton<MainSetting>
 			PlayerPrefs.SetInt ("Shadow", 1);
 			shadowLabel.color = new Color (0.25f,0.35f,0.58f);
 		}
+		PlayerPrefs.SetString("Shadow", shadowToggle.isOn ? "on" : "off");
 		SoundManager.main.Button ();
 	}
 
