@@ -103,7 +103,7 @@ public class BuffItem : MonoBehaviour
 			UseItem(true);
 			SetButtonUseable(false);
 			Singleton<GameSave>.main.gold -= cost;
-			Singleton<QuestsManager>.main.UpdateQuest(QUEST_TYPE.USE_MONEY, propData.price);
+			Singleton<QuestsManager>.main.UpdateQuest(QUEST_TYPE.USE_MONEY, cost);
 			Singleton<GameSave>.main.itemsPurchase[transform.GetSiblingIndex()] = 1;
 			Singleton<MainScene>.main.RefreshCoin();
 			Singleton<BuffItemContainer>.main.ChooseItem(id);
