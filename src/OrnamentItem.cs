@@ -270,9 +270,9 @@ public class OrnamentItem : MonoBehaviour
 			}
 			else
 			{
-				if (Mathf.Abs(-scrollLength - scrollTransform.localPosition.y - scrollOffset) < 5f)
+				if (Mathf.Abs(scrollTransform.localPosition.y - scrollOffset - scrollLength) < 5f)
 				{
-					scrollTransform.localPosition = new Vector3(scrollTransform.localPosition.x, -scrollLength - scrollOffset, scrollTransform.localPosition.z);
+					scrollTransform.localPosition = new Vector3(scrollTransform.localPosition.x, scrollOffset + scrollLength, scrollTransform.localPosition.z);
 					isNeedToUpdate = false;
 				}
 				else

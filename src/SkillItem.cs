@@ -289,9 +289,9 @@ public class SkillItem : MonoBehaviour
             }
             else
             {
-                if(Mathf.Abs(-scrollLength - scrollTransform.localPosition.y - scrollOffset) < 5)
+                if(Mathf.Abs(scrollTransform.localPosition.y - scrollOffset - scrollLength) < 5)
                 {
-                    scrollTransform.localPosition = new Vector3(scrollTransform.localPosition.x,-scrollLength - scrollOffset, scrollTransform.localPosition.z);
+                    scrollTransform.localPosition = new Vector3(scrollTransform.localPosition.x, scrollOffset + scrollLength, scrollTransform.localPosition.z);
                     isNeedToUpdate = false;
                 }
                 else
