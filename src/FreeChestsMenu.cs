@@ -331,11 +331,11 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 
 	public void RefreshFreeDiams()
 	{
-		if (Singleton<GameSave>.main.freeDiamondsTimer != dt.Year + "" + dt.Month + "" + dt.Day)
+		if (Singleton<GameSave>.main.freeDiamondsTimer != dt.Year + "" + dt.Month.ToString("00") + "" + dt.Day.ToString("00"))
 		{
 			Singleton<GameSave>.main.freeDiamondsNumber = 5;
 			adGo.SetActive(true);
-			Singleton<GameSave>.main.freeDiamondsTimer = dt.Year + "" + dt.Month + "" + dt.Day;
+			Singleton<GameSave>.main.freeDiamondsTimer = dt.Year + "" + dt.Month.ToString("00") + "" + dt.Day.ToString("00");
 			Singleton<GameSave>.main.questProgress = new int[Singleton<Data>.main.quests.Count];
 			Singleton<GameSave>.main.questState = new int[Singleton<Data>.main.quests.Count];
 			Singleton<QuestsManager>.main.UpdateCard();
