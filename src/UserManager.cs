@@ -497,6 +497,7 @@ public class UserManager : Singleton<UserManager>
             {
                 PlayerPrefs.SetString("pid", string.Empty);
                 PlayerPrefs.SetString("pwd", string.Empty);
+                Tip("NOTICE_WRONG_PASSWORD");
             }
 
         }
@@ -506,6 +507,7 @@ public class UserManager : Singleton<UserManager>
             {
                 PlayerPrefs.SetString("pid", string.Empty);
                 PlayerPrefs.SetString("pwd", string.Empty);
+                Tip("NOTICE_WRONG_PASSWORD");
             }
             else
             {
@@ -1201,6 +1203,7 @@ public class UserManager : Singleton<UserManager>
             tipText.text = Localization.Get(text);
             PlayerPrefs.SetString("pid", string.Empty);
             PlayerPrefs.SetString("pwd", string.Empty);
+            CancelInvoke("LoginOverTime");
         }
         else if (text == "服务器繁忙" || text == "您的账号未登录或已过期")
         {

@@ -181,6 +181,36 @@ public class LoginTests
         }
     }
 
+    // A password kept on the device that the server now refuses: the message shows, and no network popup follows.
+    [Fact]
+    public void AKeptPasswordTheServerRefusesShowsTheMessageAndNoNetworkPopup()
+    {
+        using (PlayPath game = new PlayPath())
+        {
+            PlayerPrefs.SetString("pid", "nobody1");
+            PlayerPrefs.SetString("pwd", "wrong12");
+            game.Start();
+            game.Do("wait 12");
+            Assert.Equal(Localization.Get("NOTICE_WRONG_PASSWORD"), TipShown(game));
+            Assert.False(CheckNetwork.main.popup.activeSelf);
+            Assert.False(game.User.loadingGo.activeSelf);
+        }
+    }
+
+    // An account that the server reports locked is refused with the login's message.
+    [Fact]
+    public void ALockedAccountIsRefusedWithTheMessage()
+    {
+        using (PlayPath game = new PlayPath(server => File.WriteAllText(server.StoreFile,
+            "{\"NextId\":2,\"List\":[{\"Id\":1,\"Pid\":\"locked1\",\"Password\":\"secret1\",\"IsRegistered\":1,\"Lock\":1}]}")))
+        {
+            Ready(game);
+            Assert.False(LogIn(game, "locked1", "secret1"));
+            Assert.Equal(Localization.Get("NOTICE_WRONG_PASSWORD"), TipShown(game));
+            Assert.False(game.User.loadingGo.activeSelf);
+        }
+    }
+
     [Fact]
     public void GuestPlayMakesADeviceAccountAndFindsItAgainAfterARestart()
     {
