@@ -579,7 +579,7 @@ public class UserManager : Singleton<UserManager>
 
     void UpdatePasswordCallback(ActionResult obj)
     {
-        if (obj != null)
+        if (obj.Get<int>("Success") == 1)
         {
             UpdatePasswordGameObject.SetActive(false);
             SettingGameObject.SetActive(true);
@@ -588,6 +588,11 @@ public class UserManager : Singleton<UserManager>
             
             PlayerPrefs.SetString("oldpwd", string.Empty);
             PlayerPrefs.SetString("pwd", string.Empty);
+            loadingGo.SetActive(false);
+        }
+        else
+        {
+            Tip("NOTICE_WRONG_PASSWORD");
         }
     }
 

@@ -433,6 +433,7 @@ public class LoginTests
             game.Do("click UserManager.UpdatePassword");
             game.Frames(2);
             Assert.False(game.User.UpdatePasswordGameObject.activeSelf);
+            Assert.False(game.User.loadingGo.activeSelf);
 
             UserManager old = game.User;
             game.Do("click UserManager.Logout");
