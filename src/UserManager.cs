@@ -527,6 +527,7 @@ public class UserManager : Singleton<UserManager>
 
     void GetUserInformationCallback(ActionResult obj)
     {
+        loadingGo.SetActive(false);
         if (obj.Get<int>("Success") != 0)
         {
             FatherInputField.text = obj.Get<string>("FatherName");
@@ -553,6 +554,7 @@ public class UserManager : Singleton<UserManager>
 
     void UpdateUserInformationCallback(ActionResult obj)
     {
+        loadingGo.SetActive(false);
         if (obj.Get<int>("Success") != 0)
         {
             UpdateInfoGameObject.SetActive(false);
@@ -624,6 +626,7 @@ public class UserManager : Singleton<UserManager>
 
     void SendEmailCallback(ActionResult obj)
     {
+        loadingGo.SetActive(false);
         if (obj != null)
         {
             
@@ -643,6 +646,7 @@ public class UserManager : Singleton<UserManager>
 
     void CheckEmailCallback(ActionResult obj)
     {
+        loadingGo.SetActive(false);
         if (obj.Get<int>("Success") == 1)
         {
             UpdateEmailGameObject.SetActive(false);
@@ -699,6 +703,7 @@ public class UserManager : Singleton<UserManager>
 
     void CheckAuthCallback(ActionResult obj)
     {
+        loadingGo.SetActive(false);
         if (obj.Get<int>("GooglePlus") == 0)
         {
             AuthButton[0].GetComponentInChildren<Text>().text = "点击授权";

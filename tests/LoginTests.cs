@@ -425,6 +425,7 @@ public class LoginTests
             game.Frames(2);
             Assert.False(game.User.UpdateInfoGameObject.activeSelf);
             Assert.True(game.User.SettingGameObject.activeSelf);
+            Assert.False(game.User.loadingGo.activeSelf);
 
             game.Do("click button:OpenUpdatePasswordButton");
             game.Do("type UserManager.OldPasswordInputField secret1");
