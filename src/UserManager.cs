@@ -110,7 +110,10 @@ public class UserManager : Singleton<UserManager>
     void Awake()
     {
         if (FindObjectsOfType<UserManager>().Length > 1)
+        {
             Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(this);
 
         //服务器地址
