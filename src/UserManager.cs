@@ -710,6 +710,7 @@ public class UserManager : Singleton<UserManager>
         if (obj.Get<int>("GooglePlus") == 0)
         {
             AuthButton[0].GetComponentInChildren<Text>().text = "点击授权";
+            AuthButton[0].onClick.RemoveAllListeners();
             AuthButton[0].onClick.AddListener(() => {BindingThirdParty(0);});
         }
         else
@@ -722,6 +723,7 @@ public class UserManager : Singleton<UserManager>
         if (obj.Get<int>("Facebook") == 0)
         {
             AuthButton[1].GetComponentInChildren<Text>().text = "点击授权";
+            AuthButton[1].onClick.RemoveAllListeners();
             AuthButton[1].onClick.AddListener(() => { BindingThirdParty(1); });
         }
         else
@@ -734,6 +736,7 @@ public class UserManager : Singleton<UserManager>
         if (obj.Get<int>("Wechat") == 0)
         {
             AuthButton[2].GetComponentInChildren<Text>().text = "点击授权";
+            AuthButton[2].onClick.RemoveAllListeners();
             AuthButton[2].onClick.AddListener(() => { BindingThirdParty(2); });
         }
         else
@@ -746,6 +749,7 @@ public class UserManager : Singleton<UserManager>
         if (obj.Get<int>("QQ") == 0)
         {
             AuthButton[3].GetComponentInChildren<Text>().text = "点击授权";
+            AuthButton[3].onClick.RemoveAllListeners();
             AuthButton[3].onClick.AddListener(() => { BindingThirdParty(3); });
         }
         else
