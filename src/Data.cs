@@ -151,7 +151,7 @@ public class Data : Singleton<Data>
     }
 
     #region Get and Loads
-    public T GetData<T>(System.Type type) where T : MonoBehaviour
+    public T GetData<T>(System.Type type)
     {
         if (type == typeof(RoundInfoDictionary))
         {
@@ -526,7 +526,7 @@ public class Data : Singleton<Data>
     {
         for (int i = 0; i < loadedAnimalSkinsBundles.Length; i++)
         {
-            if (animalSkinsBundlesStates[i] != BUNDLE_STATE.NULL)
+            if (animalSkinsBundlesStates[i] == BUNDLE_STATE.OK)
             {
                 loadedAnimalSkinsBundles[i].Unload(true);
                 animalSkinsBundlesStates[i] = BUNDLE_STATE.NULL;
@@ -595,7 +595,7 @@ public class Data : Singleton<Data>
     {
         for (int i = 0; i < loadedBallSkinsBundles.Length; i++)
         {
-            if (ballSkinsBundlesStates[i] != BUNDLE_STATE.NULL)
+            if (ballSkinsBundlesStates[i] == BUNDLE_STATE.OK)
             {
                 loadedBallSkinsBundles[i].Unload(true);
                 ballSkinsBundlesStates[i] = BUNDLE_STATE.NULL;

@@ -761,6 +761,19 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
+    public void Data_GivesItsTables_AndUnloadsTheSkinBundlesWhileOneStillLoads()
+    {
+        Boot();
+        Assert.Same(Data.main.skillsList, Data.main.GetData<List<Skill>>(typeof(Skill)));
+        // What LoadAnimalSkinBundle and LoadBallSkinBundle leave while their download runs.
+        Data.main.animalSkinsBundlesStates[1] = BUNDLE_STATE.LOADING;
+        Data.main.ballSkinsBundlesStates[1] = BUNDLE_STATE.LOADING;
+        Data.main.UnloadAnimalSkinsBundles();
+        Data.main.UnloadBallSkinsBundles();
+        Assert.Equal(BUNDLE_STATE.LOADING, Data.main.ballSkinsBundlesStates[1]);
+    }
+
+    [Fact]
     public void WaveProgression_RoundsFollowTheRoundTable_HpAndSpeedScaleWithTheRound()
     {
         Boot();
