@@ -195,9 +195,10 @@ public class DoInvoke
     {
         if (!IsActive())
             return;
-        if (!script.IsInvoking(methodName))
+        if (!isPause && !script.IsInvoking(methodName))
             return; 
         this.isKill = kill;
+        this.isPause = false;
         script.CancelInvoke(methodName);
     }
    /// <summary>
@@ -218,6 +219,7 @@ public class DoInvoke
     public void Kill()
     {
         isKill = true;
+        script.CancelInvoke(methodName);
     }
   
     public void SetTimeScale(float timeScale)

@@ -37,4 +37,24 @@ public class EngineTests
         EngineHost.Run(0.2f);
         Assert.Equal(1, counter.fired);
     }
+
+    [Fact]
+    public void DoInvokeKilledOrCanceledWhilePausedFiresNoMore()
+    {
+        Counter counter = NewCounter();
+        DoInvoke repeat = new DoInvoke(counter, "Fire", 0.5f, 0.5f, true);
+        EngineHost.Run(0.6f);
+        repeat.Kill();
+        EngineHost.Run(2f);
+        Assert.Equal(1, counter.fired);
+
+        DoInvoke once = new DoInvoke(counter, "Fire", 1f, true);
+        EngineHost.Run(0.5f);
+        once.Pause(true);
+        once.CancelInvoke();
+        once.Pause(false);
+        EngineHost.Run(2f);
+        Assert.Equal(1, counter.fired);
+    }
+
 }
