@@ -8,9 +8,9 @@ public class ParticleAnimator : MonoBehaviour
 {
     private Animator _animator;
     /// <summary>
-    /// Starts true, so a first TogglePause sets it false and calls StartPlayback.
+    /// Starts false (the Animator runs), so a first TogglePause sets it true and calls StartPlayback.
     /// </summary>
-    private bool _pause = true;
+    private bool _pause = false;
     
 	// Use this for initialization
 	void Start ()
@@ -34,11 +34,11 @@ public class ParticleAnimator : MonoBehaviour
     {
         if (_pause)
         {
-            _animator.StopPlayback();
+            _animator.StartPlayback();
         }
         else
         {
-            _animator.StartPlayback();
+            _animator.StopPlayback();
         }
     }
 }

@@ -57,4 +57,19 @@ public class EngineTests
         Assert.Equal(1, counter.fired);
     }
 
+    [Fact]
+    public void ParticleAnimatorPauseFreezesTheClipAndUnpauseRunsIt()
+    {
+        Counter counter = NewCounter();
+        Animator.RegisterEvents(counter.gameObject, "", (1f, "Fire"));
+        ParticleAnimator particle = counter.gameObject.AddComponent<ParticleAnimator>();
+        EngineHost.Run(0.1f);
+        particle.Pause(true);
+        EngineHost.Run(2f);
+        int frozen = counter.fired;
+        particle.TogglePause();
+        EngineHost.Run(1f);
+        Assert.Equal((0, 1), (frozen, counter.fired));
+    }
+
 }
