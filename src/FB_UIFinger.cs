@@ -60,7 +60,7 @@ public class FB_UIFinger : MonoBehaviour
     protected delegate void GetFingerIDCall(int id);
     void GetFingerID(int ID)
     {
-        currentTouch = Helper.CurrentTouch(fingerID);
+        currentTouch = Helper.CurrentTouch(ID);
         fingerStartPoint = currentTouch.position;
         fingerCurrentPoint = fingerStartPoint;
         fingerLastFramePoint = fingerStartPoint;

@@ -36,10 +36,10 @@ public class FB_UITouch : MonoBehaviour, IPointerDownHandler, IPointerExitHandle
     }
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (!isDown || !buttonUseable || !fingerID.Equals(eventData.pointerId))
+        if (!isDown || !fingerID.Equals(eventData.pointerId))
             return;
         TouchUp(eventData);
-        if (eventData.eligibleForClick && isUseable)
+        if (eventData.eligibleForClick && isUseable && buttonUseable)
             TouchOver(eventData);
         isDown = false;
         isUseable = false;

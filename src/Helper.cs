@@ -78,7 +78,7 @@ public static class Helper
 	// fingerID to index
 	public static int GetFingerIndex(int fingerId)
 	{
-		int index = 0;
+		int index = -1;
 
 		for (int i = 0; i < Input.touchCount; i++)
 		{
@@ -94,7 +94,9 @@ public static class Helper
 
 	public static Touch CurrentTouch(int fingerID)
 	{
-		return Input.GetTouch(GetFingerIndex(fingerID));
+		int index = GetFingerIndex(fingerID);
+		// A finger no longer on the screen reads as canceled.
+		return index < 0 ? new Touch { fingerId = fingerID, phase = TouchPhase.Canceled } : Input.GetTouch(index);
 	}
 
 	//get specific area in finger

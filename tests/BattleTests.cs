@@ -744,10 +744,15 @@ public class BattleTests : IDisposable
         Assert.True(invincible.buttonUseable);
         // The animals must not end the ball's game meanwhile.
         BallState.main.AddState(BallStateType.CantBeenAttack);
+        // A second finger holds the boom button while another fires the invincible skill, then lets go.
+        BallSkillButton held = Button("Skill_Boom");
+        UnityEngine.EventSystems.PointerEventData finger = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1, eligibleForClick = true };
+        held.OnPointerDown(finger);
         invincible.OnClick();
         Assert.True(BallState.main.ContainState(BallStateType.Invincible));
         // Both buttons wait while the skill lasts (invincibleTime) …
         Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.False(b.buttonUseable));
+        held.OnPointerUp(finger);
         EngineHost.Run(GameGrobal.invincibleTime + 0.1f);
         Assert.False(BallState.main.ContainState(BallStateType.Invincible));
         Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.False(b.buttonUseable));
@@ -757,6 +762,11 @@ public class BattleTests : IDisposable
         EngineHost.Run(GameGrobal.createSkillInterval / 2f + 0.5f);
         Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.True(b.buttonUseable));
         Assert.True(Button("Skill_Boom").buttonUseable);
+        // That button takes a tap of the first finger again: its skill fires, and the buttons cool once more.
+        finger.pointerId = 0;
+        held.OnPointerDown(finger);
+        held.OnPointerUp(finger);
+        Assert.False(held.buttonUseable);
         Assert.Empty(EngineHost.Exceptions);
     }
 

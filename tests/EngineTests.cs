@@ -72,4 +72,34 @@ public class EngineTests
         Assert.Equal((0, 1), (frozen, counter.fired));
     }
 
+    public class Finger : FB_UIFinger
+    {
+        public Vector2 start;
+        public int moves;
+
+        public override void FingerStart() { start = fingerStartPoint; }
+
+        public override void FingerMove() { base.FingerMove(); moves++; }
+    }
+
+    [Fact]
+    public void UIFingerStartsFromItsOwnTouch_AndALiftedFingerEndsIt()
+    {
+        EngineHost.Reset();
+        Finger finger = new GameObject("pad", typeof(RectTransform), typeof(Finger)).GetComponent<Finger>();
+        finger.fingerMoveSensitivity = 20;
+        Touch other = new Touch { fingerId = 0, position = new Vector2(500f, 500f), phase = TouchPhase.Moved };
+        Input.SetTouches(other, new Touch { fingerId = 1, position = new Vector2(10f, 10f), phase = TouchPhase.Began });
+        EngineHost.Run(0.04f);
+        Assert.Equal(new Vector2(10f, 10f), finger.start);
+        // Finger 1 is lifted; finger 0 goes on moving, then no finger is left.
+        other.position = new Vector2(500f, 600f);
+        Input.SetTouches(other);
+        EngineHost.Run(0.04f);
+        Input.SetTouches();
+        EngineHost.Run(0.04f);
+        Assert.Equal(0, finger.moves);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
 }
