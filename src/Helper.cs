@@ -126,7 +126,8 @@ public static class Helper
 		foreach (Touch touch in Input.touches)
 		{
 			if (touch.phase.Equals(TouchPhase.Began) &&
-			    RectTransformUtility.RectangleContainsScreenPoint(rectTransform, touch.position, camera))
+			    RectTransformUtility.RectangleContainsScreenPoint(rectTransform, touch.position, camera) &&
+			    !RectTransformUtility.RectangleContainsScreenPoint(removeRect, touch.position, camera))
 			{
 					valueFingerID = touch.fingerId;
 					if (getIDCall != null)
@@ -383,19 +384,21 @@ public static class Helper
 	public static Sprite ScreenShot(Camera mCam, Rect shotRect, string name = "ScreenShot")
 	{
 		RenderTexture renderTexture = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
+		Rect camRect = mCam.pixelRect;
 		mCam.pixelRect = shotRect;
 		mCam.targetTexture = renderTexture;
 		mCam.Render();
 
 		RenderTexture.active = renderTexture;
 		Texture2D texture2D = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);
-		texture2D.ReadPixels(shotRect, 0, 0);
+		texture2D.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
 		texture2D.Apply();
 		mCam.targetTexture = null;
+		mCam.pixelRect = camRect;
 		RenderTexture.active = null;
 		GameObject.Destroy(renderTexture);
 		
-		Sprite sp = Sprite.Create(texture2D, shotRect, new Vector2(0.5f, 0.5f));
+		Sprite sp = Sprite.Create(texture2D, new Rect(0, 0, shotRect.width, shotRect.height), new Vector2(0.5f, 0.5f));
 		sp.name = name;
 		return sp;
 	}
@@ -403,15 +406,17 @@ public static class Helper
 	public static Sprite ScreenShot(Camera mCam, Rect shotRect, Rect textureRect, string name = "ScreenShot")
 	{
 		RenderTexture renderTexture = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
+		Rect camRect = mCam.pixelRect;
 		mCam.pixelRect = shotRect;
 		mCam.targetTexture = renderTexture;
 		mCam.Render();
 
 		RenderTexture.active = renderTexture;
 		Texture2D texture2D = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);
-		texture2D.ReadPixels(shotRect, 0, 0);
+		texture2D.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
 		texture2D.Apply();
 		mCam.targetTexture = null;
+		mCam.pixelRect = camRect;
 		RenderTexture.active = null;
 		GameObject.Destroy(renderTexture);
 
@@ -652,7 +657,7 @@ public static class Helper
 			angle = 360  - angle;
 		}
 		
-		return 0;
+		return angle;
 	}
 
 

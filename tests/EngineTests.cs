@@ -102,4 +102,25 @@ public class EngineTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void HelperAngleFingerAndScreenShot()
+    {
+        EngineHost.Reset();
+        Transform target = new GameObject("target").transform;
+        Assert.Equal(Helper.Angle(target, Vector3.forward, Vector3.right), Helper.Angle(Vector3.forward, Vector3.right));
+        Assert.NotEqual(0f, Helper.Angle(Vector3.forward, Vector3.right));
+
+        RectTransform area = new GameObject("area", typeof(RectTransform)).GetComponent<RectTransform>();
+        RectTransform removed = new GameObject("removed", typeof(RectTransform)).GetComponent<RectTransform>();
+        removed.sizeDelta = new Vector2(20f, 20f);
+        Input.SetTouches(new Touch { fingerId = 3, position = new Vector2(5f, 5f), phase = TouchPhase.Began });
+        Assert.Equal(-1, Helper.GetFingerID(area, removed, null, null));
+        Input.SetTouches(new Touch { fingerId = 3, position = new Vector2(30f, 30f), phase = TouchPhase.Began });
+        Assert.Equal(3, Helper.GetFingerID(area, removed, null, null));
+        Input.SetTouches();
+
+        Camera camera = new GameObject("camera", typeof(Camera)).GetComponent<Camera>();
+        Sprite shot = Helper.ScreenShot(camera, new Rect(10f, 20f, 100f, 50f));
+        Assert.Equal(new Rect(0f, 0f, 100f, 50f), shot.rect);
+    }
 }
