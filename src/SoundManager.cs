@@ -198,6 +198,10 @@ public class SoundManager : Singleton<SoundManager>
             audioSourceVolumeChangeDict[type].Stop();
         }
         AudioSource source = GetEffectAudioSource();
+        if (source == null)
+        {
+            return;
+        }
         source.clip = clip;
         audioSourceVolumeChangeDict.Add(type, new DoEnumerator(this, ISoundVolumeLerp(source, volume, changeNeedTime),
             () =>
@@ -221,7 +225,7 @@ public class SoundManager : Singleton<SoundManager>
         }
         while (progress < 1f)
         {
-            startTime += Time.fixedDeltaTime;
+            startTime += Time.unscaledDeltaTime;
             progress = startTime / changeNeedTime;
             source.volume = Mathf.Lerp(currentVolume, volume, progress);
             yield return null;
