@@ -2,8 +2,8 @@
  * Downloads and caches every ball and animal skin bundle before entering the main scene, while a
  * fill bar shows progress. Start launches two coroutines. DownloadAndCache moves dlState from
  * waiting through downloading to success or failure and counts loaded bundles in downloadingStep.
- * WaitForDLAndStart waits for a final state and a full bar. Update turns the step count into the
- * bar and acts as a watchdog, calling ReLoad when progress stalls; ReLoad resets all counters and
+ * WaitForDLAndStart waits for a failure, or for success and a full bar. Update turns the step count
+ * into the bar and acts as a watchdog, calling ReLoad when progress stalls; ReLoad resets all counters and
  * the shared bundle data, then restarts both coroutines.
  */
 using UnityEngine;
@@ -272,9 +272,9 @@ public class Downloader : MonoBehaviour
 
     IEnumerator WaitForDLAndStart()
     {
-        // Waits until the state is final and the bar is also full, so the scene never changes
-        // before the bar shows 100%.
-        while (!(GetDLstate() == DOWNLOAD_STATE.FAILED || GetDLstate() == DOWNLOAD_STATE.SUCCESS) || progressImage.fillAmount < 1)
+        // Waits until the download failed, or succeeded and the bar is also full, so the scene never
+        // changes before the bar shows 100%.
+        while (!(GetDLstate() == DOWNLOAD_STATE.FAILED || (GetDLstate() == DOWNLOAD_STATE.SUCCESS && progressImage.fillAmount >= 1)))
         {
             yield return null;
         }
