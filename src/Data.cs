@@ -216,8 +216,8 @@ public class Data : Singleton<Data>
                 roundInfo.roundIndex = int.Parse(reader[0]);
                 roundInfo.difficulty = int.Parse(reader[1]);
                 roundInfo.timeCoefficient = reader[2];
-                roundInfo.hpCoefficient = float.Parse(reader[3]);
-                roundInfo.speedCoefficient = float.Parse(reader[4]);
+                roundInfo.hpCoefficient = float.Parse(reader[3], System.Globalization.CultureInfo.InvariantCulture);
+                roundInfo.speedCoefficient = float.Parse(reader[4], System.Globalization.CultureInfo.InvariantCulture);
                 roundInfoDic.info = roundInfo;
                 roundInfos.Add(roundInfoDic);
             }
@@ -305,7 +305,7 @@ public class Data : Singleton<Data>
                 propInfo.name = reader[1];
                 propInfo.tipInfo = reader[2];
                 propInfo.price = int.Parse(reader[3]);
-                propInfo.function = float.Parse(reader[4]);
+                propInfo.function = float.Parse(reader[4], System.Globalization.CultureInfo.InvariantCulture);
                 propsList.Add(propInfo);
             }
         }

@@ -561,7 +561,7 @@ public static class Helper
 
 		for(int i = 0; i < array.Length; i ++)
 		{
-			output [i] = float.Parse (array[i]);
+			output [i] = float.Parse (array[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		return output;
