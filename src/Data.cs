@@ -151,7 +151,7 @@ public class Data : Singleton<Data>
     }
 
     #region Get and Loads
-    public T GetData<T>(System.Type type) where T : MonoBehaviour
+    public T GetData<T>(System.Type type)
     {
         if (type == typeof(RoundInfoDictionary))
         {
@@ -216,8 +216,8 @@ public class Data : Singleton<Data>
                 roundInfo.roundIndex = int.Parse(reader[0]);
                 roundInfo.difficulty = int.Parse(reader[1]);
                 roundInfo.timeCoefficient = reader[2];
-                roundInfo.hpCoefficient = float.Parse(reader[3]);
-                roundInfo.speedCoefficient = float.Parse(reader[4]);
+                roundInfo.hpCoefficient = float.Parse(reader[3], System.Globalization.CultureInfo.InvariantCulture);
+                roundInfo.speedCoefficient = float.Parse(reader[4], System.Globalization.CultureInfo.InvariantCulture);
                 roundInfoDic.info = roundInfo;
                 roundInfos.Add(roundInfoDic);
             }
@@ -305,7 +305,7 @@ public class Data : Singleton<Data>
                 propInfo.name = reader[1];
                 propInfo.tipInfo = reader[2];
                 propInfo.price = int.Parse(reader[3]);
-                propInfo.function = float.Parse(reader[4]);
+                propInfo.function = float.Parse(reader[4], System.Globalization.CultureInfo.InvariantCulture);
                 propsList.Add(propInfo);
             }
         }
@@ -526,7 +526,7 @@ public class Data : Singleton<Data>
     {
         for (int i = 0; i < loadedAnimalSkinsBundles.Length; i++)
         {
-            if (animalSkinsBundlesStates[i] != BUNDLE_STATE.NULL)
+            if (animalSkinsBundlesStates[i] == BUNDLE_STATE.OK)
             {
                 loadedAnimalSkinsBundles[i].Unload(true);
                 animalSkinsBundlesStates[i] = BUNDLE_STATE.NULL;
@@ -595,7 +595,7 @@ public class Data : Singleton<Data>
     {
         for (int i = 0; i < loadedBallSkinsBundles.Length; i++)
         {
-            if (ballSkinsBundlesStates[i] != BUNDLE_STATE.NULL)
+            if (ballSkinsBundlesStates[i] == BUNDLE_STATE.OK)
             {
                 loadedBallSkinsBundles[i].Unload(true);
                 ballSkinsBundlesStates[i] = BUNDLE_STATE.NULL;

@@ -78,7 +78,7 @@ public static class Helper
 	// fingerID to index
 	public static int GetFingerIndex(int fingerId)
 	{
-		int index = 0;
+		int index = -1;
 
 		for (int i = 0; i < Input.touchCount; i++)
 		{
@@ -94,7 +94,9 @@ public static class Helper
 
 	public static Touch CurrentTouch(int fingerID)
 	{
-		return Input.GetTouch(GetFingerIndex(fingerID));
+		int index = GetFingerIndex(fingerID);
+		// A finger no longer on the screen reads as canceled.
+		return index < 0 ? new Touch { fingerId = fingerID, phase = TouchPhase.Canceled } : Input.GetTouch(index);
 	}
 
 	//get specific area in finger
@@ -124,7 +126,8 @@ public static class Helper
 		foreach (Touch touch in Input.touches)
 		{
 			if (touch.phase.Equals(TouchPhase.Began) &&
-			    RectTransformUtility.RectangleContainsScreenPoint(rectTransform, touch.position, camera))
+			    RectTransformUtility.RectangleContainsScreenPoint(rectTransform, touch.position, camera) &&
+			    !RectTransformUtility.RectangleContainsScreenPoint(removeRect, touch.position, camera))
 			{
 					valueFingerID = touch.fingerId;
 					if (getIDCall != null)
@@ -381,19 +384,21 @@ public static class Helper
 	public static Sprite ScreenShot(Camera mCam, Rect shotRect, string name = "ScreenShot")
 	{
 		RenderTexture renderTexture = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
+		Rect camRect = mCam.pixelRect;
 		mCam.pixelRect = shotRect;
 		mCam.targetTexture = renderTexture;
 		mCam.Render();
 
 		RenderTexture.active = renderTexture;
 		Texture2D texture2D = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);
-		texture2D.ReadPixels(shotRect, 0, 0);
+		texture2D.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
 		texture2D.Apply();
 		mCam.targetTexture = null;
+		mCam.pixelRect = camRect;
 		RenderTexture.active = null;
 		GameObject.Destroy(renderTexture);
 		
-		Sprite sp = Sprite.Create(texture2D, shotRect, new Vector2(0.5f, 0.5f));
+		Sprite sp = Sprite.Create(texture2D, new Rect(0, 0, shotRect.width, shotRect.height), new Vector2(0.5f, 0.5f));
 		sp.name = name;
 		return sp;
 	}
@@ -401,15 +406,17 @@ public static class Helper
 	public static Sprite ScreenShot(Camera mCam, Rect shotRect, Rect textureRect, string name = "ScreenShot")
 	{
 		RenderTexture renderTexture = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
+		Rect camRect = mCam.pixelRect;
 		mCam.pixelRect = shotRect;
 		mCam.targetTexture = renderTexture;
 		mCam.Render();
 
 		RenderTexture.active = renderTexture;
 		Texture2D texture2D = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);
-		texture2D.ReadPixels(shotRect, 0, 0);
+		texture2D.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
 		texture2D.Apply();
 		mCam.targetTexture = null;
+		mCam.pixelRect = camRect;
 		RenderTexture.active = null;
 		GameObject.Destroy(renderTexture);
 
@@ -554,7 +561,7 @@ public static class Helper
 
 		for(int i = 0; i < array.Length; i ++)
 		{
-			output [i] = float.Parse (array[i]);
+			output [i] = float.Parse (array[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		return output;
@@ -650,7 +657,7 @@ public static class Helper
 			angle = 360  - angle;
 		}
 		
-		return 0;
+		return angle;
 	}
 
 

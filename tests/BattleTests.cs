@@ -744,10 +744,15 @@ public class BattleTests : IDisposable
         Assert.True(invincible.buttonUseable);
         // The animals must not end the ball's game meanwhile.
         BallState.main.AddState(BallStateType.CantBeenAttack);
+        // A second finger holds the boom button while another fires the invincible skill, then lets go.
+        BallSkillButton held = Button("Skill_Boom");
+        UnityEngine.EventSystems.PointerEventData finger = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1, eligibleForClick = true };
+        held.OnPointerDown(finger);
         invincible.OnClick();
         Assert.True(BallState.main.ContainState(BallStateType.Invincible));
         // Both buttons wait while the skill lasts (invincibleTime) …
         Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.False(b.buttonUseable));
+        held.OnPointerUp(finger);
         EngineHost.Run(GameGrobal.invincibleTime + 0.1f);
         Assert.False(BallState.main.ContainState(BallStateType.Invincible));
         Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.False(b.buttonUseable));
@@ -757,7 +762,25 @@ public class BattleTests : IDisposable
         EngineHost.Run(GameGrobal.createSkillInterval / 2f + 0.5f);
         Assert.All(BallSkillManager.main.ballSkillsScript, b => Assert.True(b.buttonUseable));
         Assert.True(Button("Skill_Boom").buttonUseable);
+        // That button takes a tap of the first finger again: its skill fires, and the buttons cool once more.
+        finger.pointerId = 0;
+        held.OnPointerDown(finger);
+        held.OnPointerUp(finger);
+        Assert.False(held.buttonUseable);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Data_GivesItsTables_AndUnloadsTheSkinBundlesWhileOneStillLoads()
+    {
+        Boot();
+        Assert.Same(Data.main.skillsList, Data.main.GetData<List<Skill>>(typeof(Skill)));
+        // What LoadAnimalSkinBundle and LoadBallSkinBundle leave while their download runs.
+        Data.main.animalSkinsBundlesStates[1] = BUNDLE_STATE.LOADING;
+        Data.main.ballSkinsBundlesStates[1] = BUNDLE_STATE.LOADING;
+        Data.main.UnloadAnimalSkinsBundles();
+        Data.main.UnloadBallSkinsBundles();
+        Assert.Equal(BUNDLE_STATE.LOADING, Data.main.ballSkinsBundlesStates[1]);
     }
 
     [Fact]
