@@ -56,7 +56,7 @@ public abstract class BossEffect : EnemyEffect, IBoss
         if (info.ContainsState(BossState.Freeze))
         {
             FreezeOver();
-            freezeOverInvoke.Pause(true);
+            freezeOverInvoke.CancelInvoke(false);
         }
     }
 
@@ -70,7 +70,7 @@ public abstract class BossEffect : EnemyEffect, IBoss
         if (info.ContainsState(BossState.Freeze))
         {
             FreezeOver();
-            freezeOverInvoke.Pause(true);
+            freezeOverInvoke.CancelInvoke(false);
         }
     }
 
@@ -86,7 +86,8 @@ public abstract class BossEffect : EnemyEffect, IBoss
 
     public override void Died()
     {
-        FreezeOver();
+        if (info.ContainsState(BossState.Freeze))
+            FreezeOver();
         freezeOverInvoke.CancelInvoke(false);
         info.AnimationScript().SetAnimatorSpeed(1f);
     }

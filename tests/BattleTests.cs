@@ -473,6 +473,31 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // ---------------------------------------------------------------- enemies and bosses cut short: pauses, interruptions, reuse
+
+    [Fact]
+    public void Boss_AFreezeEndsOnceWhenItFallsOverAPause_AndAnUnfrozenDeathCostsNoFreeze()
+    {
+        BootBossWave(EnemyType.Elephant);
+        Assert.True(RunUntil(() => GameData.main.bossList.Count > 0 && GameData.main.bossList[0].GetComponent<BossInformation>().IsStartAction(), 15f));
+        BossInformation boss = GameData.main.bossList[0].GetComponent<BossInformation>();
+        BossBlood blood = (BossBlood)boss.BloodScript();
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        ((BossEffect)boss.EffectScript()).Freeze();
+        boss.Falldown();
+        int fallen = blood.currentBlood;
+        GameManager.main.Pause(true);
+        EngineHost.Run(0.5f);
+        GameManager.main.Pause(false);
+        EngineHost.Run(GameGrobal.freezeTime + 1f);
+        Assert.Equal(fallen, blood.currentBlood);
+        // Unfrozen, its death scores its blood and the bonus only.
+        int score = GameSceneUI.main.GetCurrentScore();
+        blood.SetBlood(-fallen);
+        Assert.Equal(score + fallen + (int)(GameGrobal.bossBonusScoreRatio * blood.maxiBlood), GameSceneUI.main.GetCurrentScore());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // ---------------------------------------------------------------- the ball skins' own skills
 
     [Theory]
