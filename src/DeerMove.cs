@@ -88,6 +88,7 @@ public class DeerMove : NormalEnemyMove {
     public override void Interrupt()
     {
         base.Interrupt();
+        StopCoroutine("boostSpeed");
         setSpeedInvoke.CancelInvoke();
         resetInvoke.CancelInvoke();
     }

@@ -173,7 +173,7 @@ public abstract class EnemyMove : Enemy
     // 寫死速度
     public virtual void SetAgentSpeed(float speed)
     {
-        _moveSpeed = speed * 1.1f;
+        _moveSpeed = speed;
         _agent.speed = speed * this.timeScale;
     }
 

@@ -498,6 +498,25 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void NormalEnemy_KeepsItsSpeedOverAPause_AndTheDeerInterruptedInItsBoostStands()
+    {
+        BootWaveOf(EnemyType.Deer);
+        Assert.True(RunUntil(() => Enemies("Deer").Count == 2 && Enemies("Deer")[0].GetComponent<EnemyInformation>().IsStartAction(), 8f));
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        EnemyMove deer = Enemies("Deer")[0].GetComponent<EnemyInformation>().MoveScript();
+        GameManager.main.Pause(true);
+        EngineHost.Run(0.5f);
+        GameManager.main.Pause(false);
+        EngineHost.Run(0.1f);
+        Assert.Equal(deer.GetOriginalSpeed(), deer.GetAgent().speed, 3);
+        Assert.True(RunUntil(() => deer.GetAgent().speed > deer.GetOriginalSpeed(), 20f));
+        deer.Interrupt();
+        EngineHost.Run(1f);
+        Assert.Equal(0f, deer.GetAgent().speed);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // ---------------------------------------------------------------- the ball skins' own skills
 
     [Theory]
