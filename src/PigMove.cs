@@ -48,6 +48,8 @@ public class PigMove : NormalEnemyMove
 
     void DiedAction()
     {
+        _isDashTime = false;
+        _prepareDash = false;
         info.BodyScript().GetRigidbody().velocity = Vector3.zero;
         StopCoroutine("DashCheckRange");
         StopCoroutine("CheckOutNavMesh");
@@ -88,7 +90,7 @@ public class PigMove : NormalEnemyMove
     
     void Dash()
     {
-        if (!info.IsDied() && !info.IsStartAction()) return;
+        if (info.IsDied() || !info.IsStartAction()) return;
         if (_prepareDash) return;
         _prepareDash = true;
         info.AnimationScript().SetWalkEnabled(false);
@@ -202,7 +204,7 @@ public class PigMove : NormalEnemyMove
         _isDashTime = false;
         _prepareDash = false;
         FreezeRotation(false);
-        info.AnimationScript().SetBoolAnimation("Dash", !_isDashTime);
+        info.AnimationScript().SetBoolAnimation("Dash", false);
     }
 
     public override void BlackHoleDisapperDropOnGround()
@@ -222,7 +224,7 @@ public class PigMove : NormalEnemyMove
         _isDashTime = false;
         _prepareDash = false;
         FreezeRotation(false);
-        info.AnimationScript().SetBoolAnimation("Dash", !_isDashTime);
+        info.AnimationScript().SetBoolAnimation("Dash", false);
     }
 
     public override void DizzinessOver()

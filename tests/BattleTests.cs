@@ -517,6 +517,29 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void NormalEnemy_APigKilledReadyingItsDash_DashesAgainWhenReused_AndShowsNoDashWhenDizzyOrCaught()
+    {
+        BootWaveOf(EnemyType.Pig);
+        Assert.True(RunUntil(() => Enemies("Pig").Count == 2, 8f));
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        GameObject pig = Enemies("Pig")[0];
+        EnemyInformation info = pig.GetComponent<EnemyInformation>();
+        Rigidbody body = info.BodyScript().GetRigidbody();
+        Assert.True(RunUntil(() => !body.isKinematic, 20f));
+        Kill(pig);
+        Assert.True(RunUntil(() => !pig.activeSelf, 2f));
+        GameEnemy.main.CreateEnemy((int)EnemyType.Pig, 1);
+        EngineHost.Run(0.1f);
+        Assert.True(pig.activeSelf);
+        Assert.True(RunUntil(() => !body.isKinematic, 20f));
+        info.Dizziness();
+        Assert.False(info.AnimationScript().GetAnimator().GetBool("Dash"));
+        BlackHoleManager.main.LaunchBlackHole();
+        Assert.All(Enemies("Pig"), p => Assert.False(p.GetComponent<EnemyInformation>().AnimationScript().GetAnimator().GetBool("Dash")));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // ---------------------------------------------------------------- the ball skins' own skills
 
     [Theory]

@@ -82,6 +82,13 @@ namespace UnityEngine
             }
         }
 
+        public bool GetBool(string name)
+        {
+            bool value;
+            bools.TryGetValue(name, out value);
+            return value;
+        }
+
         // Recorder playback: the Animator plays back recorded frames instead of running, so its clips stand still.
         public void StartPlayback()
         {
