@@ -71,6 +71,7 @@ public class Egg : MonoBehaviour, DoTimeEvent {
     {
         createEggInvoke.CancelInvoke();
         destroyEggInvoke.CancelInvoke();
+        freezeOverInvoke.CancelInvoke();
         Singleton<GameManager>.main.RemoveTimeEvent(this);
         Singleton<GameData>.main.RemoveEgg(this);
         Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.EffectPool).Despawn(transform, 0.1f);
@@ -110,9 +111,10 @@ public class Egg : MonoBehaviour, DoTimeEvent {
 
     public void Pause(bool pause)
     {
-        _animator.speed = pause ? 0.000001f : 1;
+        _animator.speed = pause ? 0.000001f : (_isFreeze ? 0.00001f : 1);
         createEggInvoke.Pause(pause);
         destroyEggInvoke.Pause(pause);
+        freezeOverInvoke.Pause(pause);
     }
 
     public void Interrupt()

@@ -540,6 +540,29 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void Egg_FrozenStaysWholeOverAPause_AndWhenEatenLeavesNoFreezeToItsNextUse()
+    {
+        BootWaveOf(EnemyType.Chicken);
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        Assert.True(RunUntil(() => GameData.main.eggList.Count > 0, 20f));
+        Egg egg = GameData.main.eggList[0];
+        egg.Freeze();
+        GameManager.main.Pause(true);
+        EngineHost.Run(GameGrobal.freezeTime + 1f);
+        Assert.Contains(egg, GameData.main.eggList);
+        GameManager.main.Pause(false);
+        EngineHost.Run(0.1f);
+        Assert.True(egg.GetComponent<Animator>().speed < 0.001f);
+        egg.EatEgg(4);
+        EngineHost.Run(0.2f);
+        Assert.Same(egg.transform, GamePoolManager.main.GetPool(GamePoolManager.PoolType.EffectPool).Spawn("Egg", egg.transform.position, Quaternion.identity));
+        egg.Init();
+        EngineHost.Run(GameGrobal.freezeTime + 0.5f);
+        Assert.Contains(egg, GameData.main.eggList);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // ---------------------------------------------------------------- the ball skins' own skills
 
     [Theory]
