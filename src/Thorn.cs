@@ -27,9 +27,9 @@ public class Thorn : MonoBehaviour {
         }
 
         thornGapAngel = 360f / thornPanel.childCount;
+        randomAngle = Random.Range(0f, thornGapAngel * 100f) / 100f;
         SortThorn(true, startRadius, 0f);
 
-        randomAngle = Random.Range(0f, thornGapAngel * 100f) / 100f;
         thornToTargetEnumerator = new DoEnumerator(this, Helper.LerpAnimationCurve(curve, (current, progress) =>
         {
             SortThorn(false, current, progress);

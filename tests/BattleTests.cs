@@ -563,6 +563,24 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void Thorns_PointTheWayTheyFlyOut()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        BallSkillManager.main.ActiveThorn();
+        EngineHost.Run(0.1f);
+        Thorn thorn = UnityEngine.Object.FindObjectOfType<Thorn>();
+        for (int i = 0; i < thorn.thornPanel.childCount; i++)
+        {
+            Transform spike = thorn.thornPanel.GetChild(i);
+            Assert.True(Vector3.Angle(spike.forward, spike.position - thorn.transform.position) < 0.1f);
+        }
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // ---------------------------------------------------------------- the ball skins' own skills
 
     [Theory]
