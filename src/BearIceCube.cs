@@ -39,9 +39,9 @@ public class BearIceCube : MonoBehaviour, DoTimeEvent
         }
         iceCubeAttackMoveTween = transform.DOPath(movements, attackIceCubeFlySpeed, PathType.CatmullRom, PathMode.Full3D, 2)
         .SetEase(Ease.Linear).SetSpeedBased(true);
+        iceCubeAttackMoveTween.SetTimeScale(timeScale);
         if (throwEnable)
         {
-            iceCubeAttackMoveTween.SetTimeScale(timeScale);
             Transform tip = Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.EffectPool).Spawn("Projector Tip", targetPosition, Quaternion.identity);
             ProjectorTip projectorTipScirpt = tip.GetComponent<ProjectorTip>();
             projectorTipScirpt.Init(3.0f);

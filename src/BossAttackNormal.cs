@@ -164,7 +164,7 @@ public abstract class BossAttackNormal : BossAttack
             {
                 item.Pause();
             }
-            else
+            else if (item.isPaused)
             {
                 item.Play();
             }

@@ -142,6 +142,7 @@ public class ElephantSkill : BossSkill
         base.Falldown();
         if (skillType.Equals(ElephantSkillType.Fire))
         {
+            info.AnimationScript().SetBoolAnimation("FireBool", false);
             info.SkillOver();
             skillType = ElephantSkillType.None;
         }

@@ -46,6 +46,7 @@ public class MonkeySkill_Attack_BananaBullet : BulletEvent,DoTimeEvent
     private void FlyFarAway()
     {
         _tween = transform.DOMove(Helper.GetVectorPosition(transform.position, farwayDirection, distance *2), 10);
+        _tween.timeScale = timeScale;
         _tween.OnComplete(() =>
         {
             if (tweenOverAction != null)
@@ -59,7 +60,8 @@ public class MonkeySkill_Attack_BananaBullet : BulletEvent,DoTimeEvent
     {
         while (true)
         {
-            transform.Rotate(0, -20*timeScale, 0, Space.Self);
+            if (!isPause)
+                transform.Rotate(0, -20*timeScale, 0, Space.Self);
             yield return new WaitForEndOfFrame();
         }
     }
@@ -82,6 +84,7 @@ public class MonkeySkill_Attack_BananaBullet : BulletEvent,DoTimeEvent
 
     public void Pause(bool pause)
     {
+        isPause = pause;
         _tween.Pause(pause);
     }
 

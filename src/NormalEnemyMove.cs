@@ -20,6 +20,7 @@ public class NormalEnemyMove : EnemyMove
     }
     public override void Died()
     {
+        blackHoleDisapperTween.Interrupt();
         if (blackBall != null)
         {
             Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.ParticlePool).Despawn(blackBall);
