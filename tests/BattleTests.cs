@@ -473,6 +473,114 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // ---------------------------------------------------------------- enemies and bosses cut short: pauses, interruptions, reuse
+
+    [Fact]
+    public void Boss_AFreezeEndsOnceWhenItFallsOverAPause_AndAnUnfrozenDeathCostsNoFreeze()
+    {
+        BootBossWave(EnemyType.Elephant);
+        Assert.True(RunUntil(() => GameData.main.bossList.Count > 0 && GameData.main.bossList[0].GetComponent<BossInformation>().IsStartAction(), 15f));
+        BossInformation boss = GameData.main.bossList[0].GetComponent<BossInformation>();
+        BossBlood blood = (BossBlood)boss.BloodScript();
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        ((BossEffect)boss.EffectScript()).Freeze();
+        boss.Falldown();
+        int fallen = blood.currentBlood;
+        GameManager.main.Pause(true);
+        EngineHost.Run(0.5f);
+        GameManager.main.Pause(false);
+        EngineHost.Run(GameGrobal.freezeTime + 1f);
+        Assert.Equal(fallen, blood.currentBlood);
+        // Unfrozen, its death scores its blood and the bonus only.
+        int score = GameSceneUI.main.GetCurrentScore();
+        blood.SetBlood(-fallen);
+        Assert.Equal(score + fallen + (int)(GameGrobal.bossBonusScoreRatio * blood.maxiBlood), GameSceneUI.main.GetCurrentScore());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void NormalEnemy_KeepsItsSpeedOverAPause_AndTheDeerInterruptedInItsBoostStands()
+    {
+        BootWaveOf(EnemyType.Deer);
+        Assert.True(RunUntil(() => Enemies("Deer").Count == 2 && Enemies("Deer")[0].GetComponent<EnemyInformation>().IsStartAction(), 8f));
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        EnemyMove deer = Enemies("Deer")[0].GetComponent<EnemyInformation>().MoveScript();
+        GameManager.main.Pause(true);
+        EngineHost.Run(0.5f);
+        GameManager.main.Pause(false);
+        EngineHost.Run(0.1f);
+        Assert.Equal(deer.GetOriginalSpeed(), deer.GetAgent().speed, 3);
+        Assert.True(RunUntil(() => deer.GetAgent().speed > deer.GetOriginalSpeed(), 20f));
+        deer.Interrupt();
+        EngineHost.Run(1f);
+        Assert.Equal(0f, deer.GetAgent().speed);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void NormalEnemy_APigKilledReadyingItsDash_DashesAgainWhenReused_AndShowsNoDashWhenDizzyOrCaught()
+    {
+        BootWaveOf(EnemyType.Pig);
+        Assert.True(RunUntil(() => Enemies("Pig").Count == 2, 8f));
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        GameObject pig = Enemies("Pig")[0];
+        EnemyInformation info = pig.GetComponent<EnemyInformation>();
+        Rigidbody body = info.BodyScript().GetRigidbody();
+        Assert.True(RunUntil(() => !body.isKinematic, 20f));
+        Kill(pig);
+        Assert.True(RunUntil(() => !pig.activeSelf, 2f));
+        GameEnemy.main.CreateEnemy((int)EnemyType.Pig, 1);
+        EngineHost.Run(0.1f);
+        Assert.True(pig.activeSelf);
+        Assert.True(RunUntil(() => !body.isKinematic, 20f));
+        info.Dizziness();
+        Assert.False(info.AnimationScript().GetAnimator().GetBool("Dash"));
+        BlackHoleManager.main.LaunchBlackHole();
+        Assert.All(Enemies("Pig"), p => Assert.False(p.GetComponent<EnemyInformation>().AnimationScript().GetAnimator().GetBool("Dash")));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Egg_FrozenStaysWholeOverAPause_AndWhenEatenLeavesNoFreezeToItsNextUse()
+    {
+        BootWaveOf(EnemyType.Chicken);
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        Assert.True(RunUntil(() => GameData.main.eggList.Count > 0, 20f));
+        Egg egg = GameData.main.eggList[0];
+        egg.Freeze();
+        GameManager.main.Pause(true);
+        EngineHost.Run(GameGrobal.freezeTime + 1f);
+        Assert.Contains(egg, GameData.main.eggList);
+        GameManager.main.Pause(false);
+        EngineHost.Run(0.1f);
+        Assert.True(egg.GetComponent<Animator>().speed < 0.001f);
+        egg.EatEgg(4);
+        EngineHost.Run(0.2f);
+        Assert.Same(egg.transform, GamePoolManager.main.GetPool(GamePoolManager.PoolType.EffectPool).Spawn("Egg", egg.transform.position, Quaternion.identity));
+        egg.Init();
+        EngineHost.Run(GameGrobal.freezeTime + 0.5f);
+        Assert.Contains(egg, GameData.main.eggList);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Thorns_PointTheWayTheyFlyOut()
+    {
+        Boot();
+        LoadBattle();
+        GameStartShow.main.Skip();
+        EngineHost.Run(1f);
+        BallSkillManager.main.ActiveThorn();
+        EngineHost.Run(0.1f);
+        Thorn thorn = UnityEngine.Object.FindObjectOfType<Thorn>();
+        for (int i = 0; i < thorn.thornPanel.childCount; i++)
+        {
+            Transform spike = thorn.thornPanel.GetChild(i);
+            Assert.True(Vector3.Angle(spike.forward, spike.position - thorn.transform.position) < 0.1f);
+        }
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // ---------------------------------------------------------------- the ball skins' own skills
 
     [Theory]
