@@ -314,7 +314,7 @@ public class GameManager : Singleton<GameManager> {
 			currentTime += Time.deltaTime * fbTimeScale * Time.timeScale;
 			if(currentTime - _lastRecordTime > 1){
 				_lastRecordTime = currentTime;
-				SetTime(Mathf.Clamp(Mathf.FloorToInt(currentTime) - _clockStart,0,10000));
+				SetTime(Mathf.Clamp(Mathf.FloorToInt(currentTime) - _clockStart,0,_roundTime));
 				SecondChange();
 			}
 		}

@@ -876,4 +876,21 @@ public class BattleTests : IDisposable
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    // ---------------------------------------------------------------- faults met in the match's flow, camera and skills
+
+    [Fact]
+    public void Clock_TheRoundRunsOut_EndsTheGame_ThoughSlowFramesSkipItsLastSecond()
+    {
+        Boot();
+        Data.main.roundDetailingInfos[0].info.roundTime = 4;
+        LoadBattle();
+        GameStartShow.main.Skip();
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        // Frames of a quarter second: the clock shows 3, 2, 1, then 1.25 s later it would show -1.
+        EngineHost.Run(10f, 0.25f);
+        Assert.Equal(0f, GameManager.main.GameRemineTime());
+        Assert.True(GameResult.main.container.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
