@@ -40,7 +40,8 @@ public class GameEnemy : Singleton<GameEnemy>, DoTimeEvent
         canCreate = enabled;
         if (stopCoroutine)
         {
-            StopCoroutine("ICreateEnemy");
+            // CreateEnemy starts ICreateEnemy from an enumerator, which StopCoroutine by name does not reach.
+            StopAllCoroutines();
         }
     }
 

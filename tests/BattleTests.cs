@@ -893,4 +893,20 @@ public class BattleTests : IDisposable
         Assert.True(GameResult.main.container.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void Wave_CompletedWhileItsAnimalsStillCome_NoMoreComeAfterIt()
+    {
+        Boot();
+        Data.main.roundDetailingInfos[0].info.roundTarget = "0,1";
+        Data.main.roundDetailingInfos[0].info.roundEnemyInfo = "0,30,0";
+        LoadBattle();
+        GameStartShow.main.Skip();
+        Assert.True(RunUntil(() => GameData.main.enemyList.Count > 0, 5f));
+        Kill(GameData.main.enemyList[0]);
+        Assert.True(GameManager.main.IsQuestComplete());
+        EngineHost.Run(3f);
+        Assert.Empty(GameData.main.enemyList);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
