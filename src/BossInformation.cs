@@ -45,8 +45,8 @@ public class BossInformation : EnemyInformation, IBoss
         hurtBall = false;
         enemyInfo = info;
         string[] speed = info.moveSpeed.Split(new char[] { ',' });
-        walkSpeed = float.Parse(speed[0]);
-        runSpeed = float.Parse(speed[1]);
+        walkSpeed = float.Parse(speed[0], System.Globalization.CultureInfo.InvariantCulture);
+        runSpeed = float.Parse(speed[1], System.Globalization.CultureInfo.InvariantCulture);
         normalWalkSpeed = walkSpeed;
         normalRunSpeed = runSpeed;
         freezeWalkSpeed = walkSpeed / 2;

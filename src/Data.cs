@@ -216,8 +216,8 @@ public class Data : Singleton<Data>
                 roundInfo.roundIndex = int.Parse(reader[0]);
                 roundInfo.difficulty = int.Parse(reader[1]);
                 roundInfo.timeCoefficient = reader[2];
-                roundInfo.hpCoefficient = float.Parse(reader[3]);
-                roundInfo.speedCoefficient = float.Parse(reader[4]);
+                roundInfo.hpCoefficient = float.Parse(reader[3], System.Globalization.CultureInfo.InvariantCulture);
+                roundInfo.speedCoefficient = float.Parse(reader[4], System.Globalization.CultureInfo.InvariantCulture);
                 roundInfoDic.info = roundInfo;
                 roundInfos.Add(roundInfoDic);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 public class GameEnemy : Singleton<GameEnemy>, DoTimeEvent
@@ -85,7 +86,7 @@ public class GameEnemy : Singleton<GameEnemy>, DoTimeEvent
             Vector3 finalPoint = new Vector3(point.x + createCenterPos.x, createCenterPos.y, createCenterPos.z + point.y);
             enemy = GamePoolManager.main.GetPool(GamePoolManager.PoolType.EnemyPool).Spawn(name, Helper.GetRaycastPoint(finalPoint, Vector3.down, 9), Quaternion.Euler(new Vector3(0, 180, 0)));
 
-            info.moveSpeed = (float.Parse(info.moveSpeed) * GameManager.main.enemyRoundInfo.info.speedCoefficient).ToString();
+            info.moveSpeed = (float.Parse(info.moveSpeed, CultureInfo.InvariantCulture) * GameManager.main.enemyRoundInfo.info.speedCoefficient).ToString(CultureInfo.InvariantCulture);
 
             if (GameGrobal.isGuide)
             {
@@ -97,7 +98,7 @@ public class GameEnemy : Singleton<GameEnemy>, DoTimeEvent
         {
             enemy = GamePoolManager.main.GetPool(GamePoolManager.PoolType.EnemyPool).Spawn(name, Helper.GetRaycastPoint(GameManager.main.bossCreatePosition.position, Vector3.down, 9), Quaternion.identity);
             string[] points = info.moveSpeed.Split(',');
-            info.moveSpeed = string.Format("{0},{1}", (float.Parse(points[0]) * GameManager.main.enemyRoundInfo.info.speedCoefficient).ToString(), (float.Parse(points[1]) * GameManager.main.enemyRoundInfo.info.speedCoefficient).ToString());
+            info.moveSpeed = string.Format("{0},{1}", (float.Parse(points[0], CultureInfo.InvariantCulture) * GameManager.main.enemyRoundInfo.info.speedCoefficient).ToString(CultureInfo.InvariantCulture), (float.Parse(points[1], CultureInfo.InvariantCulture) * GameManager.main.enemyRoundInfo.info.speedCoefficient).ToString(CultureInfo.InvariantCulture));
         }
         EnemyInformation script = enemy.GetComponent<EnemyInformation>();
         script.InitInfo(info);

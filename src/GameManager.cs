@@ -249,7 +249,7 @@ public class GameManager : Singleton<GameManager> {
 
 		RoundDetailing roundDetailInfo = Singleton<GameData>.main.enemyRoundBase[roundID];
 
-		_roundTime = Mathf.FloorToInt(float.Parse(timecoefficient[0])*roundDetailInfo.roundTime) + (int)Singleton<BallBuff>.main.roundTimeAdd;
+		_roundTime = Mathf.FloorToInt(float.Parse(timecoefficient[0],System.Globalization.CultureInfo.InvariantCulture)*roundDetailInfo.roundTime) + (int)Singleton<BallBuff>.main.roundTimeAdd;
 		SetTime(0);
 
 		string[] roundTarget = roundDetailInfo.roundTarget.Split(';');
@@ -282,7 +282,7 @@ public class GameManager : Singleton<GameManager> {
 			GameRoundInfo info = new GameRoundInfo();
 			info.enemyID = int.Parse(roundSplit[0]);
 			info.enemyNb = int.Parse(roundSplit[1]);
-			info.enemyCreateTime = int.Parse(roundSplit[2])*float.Parse(timecoefficient[1]) + Time.time - _gameStartTime;
+			info.enemyCreateTime = int.Parse(roundSplit[2])*float.Parse(timecoefficient[1],System.Globalization.CultureInfo.InvariantCulture) + Time.time - _gameStartTime;
 			waveInfo.roundInfos.Add(info);
 		}
 					

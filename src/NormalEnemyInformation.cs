@@ -14,7 +14,7 @@ public class NormalEnemyInformation : EnemyInformation
         stateList.Clear();
         _startAction = false;
         enemyInfo = info;
-        MoveScript().SetOriginalSpeed(float.Parse(enemyInfo.moveSpeed));
+        MoveScript().SetOriginalSpeed(float.Parse(enemyInfo.moveSpeed, System.Globalization.CultureInfo.InvariantCulture));
 
 
         Init();

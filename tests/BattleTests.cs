@@ -1,6 +1,7 @@
 // The battle through the game's own classes: "Demo 2" built by the host's scene builder, the prefabs registered by the host.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -908,5 +909,26 @@ public class BattleTests : IDisposable
         EngineHost.Run(3f);
         Assert.Empty(GameData.main.enemyList);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(EnemyType.Chicken)]
+    [InlineData(EnemyType.Elephant)]
+    public void EnemySpeeds_ReadAlike_WhereTheDeviceWritesDecimalCommas(EnemyType type)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            if (type == EnemyType.Elephant) BootBossWave(type); else BootWaveOf(type);
+            Data.main.enemyInfos[(int)type].info.moveSpeed = type == EnemyType.Elephant ? "2.5,5" : "2.5";
+            Assert.True(RunUntil(() => GameData.main.enemyList.Concat(GameData.main.bossList).Any(), 8f));
+            EnemyInformation enemy = GameData.main.enemyList.Concat(GameData.main.bossList).First().GetComponent<EnemyInformation>();
+            Assert.Equal(2.5f, enemy.MoveScript().GetOriginalSpeed());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
