@@ -73,9 +73,9 @@ public class GameCamera : Singleton<GameCamera>
 			if (startAction != null)
 				startAction ();
 		}, () => {
-			// Each tick moves tra toward destination using scaled time and re-aims the camera at
-			// target.
-			tra.position = Vector3.Lerp (tra.position, destination.position, Time.deltaTime * 8f);
+			// Each tick moves tra toward destination using unscaled time, as the action ignores the
+			// time scale, and re-aims the camera at target.
+			tra.position = Vector3.Lerp (tra.position, destination.position, Time.unscaledDeltaTime * 8f);
 			cameraSelf.LookAt (target);
 		}));
 	}

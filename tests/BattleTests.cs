@@ -931,4 +931,16 @@ public class BattleTests : IDisposable
             CultureInfo.CurrentCulture = culture;
         }
     }
+
+    [Fact]
+    public void BossShow_TheCameraMovesOn_WhileTheSettingsHoldTheMatch()
+    {
+        BootBossWave(EnemyType.Elephant);
+        Assert.True(RunUntil(() => GameData.main.bossList.Count > 0, 5f));
+        GameSceneUI.main.Setting();
+        Vector3 before = GameCamera.main.GetCamera().position;
+        EngineHost.Run(0.5f);
+        Assert.True(Vector3.Distance(before, GameCamera.main.GetCamera().position) > 0.1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
