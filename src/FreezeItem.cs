@@ -80,6 +80,9 @@ public class FreezeItem : BallSkillSizeChangeBall
     public override void Interrupt()
     {
         base.Interrupt();
+        // Interrupted before BeforeParticleOver: the time scale pushed in OnEnable is still on.
+        if (IsInvoking("BeforeParticleOver") || beforeParticleOverInvoke.isPause)
+            Singleton<GameManager>.main.PopTimeScale(true);
         beforeParticleOverInvoke.CancelInvoke(false);
     }
 }

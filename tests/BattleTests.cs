@@ -253,13 +253,7 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Theory]
-    [InlineData(SkillType.Skill_Boom)]
-    [InlineData(SkillType.Skill_IceRain)]
-    [InlineData(SkillType.Skill_Sword)]
-    [InlineData(SkillType.Skill_Freeze)]
-    [InlineData(SkillType.Skill_Missile)]
-    public void SkillButton_EachSkill_HurtsTheEnemiesItReaches(SkillType skill)
+    private static BallSkillButton SkillButton(SkillType skill)
     {
         int[] levels = new int[6];
         levels[(int)skill] = 1;
@@ -268,13 +262,24 @@ public class BattleTests : IDisposable
         LoadBattle();
         GameStartShow.main.Skip();
         EngineHost.Run(4f + GameGrobal.createSkillInterval + 0.5f);
+        return BallSkillManager.main.ballSkillsScript.First(b => b.icon.sprite.name == "Skill " + skill);
+    }
+
+    [Theory]
+    [InlineData(SkillType.Skill_Boom)]
+    [InlineData(SkillType.Skill_IceRain)]
+    [InlineData(SkillType.Skill_Sword)]
+    [InlineData(SkillType.Skill_Freeze)]
+    [InlineData(SkillType.Skill_Missile)]
+    public void SkillButton_EachSkill_HurtsTheEnemiesItReaches(SkillType skill)
+    {
+        BallSkillButton button = SkillButton(skill);
         List<GameObject> enemies = GameData.main.enemyList.ToList();
         Vector3 ball = GameManager.main.ballInformation.GetPosition();
         foreach (GameObject e in enemies)
         {
             e.transform.position = new Vector3(ball.x + 1.5f, 0f, ball.z + 1.5f);
         }
-        BallSkillButton button = BallSkillManager.main.ballSkillsScript.First(b => b.icon.sprite.name == "Skill " + skill);
         Assert.True(button.buttonUseable);
         button.OnClick();
         // Some skills slow time down while they play out.
@@ -941,6 +946,17 @@ public class BattleTests : IDisposable
         Vector3 before = GameCamera.main.GetCamera().position;
         EngineHost.Run(0.5f);
         Assert.True(Vector3.Distance(before, GameCamera.main.GetCamera().position) > 0.1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FreezeSkill_TheMatchEndsInItsFirstSecond_TheSlowMotionEndsWithIt()
+    {
+        SkillButton(SkillType.Skill_Freeze).OnClick();
+        EngineHost.Run(0.3f);
+        Assert.Equal(0.1f, GameManager.main.fbTimeScale);
+        GameSceneUI.main.GameOver(true);
+        Assert.Equal(1f, GameManager.main.fbTimeScale);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
