@@ -216,7 +216,9 @@ public class SwordItem : BallSkill {
 	{
 		base.Pause (pause);
 		isPause = pause;
-		despawnSwordInvoke.Pause (pause);
+		// PrepareOver makes the despawn invoke once the swords have risen.
+		if (despawnSwordInvoke != null)
+			despawnSwordInvoke.Pause (pause);
 		SetColliderEnable (!pause);
 		rotationEnabeld = !pause;
 		audioSource.Pause (pause);
@@ -227,7 +229,8 @@ public class SwordItem : BallSkill {
 		base.Interrupt ();
 		SetColliderEnable (false);
 		followEnabled = false;
-		despawnSwordInvoke.CancelInvoke ();
+		if (despawnSwordInvoke != null)
+			despawnSwordInvoke.CancelInvoke ();
 		audioSource.Pause ();
 	}
 }

@@ -959,4 +959,17 @@ public class BattleTests : IDisposable
         Assert.Equal(1f, GameManager.main.fbTimeScale);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void SwordSkill_PausedWhileTheSwordsRise_GoesOnWhenResumed()
+    {
+        SkillButton(SkillType.Skill_Sword).OnClick();
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        // The revive offer pauses the match's time events.
+        GameManager.main.Pause(true);
+        EngineHost.Run(0.5f);
+        GameManager.main.Pause(false);
+        Assert.True(RunUntil(() => GameManager.main.fbTimeScale == 1f, 2f));
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
