@@ -27,7 +27,8 @@ public class IceBulletManager : Singleton<IceBulletManager>
 		stopFireInvoke.RestartInvoke();
 		firePanel.gameObject.SetActive (true);
 		// It is started by name because StopCoroutine("IFire") only stops coroutines started with
-		// the string overload.
+		// the string overload. A loop still running from an earlier launch is stopped first.
+		StopCoroutine ("IFire");
 		StartCoroutine ("IFire");
 	}
 

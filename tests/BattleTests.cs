@@ -972,4 +972,24 @@ public class BattleTests : IDisposable
         Assert.True(RunUntil(() => GameManager.main.fbTimeScale == 1f, 2f));
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    private static void BootSkin(BallSkillType skin)
+    {
+        Boot((int)skin);
+        LoadBattle();
+        GameStartShow.main.Skip();
+    }
+
+    [Fact]
+    public void IceSkin_LaunchedAgainWhileFiring_KeepsOneStreamOfBullets()
+    {
+        BootSkin(BallSkillType.Ice);
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(1f);
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(2.5f);
+        // A bullet a third of a second, each for two seconds.
+        Assert.InRange(UnityEngine.Object.FindObjectsOfType<IceBullet>().Length, 5, 7);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
