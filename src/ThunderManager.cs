@@ -25,7 +25,7 @@ public class ThunderManager : Singleton<ThunderManager>
             checkList.AddRange(Singleton<GameData>.main.enemyList);
          	checkList.Sort(new SortGameDistance(Singleton<GameManager>.main.ballInformation.GetPosition()));
             //检查是否处于10米距离，是的话插入闪电链
-            if (Vector3.Distance(Singleton<GameManager>.main.ballInformation.transform.position,
+            if (checkList.Count > 0 && Vector3.Distance(Singleton<GameManager>.main.ballInformation.transform.position,
                 checkList[0].transform.position) < 10f)
             {
                 EnemyInformation tempInfo = checkList[0].GetComponent<EnemyInformation>();
@@ -39,7 +39,7 @@ public class ThunderManager : Singleton<ThunderManager>
             checkList.AddRange(Singleton<GameData>.main.bossList);
          	checkList.Sort(new SortGameDistance(Singleton<GameManager>.main.ballInformation.GetPosition()));
             //检查是否处于10米距离，是的话插入闪电链
-            if (Vector3.Distance(Singleton<GameManager>.main.ballInformation.transform.position,
+            if (checkList.Count > 0 && Vector3.Distance(Singleton<GameManager>.main.ballInformation.transform.position,
                 checkList[0].transform.position) < 10f)
             {
                 EnemyInformation tempInfo = checkList[0].GetComponent<EnemyInformation>();

@@ -313,9 +313,9 @@ public class BattleTests : IDisposable
     // ---------------------------------------------------------------- bosses
 
     // The first wave made a boss wave of that boss alone (the round table of difficulty 9 that names it).
-    private static void BootBossWave(EnemyType boss)
+    private static void BootBossWave(EnemyType boss, int ballSkin = 0)
     {
-        Boot();
+        Boot(ballSkin);
         Data.main.roundInfos[0].info.difficulty = 9;
         Data.main.roundDetailingInfos.RemoveAll(r => r.info.difficulty == 9 && r.info.roundTarget != (int)boss + ",1");
         LoadBattle();
@@ -990,6 +990,19 @@ public class BattleTests : IDisposable
         EngineHost.Run(2.5f);
         // A bullet a third of a second, each for two seconds.
         Assert.InRange(UnityEngine.Object.FindObjectsOfType<IceBullet>().Length, 5, 7);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ThunderSkin_WithNoAnimalOrBossOnTheField_Waits(bool bossWave)
+    {
+        if (bossWave) BootBossWave(EnemyType.Elephant, (int)BallSkillType.Thunderbolt);
+        else BootSkin(BallSkillType.Thunderbolt);
+        Assert.Empty(GameData.main.enemyList.Concat(GameData.main.bossList));
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(1f);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
