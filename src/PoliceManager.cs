@@ -150,7 +150,7 @@ public class PoliceManager : Singleton<PoliceManager>, DoTimeEvent {
 				// While paused, the queue is left untouched but the loop keeps yielding every
 				// frame.
 				if (!isPuase) {
-					if (++killCount >= needKillNb) {
+					if (killCount++ >= needKillNb) {
 						SkillOver ();
 						yield break;
 					}

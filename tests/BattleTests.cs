@@ -1005,4 +1005,37 @@ public class BattleTests : IDisposable
         EngineHost.Run(1f);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void PoliceSkin_ItsSkillShootsItsWholeQuota()
+    {
+        int quota = GameGrobal.polickKillNb;
+        GameGrobal.polickKillNb = 2;
+        try
+        {
+            Boot((int)BallSkillType.Police);
+            Data.main.roundDetailingInfos[0].info.roundTarget = "0,10";
+            Data.main.roundDetailingInfos[0].info.roundEnemyInfo = "0,10,0";
+            LoadBattle();
+            GameStartShow.main.Skip();
+            Assert.True(RunUntil(() => GameData.main.enemyList.Count == 10, 8f));
+            BallState.main.AddState(BallStateType.CantBeenAttack);
+            Vector3 ball = GameManager.main.ballInformation.GetPosition();
+            foreach (GameObject e in GameData.main.enemyList)
+            {
+                e.transform.position = new Vector3(ball.x + 3f, 0f, ball.z + 3f);
+            }
+            BallSkillManager.main.ActiveBallSkill();
+            EngineHost.Run(0.5f);
+            int kills = GameManager.main.killCount.Sum();
+            // 1.5 s of slow motion, then the shots.
+            EngineHost.Run(3f);
+            Assert.Equal(kills + 2, GameManager.main.killCount.Sum());
+            Assert.Empty(EngineHost.Exceptions);
+        }
+        finally
+        {
+            GameGrobal.polickKillNb = quota;
+        }
+    }
 }
