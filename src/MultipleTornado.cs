@@ -1,6 +1,6 @@
 /*
  * One tornado that wanders over the NavMesh. Init registers it as a time event, enables its
- * trigger, stores the agent's base speed and picks a random target. Update then picks a new target
+ * trigger, scales its base speed by the current time scale and picks a random target. Update then picks a new target
  * each time it is within 0.1 of the current one. TornadoDisapper stops it, replays boom and
  * despawns it two seconds later. Pause and SetTimeScale scale the stored base speed. While it
  * overlaps a Boss it deals damage at most once every 0.1 seconds.
@@ -31,6 +31,9 @@ public class MultipleTornado : MonoBehaviour, DoTimeEvent {
 	private void Awake () {
 		_agent = GetComponent<NavMeshAgent> ();
 		_collider = GetComponent<Collider> ();
+		// The base speed is read once, before any scaling, and Pause and SetTimeScale always multiply
+		// from it. Read again when the pool hands the tornado out, the scaling would compound.
+		_moveSpeed = _agent.speed;
 	}
 
 	public void Init () {
@@ -38,9 +41,7 @@ public class MultipleTornado : MonoBehaviour, DoTimeEvent {
 		boom.SetActive (false);
 		tornadoEnabled = true;
 		TornadoColliderEnabled (true);
-		// The base speed is read before any scaling, and Pause and SetTimeScale always multiply
-		// from it. If it were read later, the scaling would compound.
-		_moveSpeed = _agent.speed;
+		SetTimeScale (GameManager.main.fbTimeScale);
 		_agent.SetDestination(GetRandomDestination());
 	}
 

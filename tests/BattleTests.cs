@@ -1038,4 +1038,23 @@ public class BattleTests : IDisposable
             GameGrobal.polickKillNb = quota;
         }
     }
+
+    [Fact]
+    public void MultipleTornadoSkin_BackFromThePoolAfterASlowedEnd_RunsAtItsOwnSpeed()
+    {
+        BootSkin(BallSkillType.MultipleBallTornado);
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(0.5f);
+        float speed = UnityEngine.Object.FindObjectOfType<MultipleTornado>().GetComponent<NavMeshAgent>().speed;
+        // At half speed the skill lasts twice its time.
+        GameManager.main.PushTimeScale(0.5f);
+        EngineHost.Run(2f * GameGrobal.multipleTornadoTime + 3f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MultipleTornado>());
+        GameManager.main.PopTimeScale();
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(0.5f);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<MultipleTornado>(), t => Assert.Equal(speed, t.GetComponent<NavMeshAgent>().speed));
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
