@@ -61,8 +61,8 @@ public class ComboGetScore : Singleton<ComboGetScore>
 		}
 		_animation.Play("Combo Get Score");
 		// Centres the row. For 345 the digits sit at x 22.5, 87.5 and 152.5, and the panel shifts
-		// by -(2 × 0.5 × 87.5) = -87.5.
-		scorePanel.anchoredPosition = new Vector2(-((float)(text.Length - 1) * 0.5f * (numberDistance + numberSelfWidth)), 0f);
+		// by -(22.5 + 2 × 0.5 × 65) = -87.5; a single digit shifts by -22.5.
+		scorePanel.anchoredPosition = new Vector2(-(numberSelfWidth + (float)(text.Length - 1) * 0.5f * numberDistance), 0f);
 	}
 
 	private void Disable()
