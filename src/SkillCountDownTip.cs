@@ -35,6 +35,8 @@ public class SkillCountDownTip : Singleton<SkillCountDownTip>, DoTimeEvent {
         {
             item.fillAmount = 1;
         }
+        // A countdown still running is stopped, so one tween alone drives the fill.
+        HelperExptension.Interrupt(_countDownTween);
         _countDownTween = skillCountDownIMG[0].DOFillAmount(0, continueTime).SetEase(Ease.Linear);
         _countDownTween.OnUpdate(()=> {
             skillCountDownIMG[1].fillAmount = skillCountDownIMG[0].fillAmount;
