@@ -200,7 +200,7 @@ public class PoliceManager : Singleton<PoliceManager>, DoTimeEvent {
 		}
 
 		Vector3 firePosition = Helper.GetCircleFun (aimPanel.position, 1.8f, 0, angle);
-		Transform particle = GamePoolManager.main.GetPool(GamePoolManager.PoolType.ParticlePool).Spawn ("Police Fire", firePosition, Quaternion.Euler (aimDir));
+		Transform particle = GamePoolManager.main.GetPool(GamePoolManager.PoolType.ParticlePool).Spawn ("Police Fire", firePosition, Quaternion.LookRotation (aimDir));
 		particle.SetParent (fireEffectPanel);
 		// The pooled effect returns after one second.
 		GamePoolManager.main.GetPool(GamePoolManager.PoolType.ParticlePool).Despawn (particle, 1);
