@@ -1,6 +1,7 @@
 // The battle through the game's own classes: "Demo 2" built by the host's scene builder, the prefabs registered by the host.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -252,13 +253,7 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Theory]
-    [InlineData(SkillType.Skill_Boom)]
-    [InlineData(SkillType.Skill_IceRain)]
-    [InlineData(SkillType.Skill_Sword)]
-    [InlineData(SkillType.Skill_Freeze)]
-    [InlineData(SkillType.Skill_Missile)]
-    public void SkillButton_EachSkill_HurtsTheEnemiesItReaches(SkillType skill)
+    private static BallSkillButton SkillButton(SkillType skill)
     {
         int[] levels = new int[6];
         levels[(int)skill] = 1;
@@ -267,13 +262,24 @@ public class BattleTests : IDisposable
         LoadBattle();
         GameStartShow.main.Skip();
         EngineHost.Run(4f + GameGrobal.createSkillInterval + 0.5f);
+        return BallSkillManager.main.ballSkillsScript.First(b => b.icon.sprite.name == "Skill " + skill);
+    }
+
+    [Theory]
+    [InlineData(SkillType.Skill_Boom)]
+    [InlineData(SkillType.Skill_IceRain)]
+    [InlineData(SkillType.Skill_Sword)]
+    [InlineData(SkillType.Skill_Freeze)]
+    [InlineData(SkillType.Skill_Missile)]
+    public void SkillButton_EachSkill_HurtsTheEnemiesItReaches(SkillType skill)
+    {
+        BallSkillButton button = SkillButton(skill);
         List<GameObject> enemies = GameData.main.enemyList.ToList();
         Vector3 ball = GameManager.main.ballInformation.GetPosition();
         foreach (GameObject e in enemies)
         {
             e.transform.position = new Vector3(ball.x + 1.5f, 0f, ball.z + 1.5f);
         }
-        BallSkillButton button = BallSkillManager.main.ballSkillsScript.First(b => b.icon.sprite.name == "Skill " + skill);
         Assert.True(button.buttonUseable);
         button.OnClick();
         // Some skills slow time down while they play out.
@@ -307,9 +313,9 @@ public class BattleTests : IDisposable
     // ---------------------------------------------------------------- bosses
 
     // The first wave made a boss wave of that boss alone (the round table of difficulty 9 that names it).
-    private static void BootBossWave(EnemyType boss)
+    private static void BootBossWave(EnemyType boss, int ballSkin = 0)
     {
-        Boot();
+        Boot(ballSkin);
         Data.main.roundInfos[0].info.difficulty = 9;
         Data.main.roundDetailingInfos.RemoveAll(r => r.info.difficulty == 9 && r.info.roundTarget != (int)boss + ",1");
         LoadBattle();
@@ -1006,5 +1012,180 @@ public class BattleTests : IDisposable
             Assert.True(play.Actions.Count > saves);
             Assert.Empty(EngineHost.Exceptions);
         }
+    }
+
+    // ---------------------------------------------------------------- faults met in the match's flow, camera and skills
+
+    [Fact]
+    public void Clock_TheRoundRunsOut_EndsTheGame_ThoughSlowFramesSkipItsLastSecond()
+    {
+        Boot();
+        Data.main.roundDetailingInfos[0].info.roundTime = 4;
+        LoadBattle();
+        GameStartShow.main.Skip();
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        // Frames of a quarter second: the clock shows 3, 2, 1, then 1.25 s later it would show -1.
+        EngineHost.Run(10f, 0.25f);
+        Assert.Equal(0f, GameManager.main.GameRemineTime());
+        Assert.True(GameResult.main.container.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Wave_CompletedWhileItsAnimalsStillCome_NoMoreComeAfterIt()
+    {
+        Boot();
+        Data.main.roundDetailingInfos[0].info.roundTarget = "0,1";
+        Data.main.roundDetailingInfos[0].info.roundEnemyInfo = "0,30,0";
+        LoadBattle();
+        GameStartShow.main.Skip();
+        Assert.True(RunUntil(() => GameData.main.enemyList.Count > 0, 5f));
+        Kill(GameData.main.enemyList[0]);
+        Assert.True(GameManager.main.IsQuestComplete());
+        EngineHost.Run(3f);
+        Assert.Empty(GameData.main.enemyList);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(EnemyType.Chicken)]
+    [InlineData(EnemyType.Elephant)]
+    public void EnemySpeeds_ReadAlike_WhereTheDeviceWritesDecimalCommas(EnemyType type)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            if (type == EnemyType.Elephant) BootBossWave(type); else BootWaveOf(type);
+            Data.main.enemyInfos[(int)type].info.moveSpeed = type == EnemyType.Elephant ? "2.5,5" : "2.5";
+            Assert.True(RunUntil(() => GameData.main.enemyList.Concat(GameData.main.bossList).Any(), 8f));
+            EnemyInformation enemy = GameData.main.enemyList.Concat(GameData.main.bossList).First().GetComponent<EnemyInformation>();
+            Assert.Equal(2.5f, enemy.MoveScript().GetOriginalSpeed());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void BossShow_TheCameraMovesOn_WhileTheSettingsHoldTheMatch()
+    {
+        BootBossWave(EnemyType.Elephant);
+        Assert.True(RunUntil(() => GameData.main.bossList.Count > 0, 5f));
+        GameSceneUI.main.Setting();
+        Vector3 before = GameCamera.main.GetCamera().position;
+        EngineHost.Run(0.5f);
+        Assert.True(Vector3.Distance(before, GameCamera.main.GetCamera().position) > 0.1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FreezeSkill_TheMatchEndsInItsFirstSecond_TheSlowMotionEndsWithIt()
+    {
+        SkillButton(SkillType.Skill_Freeze).OnClick();
+        EngineHost.Run(0.3f);
+        Assert.Equal(0.1f, GameManager.main.fbTimeScale);
+        GameSceneUI.main.GameOver(true);
+        Assert.Equal(1f, GameManager.main.fbTimeScale);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void SwordSkill_PausedWhileTheSwordsRise_GoesOnWhenResumed()
+    {
+        SkillButton(SkillType.Skill_Sword).OnClick();
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        // The revive offer pauses the match's time events.
+        GameManager.main.Pause(true);
+        EngineHost.Run(0.5f);
+        GameManager.main.Pause(false);
+        Assert.True(RunUntil(() => GameManager.main.fbTimeScale == 1f, 2f));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    private static void BootSkin(BallSkillType skin)
+    {
+        Boot((int)skin);
+        LoadBattle();
+        GameStartShow.main.Skip();
+    }
+
+    [Fact]
+    public void IceSkin_LaunchedAgainWhileFiring_KeepsOneStreamOfBullets()
+    {
+        BootSkin(BallSkillType.Ice);
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(1f);
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(2.5f);
+        // A bullet a third of a second, each for two seconds.
+        Assert.InRange(UnityEngine.Object.FindObjectsOfType<IceBullet>().Length, 5, 7);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ThunderSkin_WithNoAnimalOrBossOnTheField_Waits(bool bossWave)
+    {
+        if (bossWave) BootBossWave(EnemyType.Elephant, (int)BallSkillType.Thunderbolt);
+        else BootSkin(BallSkillType.Thunderbolt);
+        Assert.Empty(GameData.main.enemyList.Concat(GameData.main.bossList));
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void PoliceSkin_ItsSkillShootsItsWholeQuota()
+    {
+        int quota = GameGrobal.polickKillNb;
+        GameGrobal.polickKillNb = 2;
+        try
+        {
+            Boot((int)BallSkillType.Police);
+            Data.main.roundDetailingInfos[0].info.roundTarget = "0,10";
+            Data.main.roundDetailingInfos[0].info.roundEnemyInfo = "0,10,0";
+            LoadBattle();
+            GameStartShow.main.Skip();
+            Assert.True(RunUntil(() => GameData.main.enemyList.Count == 10, 8f));
+            BallState.main.AddState(BallStateType.CantBeenAttack);
+            Vector3 ball = GameManager.main.ballInformation.GetPosition();
+            foreach (GameObject e in GameData.main.enemyList)
+            {
+                e.transform.position = new Vector3(ball.x + 3f, 0f, ball.z + 3f);
+            }
+            BallSkillManager.main.ActiveBallSkill();
+            EngineHost.Run(0.5f);
+            int kills = GameManager.main.killCount.Sum();
+            // 1.5 s of slow motion, then the shots.
+            EngineHost.Run(3f);
+            Assert.Equal(kills + 2, GameManager.main.killCount.Sum());
+            Assert.Empty(EngineHost.Exceptions);
+        }
+        finally
+        {
+            GameGrobal.polickKillNb = quota;
+        }
+    }
+
+    [Fact]
+    public void MultipleTornadoSkin_BackFromThePoolAfterASlowedEnd_RunsAtItsOwnSpeed()
+    {
+        BootSkin(BallSkillType.MultipleBallTornado);
+        BallState.main.AddState(BallStateType.CantBeenAttack);
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(0.5f);
+        float speed = UnityEngine.Object.FindObjectOfType<MultipleTornado>().GetComponent<NavMeshAgent>().speed;
+        // At half speed the skill lasts twice its time.
+        GameManager.main.PushTimeScale(0.5f);
+        EngineHost.Run(2f * GameGrobal.multipleTornadoTime + 3f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MultipleTornado>());
+        GameManager.main.PopTimeScale();
+        BallSkillManager.main.ActiveBallSkill();
+        EngineHost.Run(0.5f);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<MultipleTornado>(), t => Assert.Equal(speed, t.GetComponent<NavMeshAgent>().speed));
+        Assert.Empty(EngineHost.Exceptions);
     }
 }
