@@ -558,6 +558,7 @@ public class MainMenuTests
             Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
             Assert.False(SoundManager.main.GetSoundEnabled());
             Assert.Equal(1, Save.shake);
+            Assert.Equal(0, PlayerPrefs.GetInt("Shadow"));
             Assert.Equal("on", PlayerPrefs.GetString("Shadow"));
             game.Do("wait 1");
             Assert.Equal(0f, SoundManager.main.bgmAudioSource.volume);
