@@ -18,6 +18,7 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 	private float createInterval = 0.3f;
 	private bool isPause = true;
 	private float timeScale = 1f;
+	private bool timeScalePushed;
 
 	void Start()
 	{
@@ -36,6 +37,7 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 	IEnumerator ICreaet()
 	{
 		Singleton<GameManager>.main.PushTimeScale (0.1f,true);
+		timeScalePushed = true;
 		targetPoint = Singleton<GameManager>.main.ballInformation.GetGroundPosition ();
 		while (createCubeNeedNb > 0) {
 			if (!isPause) {
@@ -55,6 +57,7 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 		}
 		Singleton<BallSkillManager>.main.StartCooling (true);
 		Singleton<GameManager>.main.PopTimeScale (true);
+		timeScalePushed = false;
 	}
 
 	public void Pause (bool pause)
@@ -65,6 +68,11 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 
 	public void Interrupt (){
 		StopCoroutine ("ICreaet");
+		// Stopped before its end, the rain still owes the pop of the time scale it pushed.
+		if (timeScalePushed) {
+			timeScalePushed = false;
+			Singleton<GameManager>.main.PopTimeScale (true);
+		}
 	}
 
 	public void SetTimeScale(float timeScale){

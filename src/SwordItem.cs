@@ -231,6 +231,9 @@ public class SwordItem : BallSkill {
 		followEnabled = false;
 		if (despawnSwordInvoke != null)
 			despawnSwordInvoke.CancelInvoke ();
+		// Interrupted while the swords rise, before PrepareOver: the time scale pushed in OnEnable is still on.
+		if (progressSwordMoveUp < 1f || progressRotationLerp < 1f)
+			Singleton<GameManager>.main.PopTimeScale (true);
 		audioSource.Pause ();
 	}
 }

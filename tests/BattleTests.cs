@@ -1080,11 +1080,14 @@ public class BattleTests : IDisposable
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void FreezeSkill_TheMatchEndsInItsFirstSecond_TheSlowMotionEndsWithIt()
+    [Theory]
+    [InlineData(SkillType.Skill_Freeze, 0.3f)]
+    [InlineData(SkillType.Skill_IceRain, 0.3f)]
+    [InlineData(SkillType.Skill_Sword, 0.1f)]
+    public void SlowingSkill_TheMatchEndsInItsFirstSecond_TheSlowMotionEndsWithIt(SkillType skill, float seconds)
     {
-        SkillButton(SkillType.Skill_Freeze).OnClick();
-        EngineHost.Run(0.3f);
+        SkillButton(skill).OnClick();
+        EngineHost.Run(seconds);
         Assert.Equal(0.1f, GameManager.main.fbTimeScale);
         GameSceneUI.main.GameOver(true);
         Assert.Equal(1f, GameManager.main.fbTimeScale);
