@@ -218,6 +218,7 @@ public class MainMenuTests
 
             // The day's first sync gave five ads.
             Assert.Equal(5, Save.freeDiamondsNumber);
+            Assert.True(FreeChestsMenu.main.adGo.activeSelf);
             game.Do("click button:Ad Button");
             Assert.Equal(2, Save.diamonds);
             Assert.Equal(4, Save.freeDiamondsNumber);
@@ -653,6 +654,7 @@ public class MainMenuTests
             Save.freeGoldChestTimer = Evening.AddSeconds(3 - GameGrobal.freeGoldChestTime).Ticks.ToString();
             Save.freeDiamondChestTimer = Evening.Ticks.ToString();
             Save.freeDiamondsTimer = "2030313";
+            Save.freeDiamondsNumber = 0; // yesterday's free ads used up
             Save.questProgress[2] = 7;
             SceneManager.LoadScene("Main");
             game.Frames(2);
@@ -662,6 +664,7 @@ public class MainMenuTests
             Assert.False(FreeChestsMenu.main.chestButtons[0].interactable);
             Assert.Equal(0, Save.questProgress[2]);
             Assert.Equal(5, Save.freeDiamondsNumber);
+            Assert.True(FreeChestsMenu.main.adGo.activeSelf);
 
             game.Do("wait 4");
             Assert.True(FreeChestsMenu.main.chestButtons[0].interactable);
