@@ -537,12 +537,12 @@ public static class Helper
 	/// <param name="separator">分隔符號</param>
 	public static int[] StringToIntArray(string input, char separator)
 	{
-		string[] array = input.Split(new char[]{separator});
-		int[] output = new int[array.Length];
+		string[] parts = input.Split(new char[]{separator});
+		int[] output = new int[parts.Length];
 
-		for(int i = 0; i < array.Length; i ++)
+		for(int i = 0; i < parts.Length; i ++)
 		{
-			output [i] = int.Parse (array[i]);
+			output [i] = int.Parse (parts[i]);
 		}
 
 		return output;
@@ -556,12 +556,12 @@ public static class Helper
 	/// <param name="separator">分隔符號</param>
 	public static float[] StringToFloatArray(string input, char separator)
 	{
-		string[] array = input.Split(new char[]{separator});
-		float[] output = new float[array.Length];
+		string[] parts = input.Split(new char[]{separator});
+		float[] output = new float[parts.Length];
 
-		for(int i = 0; i < array.Length; i ++)
+		for(int i = 0; i < parts.Length; i ++)
 		{
-			output [i] = float.Parse (array[i], System.Globalization.CultureInfo.InvariantCulture);
+			output [i] = float.Parse (parts[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		return output;
