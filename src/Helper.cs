@@ -42,19 +42,19 @@ public static class Helper
 
 	public static Sprite SpriteLoader(string name)
 	{
-		var t = Resources.Load(name, typeof(Texture2D)) as Texture2D;
-		Sprite sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-		sprite.name = t.name;
+		var texture = Resources.Load(name, typeof(Texture2D)) as Texture2D;
+		Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		sprite.name = texture.name;
 		return sprite;
 	}
 
 	public static Sprite SpriteLoader(string name, string defaultName)
 	{
-		var t = Resources.Load(name, typeof(Texture2D)) as Texture2D;
-		if (t == null)
-			t = Resources.Load(defaultName, typeof(Texture2D)) as Texture2D;
-		Sprite sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-		sprite.name = t.name;
+		var texture = Resources.Load(name, typeof(Texture2D)) as Texture2D;
+		if (texture == null)
+			texture = Resources.Load(defaultName, typeof(Texture2D)) as Texture2D;
+		Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		sprite.name = texture.name;
 		return sprite;
 	}
 
