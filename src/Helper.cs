@@ -621,16 +621,16 @@ public static class Helper
 		float D = -(normalizeDirection.x * normalizeStartPosition.x
         	+ normalizeDirection.y * normalizeStartPosition.y + normalizeDirection.z * normalizeStartPosition.z);
 
-		Vector3 score = Vector3.zero;
+		Vector3 point = Vector3.zero;
 
 		Vector2 n = UnityEngine.Random.insideUnitCircle;
 
-		score.x = n.x + normalizeStartPosition.x;
-		score.y = n.y + normalizeStartPosition.y;
+		point.x = n.x + normalizeStartPosition.x;
+		point.y = n.y + normalizeStartPosition.y;
 
-		score.z = -(D + normalizeDirection.x * score.x + normalizeDirection.y * score.y) / normalizeDirection.z;
+		point.z = -(D + normalizeDirection.x * point.x + normalizeDirection.y * point.y) / normalizeDirection.z;
 
-		v = (score - normalizeStartPosition).normalized;
+		v = (point - normalizeStartPosition).normalized;
 		return v;
 	}
 
