@@ -94,16 +94,16 @@ public class Downloader : MonoBehaviour
         }
 
         // The shown percentage is clamped to the range 0 to 100.
-        int t = (int)(progressImage.fillAmount * 100); 
-        if (t > 100)
+        int percent = (int)(progressImage.fillAmount * 100); 
+        if (percent > 100)
         {
-           t =100;
+           percent =100;
         }
-        else if(t <0)
+        else if(percent <0)
         {
-            t = 0;
+            percent = 0;
         }
-        percentText.text = string.Format("{0}%", t);
+        percentText.text = string.Format("{0}%", percent);
 
         timeOut += Time.deltaTime;
 
