@@ -108,12 +108,12 @@ public class Data : Singleton<Data>
                 }
             }
 
-            foreach (KeyValuePair<string, CheckData> key in checkData)
+            foreach (KeyValuePair<string, CheckData> entry in checkData)
             {
-                if (key.Value.needKillNb > key.Value.createNb)
+                if (entry.Value.needKillNb > entry.Value.createNb)
                 {
-                    Debug.Log(key.Value.needKillNb + " " + key.Value.createNb);
-                    Debug.LogError(string.Format("第{0}组数据,需要生成的怪物{1}数量不够", i, key.Key));
+                    Debug.Log(entry.Value.needKillNb + " " + entry.Value.createNb);
+                    Debug.LogError(string.Format("第{0}组数据,需要生成的怪物{1}数量不够", i, entry.Key));
                 }
             }
         }
