@@ -217,7 +217,7 @@ public class SoundManager : Singleton<SoundManager>
     private IEnumerator ISoundVolumeLerp(AudioSource source, float volume, float changeNeedTime)
     {
         float progress = 0;
-        float startTime = 0;
+        float elapsedTime = 0;
         float currentVolume = source.volume;
         if (!source.isPlaying)
         {
@@ -225,8 +225,8 @@ public class SoundManager : Singleton<SoundManager>
         }
         while (progress < 1f)
         {
-            startTime += Time.unscaledDeltaTime;
-            progress = startTime / changeNeedTime;
+            elapsedTime += Time.unscaledDeltaTime;
+            progress = elapsedTime / changeNeedTime;
             source.volume = Mathf.Lerp(currentVolume, volume, progress);
             yield return null;
         }
@@ -240,17 +240,17 @@ public class SoundManager : Singleton<SoundManager>
     public void ChangeBGM(BGMType type, float needTime = 0.5f)
     {
         bgmAudioSource.volume = 0f;
-        AudioClip source = null;
+        AudioClip clip = null;
         switch (type)
         {
             case BGMType.MAIN:
-                source = mainSound;
+                clip = mainSound;
                 break;
             case BGMType.BATTLE:
-                source = battleSound;
+                clip = battleSound;
                 break;
         }
-        bgmAudioSource.clip = source;
+        bgmAudioSource.clip = clip;
         SoundVolumeLerp(AudioSourceVolumeChangeType.BGM, bgmAudioSource, 1f, needTime);
      }
     #endregion
