@@ -92,11 +92,7 @@ public class FB_UIFinger : MonoBehaviour
     /// <returns></returns>
     int GetFingerID()
     {
-        int fingerID = -1;
-
-        fingerID = Helper.GetFingerID(rectTransform, rendererCamera, GetFingerID);
-
-        return fingerID;
+        return Helper.GetFingerID(rectTransform, rendererCamera, GetFingerID);
     }
 
     float GetAbsoluteValue(float value)
