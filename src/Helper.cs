@@ -369,14 +369,12 @@ public static class Helper
 		Vector3 _yVec = new Vector3(vec.x, 0, vec.z);
 		Vector3 _zVec = new Vector3(vec.x, vec.y, 0);
 
-		Vector3 result = new Vector3
+		return new Vector3
 		{
 			x = originalPosition.x + (Mathf.Sign(vec.x) * Mathf.Sin(Vector3.Angle(vec, _xVec) * Mathf.PI / 180) * distance),
 			y = originalPosition.y + (Mathf.Sign(vec.y) * Mathf.Sin(Vector3.Angle(vec, _yVec) * Mathf.PI / 180) * distance),
 			z = originalPosition.z + (Mathf.Sign(vec.z) * Mathf.Sin(Vector3.Angle(vec, _zVec) * Mathf.PI / 180) * distance)
 		};
-
-		return result;
 	}
 
 	#endregion
@@ -617,7 +615,6 @@ public static class Helper
 
 	public static Vector3 GetVerticalVector(Vector3 normalizeDirection, Vector3 normalizeStartPosition)
 	{
-		Vector3 v = Vector3.zero;
 		float D = -(normalizeDirection.x * normalizeStartPosition.x
         	+ normalizeDirection.y * normalizeStartPosition.y + normalizeDirection.z * normalizeStartPosition.z);
 
@@ -630,8 +627,7 @@ public static class Helper
 
 		point.z = -(D + normalizeDirection.x * point.x + normalizeDirection.y * point.y) / normalizeDirection.z;
 
-		v = (point - normalizeStartPosition).normalized;
-		return v;
+		return (point - normalizeStartPosition).normalized;
 	}
 
 	public static Vector3 PointCenter(Vector3 position1, Vector3 position2)
