@@ -575,13 +575,13 @@ public static class Helper
 		while ((progress / needTime) < 1)
 		{
 			//add time value
-			progress += 0.03f;
+			progress += GameGrobal.deltaTime;
 			
 			//lerp
 			currentValue = Mathf.Lerp(start, end, progress / needTime);
 
 			progressAction(currentValue, progress / needTime);
-			yield return new WaitForSeconds(0.03f);
+			yield return new WaitForSeconds(GameGrobal.deltaTime);
 		}
 	}
 
@@ -595,9 +595,9 @@ public static class Helper
 		float progress = 0;
 		while (progress < 1)
 		{
-			yield return new WaitForSeconds(0.03f);
+			yield return new WaitForSeconds(GameGrobal.deltaTime);
 			
-			progress += 0.03f;
+			progress += GameGrobal.deltaTime;
 			floatLerpAction(curve.Evaluate(progress), progress);
 		}
 	}
