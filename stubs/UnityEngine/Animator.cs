@@ -15,10 +15,9 @@ namespace UnityEngine
 
         internal static List<ClipEvent> Sorted(IEnumerable<ClipEvent> events)
         {
-            List<ClipEvent> list = new List<ClipEvent>(events);
             // Stable, so events at the same time keep their order of registration.
             List<ClipEvent> sorted = new List<ClipEvent>();
-            foreach (ClipEvent e in list)
+            foreach (ClipEvent e in events)
             {
                 int at = sorted.Count;
                 while (at > 0 && sorted[at - 1].time > e.time)
