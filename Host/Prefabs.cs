@@ -358,10 +358,9 @@ namespace Host
                 go.GetComponent<SceneTreasure>().itemType = ItemType.Snowflake;
             }, typeof(SceneTreasure));
             // GameItemPoint asks for "Treasure 7" … "Treasure 12": one a treasure skill, in TreasureType order.
-            foreach (TreasureType t in Enum.GetValues(typeof(TreasureType)))
+            foreach (TreasureType type in Enum.GetValues(typeof(TreasureType)))
             {
-                TreasureType type = t;
-                Pooled("Treasure " + ((int)t + 7), go =>
+                Pooled("Treasure " + ((int)type + 7), go =>
                 {
                     Collider<SphereCollider>(go, true);
                     go.GetComponent<SceneTreasure>().itemType = ItemType.Treasure;
