@@ -101,7 +101,7 @@ namespace Host
                 float angle = i * Mathf.PI * 2f / itemTypes.Length;
                 point.transform.position = new Vector3(Mathf.Cos(angle) * 10f, 0.5f, Mathf.Sin(angle) * 10f);
                 point.itemType = itemTypes[i];
-                point.itemMoveType = (ITEM_IDLE_TYPE)0;
+                point.itemMoveType = ITEM_IDLE_TYPE.FIXED;
                 point.itemMovePathInfo = new GameItemPoint.ItemMovePathInfo { pathPoint = new Transform[0], needTime = 1f };
             }
 

@@ -103,7 +103,7 @@ namespace Host
                 Kit.Label("Option Label " + i, option, optionKeys[i]);
                 GameObject newTip = Make("New " + optionKeys[i], option);
                 newTip.SetActive(false);
-                option.localScale = i == 2 ? Vector3.one : Vector3.one * 0.9f;
+                option.localScale = i == (int)BarType.Start ? Vector3.one : Vector3.one * 0.9f;
                 options.optionInfos[i] = new OptionsManager.OptionInfo { option = option, optionType = (BarType)i, newTip = newTip };
             }
             options.selectedIMG = Make("Selected", options.transform);
