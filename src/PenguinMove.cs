@@ -65,15 +65,13 @@ public class PenguinMove : NormalEnemyMove
     Vector3 GetBallAroundPosition()
     {
         Vector3 direction = (Helper.ResetVector3Y(GameManager.main.ballInformation.GetPosition(), tra.position.y) - tra.position).normalized;
-        Vector3 RandomMovePosition = Helper.GetVectorPosition(GameManager.main.ballInformation.GetPosition(), direction, roundRange);
-        return RandomMovePosition;
+        return Helper.GetVectorPosition(GameManager.main.ballInformation.GetPosition(), direction, roundRange);
     }
 
     Vector3 GetReversetDirectionPosition()
     {
         Vector3 direction = (tra.position - Helper.ResetVector3Y(GameManager.main.ballInformation.GetPosition(), tra.position.y)).normalized;
-        Vector3 RandomMovePosition = Helper.GetVectorPosition(GameManager.main.ballInformation.GetPosition(), direction, roundRange * 1.2f);
-        return RandomMovePosition;
+        return Helper.GetVectorPosition(GameManager.main.ballInformation.GetPosition(), direction, roundRange * 1.2f);
     }
 
     protected override void StartMove()
