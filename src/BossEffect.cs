@@ -271,9 +271,7 @@ public abstract class BossEffect : EnemyEffect, IBoss
     public override void Dizziness()
     {
         base.Dizziness();
-        Vector3 v = tran.position;
-        float newY = v.y;
-        dizziTween = tran.DOMoveY(newY + dizziFlyHeight, dizziFlyNeedTime);
+        dizziTween = tran.DOMoveY(tran.position.y + dizziFlyHeight, dizziFlyNeedTime);
         dizziTween.SetEase(dizziCurve);
         dizziTween.OnComplete(DizziFlyOnGround);
     }

@@ -342,9 +342,7 @@ public class NormalEnemyEffect : EnemyEffect
     public override void Dizziness()
     {
         base.Dizziness();
-        Vector3 flyPosition = tran.position;
-        float positionY = flyPosition.y;
-        dizziTween = tran.DOMoveY(positionY + dizziFlyHeight, dizziFlyNeedTime).SetEase(dizziCurve).OnComplete(DizziFlyOnGround);
+        dizziTween = tran.DOMoveY(tran.position.y + dizziFlyHeight, dizziFlyNeedTime).SetEase(dizziCurve).OnComplete(DizziFlyOnGround);
     }
 
     public override void VirusExplosion()
