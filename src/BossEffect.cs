@@ -218,12 +218,12 @@ public abstract class BossEffect : EnemyEffect, IBoss
     private void BlackHoleInsetOver()
     {
         info.MoveScript().FreezeRotation(false);
-        Vector2 vector2 = Helper.RandomOnUnitCicle() * 15f;
-        Vector3 v = Singleton<BlackHoleManager>.main.BlackHolePosition();
-        v.x += vector2.x;
-        v.z += vector2.y;
-        v = Helper.GetRaycastPoint(v, Vector3.down, 9);
-        blackHoleInsetOverToGroundTween = tran.DOMove(v, 2);
+        Vector2 offset = Helper.RandomOnUnitCicle() * 15f;
+        Vector3 landPosition = Singleton<BlackHoleManager>.main.BlackHolePosition();
+        landPosition.x += offset.x;
+        landPosition.z += offset.y;
+        landPosition = Helper.GetRaycastPoint(landPosition, Vector3.down, 9);
+        blackHoleInsetOverToGroundTween = tran.DOMove(landPosition, 2);
         blackHoleInsetOverToGroundTween.OnComplete(BlackHoleInsetOverOnGround);
     }
 
