@@ -125,9 +125,9 @@ public abstract class BossAttackNormal : BossAttack
     bool InAngle(Transform target)
     {
         bool inAngle = false;
-        Vector3 f = Helper.ResetVector3Y(transform.forward,0);
+        Vector3 forward = Helper.ResetVector3Y(transform.forward,0);
         Vector3 tar = Helper.ResetVector3Y((target.position - transform.position).normalized,0);
-        var angle = Vector3.Angle(f, tar);
+        var angle = Vector3.Angle(forward, tar);
         if (angle < attackAngle)
         {
             inAngle = true;
