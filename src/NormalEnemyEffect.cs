@@ -80,12 +80,12 @@ public class NormalEnemyEffect : EnemyEffect
         info.BodyScript().GetRigidbody().isKinematic = false;
         StartCoroutine("ItemTorque");
 
-        Vector3 dizziForce = (transform.position - Helper.ResetVector3Y(targetPosition, transform.position.y)).normalized;
-        _flyTurnDirection = Helper.GetVectorRotateAngle(Direction.Right, new Vector2(dizziForce.x, dizziForce.z), 90);
+        Vector3 flyDirection = (transform.position - Helper.ResetVector3Y(targetPosition, transform.position.y)).normalized;
+        _flyTurnDirection = Helper.GetVectorRotateAngle(Direction.Right, new Vector2(flyDirection.x, flyDirection.z), 90);
 
         
-        dizziForce = (transform.position - Helper.ResetVector3Y(targetPosition, transform.position.y)).normalized + Vector3.up* 0.5f;
-        info.BodyScript().GetRigidbody().AddForce(_flyForce * dizziForce.normalized, ForceMode.Impulse);
+        flyDirection = (transform.position - Helper.ResetVector3Y(targetPosition, transform.position.y)).normalized + Vector3.up* 0.5f;
+        info.BodyScript().GetRigidbody().AddForce(_flyForce * flyDirection.normalized, ForceMode.Impulse);
 
         info.DespawnSelf(1, 5);
     }
