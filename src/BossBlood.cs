@@ -28,7 +28,7 @@ public abstract class BossBlood : EnemyBlood,IBoss
         if (Mathf.Sign(value) < 0)
         {
             Singleton<ScoreManager>.main.BossDamaged(-value);
-            Singleton<GameManager>.main.DropEnemyBlood(info.enemyInfo.id, (float)currentBlood / (float)maxiBlood);
+            Singleton<GameManager>.main.DropEnemyBlood(info.enemyInfo.id, (float)currentBlood / maxiBlood);
             if(currentBlood <= 0 && !info.IsDied())
             {
                 info.AddState(BossState.Died);

@@ -22,7 +22,7 @@ public abstract class EnemyEffect : Enemy
     {
         info = GetComponent<EnemyInformation>();
         virusExplosionInvoke = new DoInvoke(this, "VirusExplosion",
-            (float)GameGrobal.virusExplosionTime);
+            GameGrobal.virusExplosionTime);
     }
 
     public override void Init()
