@@ -30,7 +30,7 @@ public class ThunderManager : Singleton<ThunderManager>
             {
                 EnemyInformation tempInfo = checkList[0].GetComponent<EnemyInformation>();
                 tempInfo.AddState(NormalEnemyState.Thunder);
-                Thunder tempThunder = AddThunder(Singleton<GameManager>.main.ballInformation.transform, checkList[0].transform, (int)GameGrobal.thunderDisperseTimes);
+                Thunder tempThunder = AddThunder(Singleton<GameManager>.main.ballInformation.transform, checkList[0].transform, GameGrobal.thunderDisperseTimes);
                 (tempInfo.BodyScript() as NormalEnemyBody).ThunderDied(tempThunder);
             }
         }
@@ -43,7 +43,7 @@ public class ThunderManager : Singleton<ThunderManager>
                 checkList[0].transform.position) < 10f)
             {
                 EnemyInformation tempInfo = checkList[0].GetComponent<EnemyInformation>();
-                (tempInfo as BossInformation).Thunder(AddThunder(Singleton<GameManager>.main.ballInformation.transform, checkList[0].transform, (int)GameGrobal.thunderDisperseTimes));
+                (tempInfo as BossInformation).Thunder(AddThunder(Singleton<GameManager>.main.ballInformation.transform, checkList[0].transform, GameGrobal.thunderDisperseTimes));
             }
         }
     }
