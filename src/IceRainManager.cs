@@ -16,7 +16,7 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 	private float createHeight = 10f;
 	private float force = 60f;
 	private float createInterval = 0.3f;
-	private bool isPause = true;
+	private bool createEnabled = true;
 	private float timeScale = 1f;
 	private bool timeScalePushed;
 
@@ -30,7 +30,7 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 	{
 		audioSource = Singleton<SoundManager>.main.PlaySoundCover ("iceRainHitGround");
 		createCubeNeedNb = (int)GameGrobal.iceCubeCreateNb;
-		isPause = true;
+		createEnabled = true;
 		StartCoroutine ("ICreaet");
 	}
 
@@ -40,7 +40,7 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 		timeScalePushed = true;
 		targetPoint = Singleton<GameManager>.main.ballInformation.GetGroundPosition ();
 		while (createCubeNeedNb > 0) {
-			if (!isPause) {
+			if (!createEnabled) {
 				yield return new WaitForSeconds (GameGrobal.deltaTime);
 				continue;
 			}
@@ -62,7 +62,7 @@ public class IceRainManager : Singleton<IceRainManager>,DoTimeEvent {
 
 	public void Pause (bool pause)
 	{
-		isPause = !pause;
+		createEnabled = !pause;
 		audioSource.Pause (pause);
 	}
 
