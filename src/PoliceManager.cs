@@ -44,7 +44,7 @@ public class PoliceManager : Singleton<PoliceManager>, DoTimeEvent {
 
 	private void Start () {
 		// The timers are built only for one equipped skin value.
-		if (GameSave.main.ballSkinEquipped == 16) {
+		if ((BallSkillType)GameSave.main.ballSkinEquipped == BallSkillType.Police) {
 			ActivePolice ();
 		}
 	}
