@@ -182,8 +182,8 @@ public class PoliceManager : Singleton<PoliceManager>, DoTimeEvent {
 				var normalEnemyScript = (info.BloodScript () as NormalEnemyBlood);
 				normalEnemyScript.SetBlood(-GameGrobal.policeCost, NormalEnemyDiedType.Normal);
 			} else {
-				var normalEnemyScript = (info.BloodScript() as BossBlood);
-				normalEnemyScript.SetBlood(-GameGrobal.policeCost);
+				var bossBlood = (info.BloodScript() as BossBlood);
+				bossBlood.SetBlood(-GameGrobal.policeCost);
 			}
 		}
 	}
