@@ -47,10 +47,10 @@ public class BlackHole : MonoBehaviour, DoTimeEvent {
 
 	public void StopEffect () {
 			blackHoleEnabled = false;
-			var isTween = blackHoleUIEffect.DOFade (0f, 0.5f);
+			var fadeTween = blackHoleUIEffect.DOFade (0f, 0.5f);
 			// The image is deactivated only when the 0.5 second fade-out completes, so it stays
 			// visible while fading.
-			isTween.OnComplete (() => {
+			fadeTween.OnComplete (() => {
 				blackHoleUIEffect.gameObject.SetActive (false);
 			});
 		_collider.enabled = false;

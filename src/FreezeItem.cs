@@ -22,8 +22,8 @@ public class FreezeItem : BallSkillSizeChangeBall
         Singleton<GameManager>.main.PushTimeScale (0.1f, true);
 
         beforeParticle = Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.BallSkillEffectPool).Spawn ("Larger", Singleton<GameManager>.main.ballInformation.GetPosition (), Quaternion.identity);
-        BallSkillParticle useDelay = beforeParticle.GetComponent<BallSkillParticle>();
-        useDelay.Init(GamePoolManager.PoolType.BallSkillEffectPool, 3f);
+        BallSkillParticle beforeParticleScript = beforeParticle.GetComponent<BallSkillParticle>();
+        beforeParticleScript.Init(GamePoolManager.PoolType.BallSkillEffectPool, 3f);
 
         beforeParticleOverInvoke.RestartInvoke(1f);
     }

@@ -57,12 +57,12 @@ public class RejectionManager : Singleton<RejectionManager> {
 	IEnumerator KillRejectionEnemy () {
 		float waitKillTime = GameGrobal.startWaitTime;
 		for (var i = 0; i < rejectionList.Count; i++) {
-			GameObject temp = rejectionList [i];
+			GameObject enemy = rejectionList [i];
 			// Enemies that already left enemyList since the query are skipped with no wait.
-			if (!GameData.main.enemyList.Contains(temp)) {
+			if (!GameData.main.enemyList.Contains(enemy)) {
 				continue;
 			}
-			EnemyInformation info = temp.GetComponent<EnemyInformation>();
+			EnemyInformation info = enemy.GetComponent<EnemyInformation>();
 			(info.BloodScript() as NormalEnemyBlood).EnemyDied(NormalEnemyDiedType.Rejection);
 			// The kill happens first and the wait comes after. Each wait shrinks by the waitTimes
 			// fraction, so a start of 0.5 with 0.2 gives waits of 0.5, 0.4 and 0.32.

@@ -24,8 +24,8 @@ public class VirusManager : Singleton<VirusManager> {
         else {
             targetList.AddRange(Singleton<GameData>.main.bossList);
         }
-        int tempNumber = Mathf.Min(targetList.Count, GameGrobal.virusDisperseNb);
-        int[] checkIndex = Helper.GetRandoms(tempNumber, 0, targetList.Count);
+        int virusNb = Mathf.Min(targetList.Count, GameGrobal.virusDisperseNb);
+        int[] checkIndex = Helper.GetRandoms(virusNb, 0, targetList.Count);
         checkIndex.ToList().ForEach((key, value) =>
         {
             targetList[value].GetComponent<EnemyInformation>().EffectScript().Virus();
