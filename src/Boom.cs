@@ -68,7 +68,7 @@ public class Boom : BallSkill
                 _animationPlaySpeed = _animator.speed;
             }
 
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
     

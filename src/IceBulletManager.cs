@@ -59,7 +59,7 @@ public class IceBulletManager : Singleton<IceBulletManager>
 				iceBulletScript.Fire ();
 			}
 
-			yield return new WaitForSeconds(.03f);
+			yield return new WaitForSeconds(GameGrobal.deltaTime);
 		}
 	}
 }

@@ -39,7 +39,7 @@ public class RudeDashManager : Singleton<RudeDashManager> {
         {
             Debug.DrawRay(GetBallInformation().GetPosition(), dashDirection * 10f, Color.black);
             GetBallInformation().ballMove.Dash(dashDirection, force);
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
 

@@ -42,7 +42,7 @@ public class TrailManager : Singleton<TrailManager>,DoTimeEvent
                 trailScript.Init();
                 trailList.Add(trailScript);
             }
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
 
