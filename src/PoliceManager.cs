@@ -44,7 +44,7 @@ public class PoliceManager : Singleton<PoliceManager>, DoTimeEvent {
 
 	private void Start () {
 		// The timers are built only for one equipped skin value.
-		if (GameSave.main.ballSkinEquipped == 16) {
+		if ((BallSkillType)GameSave.main.ballSkinEquipped == BallSkillType.Police) {
 			ActivePolice ();
 		}
 	}
@@ -182,8 +182,8 @@ public class PoliceManager : Singleton<PoliceManager>, DoTimeEvent {
 				var normalEnemyScript = (info.BloodScript () as NormalEnemyBlood);
 				normalEnemyScript.SetBlood(-GameGrobal.policeCost, NormalEnemyDiedType.Normal);
 			} else {
-				var normalEnemyScript = (info.BloodScript() as BossBlood);
-				normalEnemyScript.SetBlood(-GameGrobal.policeCost);
+				var bossBlood = (info.BloodScript() as BossBlood);
+				bossBlood.SetBlood(-GameGrobal.policeCost);
 			}
 		}
 	}
