@@ -40,8 +40,7 @@ public class ComboGetScore : Singleton<ComboGetScore>
 		string text = score.ToString();
 		// Restores full opacity, because Fade tweens these images to alpha 0 and they would
 		// otherwise stay invisible the next time a score is shown.
-		Image[] array = fadeIMG;
-		foreach (Image image in array)
+		foreach (Image image in fadeIMG)
 		{
 			image.color = Color.white;
 		}
@@ -51,7 +50,7 @@ public class ComboGetScore : Singleton<ComboGetScore>
 			transform.localScale = Vector3.one;
 			transform.localPosition = Vector3.zero;
 			RectTransform component = transform.GetComponent<RectTransform>();
-			component.anchoredPosition = new Vector2(numberSelfWidth + (float)j * numberDistance, 0f);
+			component.anchoredPosition = new Vector2(numberSelfWidth + j * numberDistance, 0f);
 			Image component2 = transform.GetComponent<Image>();
 			// Each character of the score text is a decimal digit, so numbers must hold ten
 			// sprites indexed 0 to 9.
@@ -62,7 +61,7 @@ public class ComboGetScore : Singleton<ComboGetScore>
 		_animation.Play("Combo Get Score");
 		// Centres the row. For 345 the digits sit at x 22.5, 87.5 and 152.5, and the panel shifts
 		// by -(22.5 + 2 × 0.5 × 65) = -87.5; a single digit shifts by -22.5.
-		scorePanel.anchoredPosition = new Vector2(-(numberSelfWidth + (float)(text.Length - 1) * 0.5f * numberDistance), 0f);
+		scorePanel.anchoredPosition = new Vector2(-(numberSelfWidth + (text.Length - 1) * 0.5f * numberDistance), 0f);
 	}
 
 	private void Disable()
@@ -81,8 +80,7 @@ public class ComboGetScore : Singleton<ComboGetScore>
 
 	private void Fade()
 	{
-		Image[] array = fadeIMG;
-		foreach (Image image in array)
+		foreach (Image image in fadeIMG)
 		{
 			image.DOFade(0f, 0.8f);
 		}
