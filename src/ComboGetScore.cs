@@ -46,17 +46,17 @@ public class ComboGetScore : Singleton<ComboGetScore>
 		}
 		for (int j = 0; j < text.Length; j++)
 		{
-			Transform transform = Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.UIEffectPool).Spawn("Combo Get Socre Number", scorePanel);
-			transform.localScale = Vector3.one;
-			transform.localPosition = Vector3.zero;
-			RectTransform component = transform.GetComponent<RectTransform>();
-			component.anchoredPosition = new Vector2(numberSelfWidth + j * numberDistance, 0f);
-			Image component2 = transform.GetComponent<Image>();
+			Transform number = Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.UIEffectPool).Spawn("Combo Get Socre Number", scorePanel);
+			number.localScale = Vector3.one;
+			number.localPosition = Vector3.zero;
+			RectTransform numberRect = number.GetComponent<RectTransform>();
+			numberRect.anchoredPosition = new Vector2(numberSelfWidth + j * numberDistance, 0f);
+			Image numberImage = number.GetComponent<Image>();
 			// Each character of the score text is a decimal digit, so numbers must hold ten
 			// sprites indexed 0 to 9.
-			component2.sprite = numbers[int.Parse(text[j].ToString())];
-			component2.color = Color.white;
-			numberList.Add(transform);
+			numberImage.sprite = numbers[int.Parse(text[j].ToString())];
+			numberImage.color = Color.white;
+			numberList.Add(number);
 		}
 		_animation.Play("Combo Get Score");
 		// Centres the row. For 345 the digits sit at x 22.5, 87.5 and 152.5, and the panel shifts
