@@ -113,8 +113,8 @@ public class ComboManager : Singleton<ComboManager>
 			numbers[0].gameObject.SetActive(false);
 			numbers[1].gameObject.SetActive(false);
 			numbers[2].gameObject.SetActive(false);
-			// numbers[0] shows units, [1] tens and [2] hundreds. For 253: num = 2, num2 = 5, nb =
-			// 3. The parent shifts -40, -20 or 0 for one, two or three digits.
+			// numbers[0] shows units, [1] tens and [2] hundreds. For 253: hundreds = 2, tens = 5,
+			// units = 3. The parent shifts -40, -20 or 0 for one, two or three digits.
 			if (_currentComboNb < 10)
 			{
 				SetImageSprite(numbers[0], _currentComboNb);
@@ -122,20 +122,20 @@ public class ComboManager : Singleton<ComboManager>
 			}
 			else if (_currentComboNb < 100)
 			{
-				int num = _currentComboNb / 10;
-				int nb = _currentComboNb - num * 10;
-				SetImageSprite(numbers[0], nb);
-				SetImageSprite(numbers[1], num);
+				int tens = _currentComboNb / 10;
+				int units = _currentComboNb - tens * 10;
+				SetImageSprite(numbers[0], units);
+				SetImageSprite(numbers[1], tens);
 				numberParent.anchoredPosition = new Vector2((0f - _numberDistance) / 2f, 0f);
 			}
 			else
 			{
-				int num = _currentComboNb / 100;
-				int num2 = (_currentComboNb - num * 100) / 10;
-				int nb = _currentComboNb - num * 100 - num2 * 10;
-				SetImageSprite(numbers[0], nb);
-				SetImageSprite(numbers[1], num2);
-				SetImageSprite(numbers[2], num);
+				int hundreds = _currentComboNb / 100;
+				int tens = (_currentComboNb - hundreds * 100) / 10;
+				int units = _currentComboNb - hundreds * 100 - tens * 10;
+				SetImageSprite(numbers[0], units);
+				SetImageSprite(numbers[1], tens);
+				SetImageSprite(numbers[2], hundreds);
 				numberParent.anchoredPosition = new Vector2(0f, 0f);
 			}
 		}
