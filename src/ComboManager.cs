@@ -107,7 +107,7 @@ public class ComboManager : Singleton<ComboManager>
 			{
 				_comboLevel = 3;
 			}
-			containerPanel.localScale = ((float)_comboLevel * _sizePlus + 1f) * Vector3.one;
+			containerPanel.localScale = (_comboLevel * _sizePlus + 1f) * Vector3.one;
 			StopCoroutine("PlayComboPlusAnimation");
 			StartCoroutine("PlayComboPlusAnimation");
 			numbers[0].gameObject.SetActive(false);
