@@ -112,8 +112,7 @@ public class GameData : Singleton<GameData>
         }
         
         
-        float duration = Data.main.skillsList[(int)type].durations[level];
-        return duration;
+        return Data.main.skillsList[(int)type].durations[level];
     }
 
     public int GetCurrentSkillDamage(SkillType type)
@@ -123,7 +122,6 @@ public class GameData : Singleton<GameData>
         {
             return 0;
         }
-        int damage = Data.main.skillsList[(int)type].damages[level];
-        return damage;
+        return Data.main.skillsList[(int)type].damages[level];
     }
 }

@@ -44,7 +44,7 @@ public class GameGetItemTip : MonoBehaviour
                 setFade = true;
                 foreach (var item in imgs)
                 {
-                    var fade = item.DOFade(0, fadeSpeed).SetEase(Ease.Linear);
+                    item.DOFade(0, fadeSpeed).SetEase(Ease.Linear);
                 }
             }
         });
