@@ -170,13 +170,13 @@ public class GameResult : Singleton<GameResult>
         var scoreString = score.ToString();
         for (var i = 0; i < scoreString.Length; i++)
         {
-            var scorePool = Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.UIEffectPool).Spawn("ScoreNumber", scoreParent.transform);
-            scorePool.localScale = Vector3.one;
-            scorePool.localPosition = Vector3.zero;
-            var scoreImage = scorePool.GetComponent<Image>();
+            var scoreNumber = Singleton<GamePoolManager>.main.GetPool(GamePoolManager.PoolType.UIEffectPool).Spawn("ScoreNumber", scoreParent.transform);
+            scoreNumber.localScale = Vector3.one;
+            scoreNumber.localPosition = Vector3.zero;
+            var scoreImage = scoreNumber.GetComponent<Image>();
             scoreImage.sprite = numbers[int.Parse(scoreString[i].ToString())];
 
-            var scoreImageRT = scorePool.GetComponent<RectTransform>();
+            var scoreImageRT = scoreNumber.GetComponent<RectTransform>();
             scoreImageRT.anchoredPosition = new Vector2(i * scoreWidth, 0);
         }
         scoreParent.anchoredPosition = new Vector2(-((scoreString.Length - 1) * scoreWidth / 2), 0);
