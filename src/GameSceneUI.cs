@@ -295,10 +295,10 @@ public class GameSceneUI : Singleton<GameSceneUI>
                 .Spawn("RoundNumber", roundNumberPanel[panelIndex]);
         tempItem.localPosition = Vector3.zero;
         tempItem.localScale = Vector3.one * 0.5f;
-        var r = tempItem.GetComponent<RoundNumber>();
-        r.Init(roundStr);
-        r.StartMove();
-        roundNumbers.Add(r);
+        var roundNumber = tempItem.GetComponent<RoundNumber>();
+        roundNumber.Init(roundStr);
+        roundNumber.StartMove();
+        roundNumbers.Add(roundNumber);
     }
 
     public void NetTip(GetItemTipType type)
@@ -310,8 +310,8 @@ public class GameSceneUI : Singleton<GameSceneUI>
         itemTipTransform.localScale = Vector3.one * 3f;
         itemTipTransform.position = Singleton<GameManager>.main.ballInformation.GetPosition();
 
-        var gitr = itemTipTransform.GetComponent<GameGetItemTip>();
-        gitr.NewTip(type);
+        var itemTip = itemTipTransform.GetComponent<GameGetItemTip>();
+        itemTip.NewTip(type);
     }
 
 
