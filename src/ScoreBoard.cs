@@ -15,11 +15,11 @@ public class ScoreBoard : MonoBehaviour, DoTimeEvent{
     }
 
     public void TurnNumber(string currentNumber) {
-        int num = int.Parse(currentNumber) + 1;
-        if (num > 9) { 
-            num = 0;
+        int next = int.Parse(currentNumber) + 1;
+        if (next > 9) { 
+            next = 0;
         }
-        string nextNumber = num.ToString();
+        string nextNumber = next.ToString();
         current = currentNumber;
         backUp.text = currentNumber;
 
@@ -29,8 +29,8 @@ public class ScoreBoard : MonoBehaviour, DoTimeEvent{
         boardFront.localPosition = Vector3.zero;
         boardFront.localEulerAngles = Vector3.zero;
 
-        ScoreBoardFront b = boardFront.GetComponent<ScoreBoardFront>();
-        b.Init(nextNumber, currentNumber, SetBackdownText);
+        ScoreBoardFront front = boardFront.GetComponent<ScoreBoardFront>();
+        front.Init(nextNumber, currentNumber, SetBackdownText);
     }
 
     void SetBackdownText() {
