@@ -22,9 +22,9 @@ public class TweenPath {
 }
 public static class AroundTargetInfoExtension {
     public static void CameraPosition(this AroundTargetInfo info) {
-        var angelMini = Random.Range(info.angelMini, info.angelMax);
+        var angel = Random.Range(info.angelMini, info.angelMax);
         var initAngel = Random.Range(0, 360);
-        info.cameraPosition = Helper.GetCircleFun(info.cameraParentPosition.position, info.radius, angelMini, initAngel);
+        info.cameraPosition = Helper.GetCircleFun(info.cameraParentPosition.position, info.radius, angel, initAngel);
     }
 }
 public class GameStartShow : Singleton<GameStartShow>, DoTimeEvent {
@@ -103,8 +103,8 @@ public class GameStartShow : Singleton<GameStartShow>, DoTimeEvent {
         StopCoroutine("CameraRotate");
         cameraPivot.localPosition = Vector3.zero;
         cameraPivot.localEulerAngles = Vector3.zero;
-        var arrays = Helper.GetRandoms(aroundTargets.Length - 1, 0, aroundTargets.Length, randomTarget);
-        pathTarget = aroundTargets[arrays[Random.Range(0, arrays.Length)]];
+        var otherTargets = Helper.GetRandoms(aroundTargets.Length - 1, 0, aroundTargets.Length, randomTarget);
+        pathTarget = aroundTargets[otherTargets[Random.Range(0, otherTargets.Length)]];
         movePathTransform = pathTarget.tweenPath.movePath.transform;
         cameraLookAtPath = pathTarget.tweenPath.lookAtPath.transform;
         cameraParent.SetParent(movePathTransform);
