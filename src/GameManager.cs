@@ -537,7 +537,7 @@ public class GameManager : Singleton<GameManager> {
 			Singleton<GameEnemy>.main.CreateEnemy(enemyId,waveInfo.roundInfos[_createCurrentRoundIndex].enemyNb);
 			if(!_lastWaveNb.Equals(currentGameRound)){
 				_lastWaveNb = currentGameRound;
-				Singleton<RoundTip>.main.Tip((RoundTipType)(Singleton<GameData>.main.enemyBaseInfos[enemyId.ToString()].isBoss == true ? 1 : 0));
+				Singleton<RoundTip>.main.Tip(Singleton<GameData>.main.enemyBaseInfos[enemyId.ToString()].isBoss == true ? RoundTipType.Boss : RoundTipType.Round);
 				Singleton<GameSceneUI>.main.SetWaveTipNumber(currentGameRound);
 			}
 			if(++_createCurrentRoundIndex >= waveInfo.roundInfos.Count){
