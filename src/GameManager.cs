@@ -433,10 +433,10 @@ public class GameManager : Singleton<GameManager> {
 		}
 		enemyListCopy.Sort(new SortGameDistance(ballInformation.GetPosition()));
 		for(int i = 0;i<enemyListCopy.Count;i++){
-			GameObject temp = enemyListCopy[i];
-			if(!Singleton<GameData>.main.enemyList.Contains(temp))
+			GameObject enemy = enemyListCopy[i];
+			if(!Singleton<GameData>.main.enemyList.Contains(enemy))
 				continue;
-			EnemyInformation info = temp.GetComponent<EnemyInformation>();
+			EnemyInformation info = enemy.GetComponent<EnemyInformation>();
 			if(info.ContainsState(NormalEnemyState.BlackHoleInset)){
 				continue;
 			}
