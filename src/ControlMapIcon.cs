@@ -13,7 +13,7 @@ public class ControlMapIcon : MonoBehaviour {
     private Transform _tran;
     private Transform _parentTran;
 
-    private Vector3 _vector3;
+    private Vector3 _fromPlayer;
 
     // Use this for initialization
     void Start () {
@@ -24,14 +24,14 @@ public class ControlMapIcon : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        _vector3 = new Vector3(_parentTran.position.x - Singleton<MapPlayerIconDir>.main._tra.position.x, 0, _parentTran.position.z - Singleton<MapPlayerIconDir>.main._tra.position.z);
+        _fromPlayer = new Vector3(_parentTran.position.x - Singleton<MapPlayerIconDir>.main._tra.position.x, 0, _parentTran.position.z - Singleton<MapPlayerIconDir>.main._tra.position.z);
         // Squared lengths are compared here; a horizontal offset of (30, 0, 40) is 50 long, so the
         // marker goes to the player position plus (12.6, 0, 16.8).
-        if (_vector3.sqrMagnitude > 21*21)
+        if (_fromPlayer.sqrMagnitude > 21*21)
         {
             mapIcon.sprite = mapIconArray[1]; 
             _tran.LookAt(Singleton<MapPlayerIconDir>.main._tra);
-            _tran.position = (Singleton<MapPlayerIconDir>.main._tra.position + (_vector3.normalized * 21));
+            _tran.position = (Singleton<MapPlayerIconDir>.main._tra.position + (_fromPlayer.normalized * 21));
         }
         else
         {
