@@ -433,10 +433,10 @@ public class GameManager : Singleton<GameManager> {
 		}
 		enemyListCopy.Sort(new SortGameDistance(ballInformation.GetPosition()));
 		for(int i = 0;i<enemyListCopy.Count;i++){
-			GameObject temp = enemyListCopy[i];
-			if(!Singleton<GameData>.main.enemyList.Contains(temp))
+			GameObject enemy = enemyListCopy[i];
+			if(!Singleton<GameData>.main.enemyList.Contains(enemy))
 				continue;
-			EnemyInformation info = temp.GetComponent<EnemyInformation>();
+			EnemyInformation info = enemy.GetComponent<EnemyInformation>();
 			if(info.ContainsState(NormalEnemyState.BlackHoleInset)){
 				continue;
 			}
@@ -537,7 +537,7 @@ public class GameManager : Singleton<GameManager> {
 			Singleton<GameEnemy>.main.CreateEnemy(enemyId,waveInfo.roundInfos[_createCurrentRoundIndex].enemyNb);
 			if(!_lastWaveNb.Equals(currentGameRound)){
 				_lastWaveNb = currentGameRound;
-				Singleton<RoundTip>.main.Tip((RoundTipType)(Singleton<GameData>.main.enemyBaseInfos[enemyId.ToString()].isBoss == true ? 1 : 0));
+				Singleton<RoundTip>.main.Tip(Singleton<GameData>.main.enemyBaseInfos[enemyId.ToString()].isBoss == true ? RoundTipType.Boss : RoundTipType.Round);
 				Singleton<GameSceneUI>.main.SetWaveTipNumber(currentGameRound);
 			}
 			if(++_createCurrentRoundIndex >= waveInfo.roundInfos.Count){
