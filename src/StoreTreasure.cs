@@ -31,7 +31,7 @@ public class StoreTreasure : MonoBehaviour, IPointerClickHandler
             {
                 Singleton<GameSave>.main.gold -= cost;
                 // Quest 3 progress grows by the list price, not by the cost paid.
-                Singleton<QuestsManager>.main.UpdateQuest(3, chestInfo.price);
+                Singleton<QuestsManager>.main.UpdateQuest(QUEST_TYPE.USE_MONEY, chestInfo.price);
                 Singleton<MainScene>.main.RefreshCoin();
             }
             else
@@ -62,7 +62,7 @@ public class StoreTreasure : MonoBehaviour, IPointerClickHandler
         }
 
         // Every paid purchase counts one toward quest 4.
-        Singleton<QuestsManager>.main.UpdateQuest(4, 1);
+        Singleton<QuestsManager>.main.UpdateQuest(QUEST_TYPE.OPENED_CHEST, 1);
         Singleton<ChestManager>.main.Draw(treasureType);
     }
 
