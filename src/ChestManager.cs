@@ -189,11 +189,11 @@ public class ChestManager : Singleton<ChestManager>
 
 			if (Application.loadedLevelName.Equals("Main"))
 			{
-				if (Singleton<MainScene>.main._lastSelectPanelIndex == 3)
+				if (Singleton<MainScene>.main._lastSelectPanelIndex == (int)BarType.Skill)
 				{
 					Singleton<SkillItemContainer>.main.Enable();
 				}
-				else if (Singleton<MainScene>.main._lastSelectPanelIndex == 4)
+				else if (Singleton<MainScene>.main._lastSelectPanelIndex == (int)BarType.Ornament)
 				{
 					Singleton<OrnamentItemContainer>.main.Enable();
 				}

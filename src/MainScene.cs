@@ -82,7 +82,7 @@ public class MainScene : Singleton<MainScene>
 		this.barPanelsInfo [_lastSelectPanelIndex].go.SetActive (false);
 		this.barPanelsInfo [barTypeIndex].go.SetActive (true);
 
-		if (_lastSelectPanelIndex.Equals (1))
+		if (_lastSelectPanelIndex.Equals ((int)BarType.Store))
 			Singleton<MainStore>.main.ResetPanel ();
 
 		this._lastSelectPanelIndex = barTypeIndex;
