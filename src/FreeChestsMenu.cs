@@ -37,8 +37,8 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 	{
 		title.text = Localization.Get("ACTIVEREWARDS");
 		GetUnits();
-		chestTitles[0].text = Localization.Get(Singleton<Data>.main.chestsList[1].name);
-		chestTitles[1].text = Localization.Get(Singleton<Data>.main.chestsList[3].name);
+		chestTitles[0].text = Localization.Get(Singleton<Data>.main.chestsList[(int)CHEST_TYPES.GOLD_CHEST].name);
+		chestTitles[1].text = Localization.Get(Singleton<Data>.main.chestsList[(int)CHEST_TYPES.DIAM_CHEST].name);
 		chestTitles[2].text = Localization.Get("SCORE_CHEST");
 		adText.text = Localization.Get("FREESTORE");
 		StartCoroutine(SyncTime());
