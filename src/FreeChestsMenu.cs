@@ -215,8 +215,7 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 
 	void UpdateScoreChest()
 	{
-		float f = Singleton<GameSave>.main.freeScoreChestWaveNb / (float)GameGrobal.scoreChestWaveNb;
-		scoreChestProgress.fillAmount = f;
+		scoreChestProgress.fillAmount = Singleton<GameSave>.main.freeScoreChestWaveNb / (float)GameGrobal.scoreChestWaveNb;
 		scoreChestProgressLabel.text = Singleton<GameSave>.main.freeScoreChestWaveNb + "/" + GameGrobal.scoreChestWaveNb;
 
 		if (Singleton<GameSave>.main.freeScoreChestWaveNb >= GameGrobal.scoreChestWaveNb)
