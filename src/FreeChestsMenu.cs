@@ -316,16 +316,16 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 
 	void CheckHasNew()
 	{
-		bool val = false;
+		bool hasNew = false;
 		for (int i = 0; i < chestButtons.Length; i++)
 		{
 			if (chestButtons[i].interactable)
 			{
-				val = true;
+				hasNew = true;
 				break;
 			}
 		}
-		newTip.SetActive(val);
+		newTip.SetActive(hasNew);
 	}
 
 	public void RefreshFreeDiams()
