@@ -150,8 +150,7 @@ public class SkillItem : MonoBehaviour
                 progressDisplay.SetActive(true);
                 progressLabel.text = string.Format("{0}/{1}", Singleton<GameSave>.main.shardsNumber[skill.shardId], skill.shardNbs[0]);
                 // Example: 3 of 10 shards fills 0.3; Unity clamps fillAmount to the range 0 to 1.
-                float fill1 = (float)Singleton<GameSave>.main.shardsNumber[skill.shardId] / (float)skill.shardNbs[0];
-                progressBar.fillAmount = fill1;
+                progressBar.fillAmount = (float)Singleton<GameSave>.main.shardsNumber[skill.shardId] / skill.shardNbs[0];
                 progressLabel.text = Singleton<GameSave>.main.shardsNumber[skill.shardId] + "/" + skill.shardNbs[0];
                 lockedBG.SetActive(true);
                 break;
@@ -170,8 +169,7 @@ public class SkillItem : MonoBehaviour
                 buttonDisplay.SetActive(false);
                 progressDisplay.SetActive(true);
                 progressLabel.text = string.Format("{0}/{1}", Singleton<GameSave>.main.shardsNumber[skill.shardId], skill.shardNbs[Singleton<GameSave>.main.skillsLevel[skillId]]);
-                float fill2 = (float)Singleton<GameSave>.main.shardsNumber[skill.shardId] / (float)skill.shardNbs[Singleton<GameSave>.main.skillsLevel[skillId]];
-                progressBar.fillAmount = fill2;
+                progressBar.fillAmount = (float)Singleton<GameSave>.main.shardsNumber[skill.shardId] / skill.shardNbs[Singleton<GameSave>.main.skillsLevel[skillId]];
                 progressLabel.text = Singleton<GameSave>.main.shardsNumber[skill.shardId] + "/" + skill.shardNbs[Singleton<GameSave>.main.skillsLevel[skillId]];
                 lockedBG.SetActive(false);
                 break;
