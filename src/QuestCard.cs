@@ -20,7 +20,7 @@ public class QuestCard : MonoBehaviour
     public GameObject getButton;
     public GameObject completed;
     public Button button;
-    private float p;
+    private float progressRatio;
 
     public void Refresh(int i)
     {
@@ -69,8 +69,8 @@ public class QuestCard : MonoBehaviour
         {
             // Example: progress of 12 against a target of 10 gives 1.2, so the reward button
             // shows.
-            p = (float)Singleton<GameSave>.main.questProgress[i] / (float)Singleton<Data>.main.quests[i].sum[Singleton<GameSave>.main.questState[i]];
-            if (p >= 1f)
+            progressRatio = (float)Singleton<GameSave>.main.questProgress[i] / (float)Singleton<Data>.main.quests[i].sum[Singleton<GameSave>.main.questState[i]];
+            if (progressRatio >= 1f)
             {
                 getButton.SetActive(true);
                 progress.fillAmount = 1f;
@@ -86,7 +86,7 @@ public class QuestCard : MonoBehaviour
             else
             {
                 getButton.SetActive(false);
-                progress.fillAmount = p;
+                progress.fillAmount = progressRatio;
                 // The count text is updated only here, while the target is unmet.
                 progressText.text = string.Format("{0}/{1}", Singleton<GameSave>.main.questProgress[i], Singleton<Data>.main.quests[i].sum[Singleton<GameSave>.main.questState[i]]);
             }
