@@ -69,7 +69,7 @@ public class QuestCard : MonoBehaviour
         {
             // Example: progress of 12 against a target of 10 gives 1.2, so the reward button
             // shows.
-            progressRatio = (float)Singleton<GameSave>.main.questProgress[i] / (float)Singleton<Data>.main.quests[i].sum[Singleton<GameSave>.main.questState[i]];
+            progressRatio = (float)Singleton<GameSave>.main.questProgress[i] / Singleton<Data>.main.quests[i].sum[Singleton<GameSave>.main.questState[i]];
             if (progressRatio >= 1f)
             {
                 getButton.SetActive(true);

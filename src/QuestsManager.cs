@@ -164,7 +164,7 @@ public class QuestsManager : Singleton<QuestsManager>
             }
         }
         // Example: a total of 7 sets the bar target to 7/21, about 0.33.
-        progressTarget = (float)sum / 21f;
+        progressTarget = sum / 21f;
         starText[3].text = "×" + sum;
         // Each threshold of 5, 10 and 15 lights one more star and turns its label gold; below 5
         // all stars stay grey.
