@@ -68,7 +68,7 @@ public class RankingItemContainer : Singleton<RankingItemContainer>
 		myRankingRect.gameObject.SetActive(false);
 		for (var i = 0; i < rankList.Count; i++)
 		{
-			Transform child  = (Instantiate(rankingGo) as GameObject).transform;
+			Transform child  = Instantiate(rankingGo).transform;
 			child.SetParent(target);
 			child.localScale = Vector3.one;
 			child.localPosition = Vector3.zero;
