@@ -900,26 +900,26 @@ public class UserManager : Singleton<UserManager>
         Singleton<GameSave>.main.freeScoreChestWaveNb = obj.Get<int>("FreeScoreChestWaveNb");
         Singleton<GameSave>.main.highScore = obj.Get<int>("HighScore");
 
-        string[] array = obj.Get<string>("ItemsPurchase").Split(',');
+        string[] values = obj.Get<string>("ItemsPurchase").Split(',');
         Singleton<GameSave>.main.itemsPurchase = new int[Singleton<Data>.main.propsList.Count];
         for (int i = 0; i < Singleton<Data>.main.propsList.Count; ++i)
         {
-            if (i >= array.Length)//用于更新版本时调用新道具
+            if (i >= values.Length)//用于更新版本时调用新道具
             {
                 Singleton<GameSave>.main.itemsPurchase[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.itemsPurchase[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.itemsPurchase[i] = int.Parse(values[i]);
             }
         }
 
-        array = obj.Get<string>("SkillsLevel").Split(',');
+        values = obj.Get<string>("SkillsLevel").Split(',');
         PlayerPrefs.SetString("SkillsLevel", obj.Get<string>("SkillsLevel"));
         Singleton<GameSave>.main.skillsLevel = new int[Singleton<Data>.main.skillsList.Count];
         for (int i = 0; i < Singleton<GameSave>.main.skillsLevel.Length; ++i)
         {
-            Singleton<GameSave>.main.skillsLevel[i] = i < array.Length ? int.Parse(array[i]) : 0;
+            Singleton<GameSave>.main.skillsLevel[i] = i < values.Length ? int.Parse(values[i]) : 0;
             if (Singleton<GameSave>.main.skillsLevel[i] == 0 && Singleton<Data>.main.skillsList[i].shardNbs[0] == 0)
             {
                 Singleton<GameSave>.main.skillsLevel[i] = 1;
@@ -930,16 +930,16 @@ public class UserManager : Singleton<UserManager>
         PlayerPrefs.SetInt("AnimalSkinEquipped", obj.Get<int>("AnimalSkinEquipped"));
         Singleton<GameSave>.main.animalSkinUnlocked = new int[Enum.GetValues(typeof(ANIMAL_SKINS)).Length];
 
-        array = obj.Get<string>("AnimalSkinUnlocked").Split(',');
+        values = obj.Get<string>("AnimalSkinUnlocked").Split(',');
         for (int i = 0; i < Singleton<GameSave>.main.animalSkinUnlocked.Length; ++i)
         {
-            if (i >= array.Length)//用于更新版本时调用新皮肤
+            if (i >= values.Length)//用于更新版本时调用新皮肤
             {
                 Singleton<GameSave>.main.animalSkinUnlocked[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.animalSkinUnlocked[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.animalSkinUnlocked[i] = int.Parse(values[i]);
             }
         }
 
@@ -947,127 +947,127 @@ public class UserManager : Singleton<UserManager>
         PlayerPrefs.SetInt("BallSkinEquipped", obj.Get<int>("BallSkinEquipped"));
         Singleton<GameSave>.main.ballSkinUnlocked = new int[Enum.GetValues(typeof(BALL_SKINS)).Length];
 
-        array = obj.Get<string>("BallSkinUnlocked").Split(',');
+        values = obj.Get<string>("BallSkinUnlocked").Split(',');
         for (int i = 0; i < Singleton<GameSave>.main.ballSkinUnlocked.Length; ++i)
         {
-            if (i >= array.Length)//用于更新版本时调用新皮肤
+            if (i >= values.Length)//用于更新版本时调用新皮肤
             {
                 Singleton<GameSave>.main.ballSkinUnlocked[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.ballSkinUnlocked[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.ballSkinUnlocked[i] = int.Parse(values[i]);
             }
         }
         Singleton<GameSave>.main.shardsNumber = new int[Singleton<Data>.main.shardsList.Count];
 
-        array = obj.Get<string>("ShardsNumber").Split(',');
+        values = obj.Get<string>("ShardsNumber").Split(',');
         for (int i = 0; i < Singleton<Data>.main.shardsList.Count; ++i)
         {
-            if (i >= array.Length)
+            if (i >= values.Length)
             {
                 Singleton<GameSave>.main.shardsNumber[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.shardsNumber[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.shardsNumber[i] = int.Parse(values[i]);
             }
         }
 
         Singleton<GameSave>.main.shardsState = new int[Singleton<Data>.main.shardsList.Count];
 
-        array = obj.Get<string>("ShardsState").Split(',');
+        values = obj.Get<string>("ShardsState").Split(',');
         for (int i = 0; i < Singleton<Data>.main.shardsList.Count; ++i)
         {
-            if (i >= array.Length)
+            if (i >= values.Length)
             {
                 Singleton<GameSave>.main.shardsState[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.shardsState[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.shardsState[i] = int.Parse(values[i]);
             }
         }
 
         Singleton<GameSave>.main.unlockHeadIcon = new List<int>();
-        array = obj.Get<string>("UnlockHeadIcon").Split(',');
+        values = obj.Get<string>("UnlockHeadIcon").Split(',');
         for (int i = 0; i < Singleton<Data>.main.headIcon.Count; ++i)
         {
-            if (i >= array.Length)
+            if (i >= values.Length)
             {
                 Singleton<GameSave>.main.unlockHeadIcon.Add(0);
             }
             else
             {
-                Singleton<GameSave>.main.unlockHeadIcon.Add(int.Parse(array[i]));
+                Singleton<GameSave>.main.unlockHeadIcon.Add(int.Parse(values[i]));
             }
         }
 
-        array = obj.Get<string>("AnimalsKillCount").Split(',');
+        values = obj.Get<string>("AnimalsKillCount").Split(',');
         Singleton<GameSave>.main.animalsKillCount = new int[Singleton<Data>.main.enemyInfos.Count];
         for (int i = 0; i < Singleton<GameSave>.main.animalsKillCount.Length; ++i)
         {
-            if (i >= array.Length)
+            if (i >= values.Length)
             {
                 Singleton<GameSave>.main.animalsKillCount[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.animalsKillCount[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.animalsKillCount[i] = int.Parse(values[i]);
             }
         }
 
         Singleton<GameSave>.main.freeDiamondsTimer = obj.Get<string>("FreeDiamondsTimer");
         Singleton<GameSave>.main.freeDiamondsNumber = obj.Get<int>("FreeDiamondsNumber");
 
-        array = obj.Get<string>("BuyDiamondsCount").Split(',');
-        Singleton<GameSave>.main.buyDiamondsCount = new int[array.Length];
+        values = obj.Get<string>("BuyDiamondsCount").Split(',');
+        Singleton<GameSave>.main.buyDiamondsCount = new int[values.Length];
         for (int i = 0; i < Singleton<GameSave>.main.buyDiamondsCount.Length; ++i)
         {
-            Singleton<GameSave>.main.buyDiamondsCount[i] = int.Parse(array[i]);
+            Singleton<GameSave>.main.buyDiamondsCount[i] = int.Parse(values[i]);
         }
 
-        array = obj.Get<string>("QuestProgress").Split(',');
+        values = obj.Get<string>("QuestProgress").Split(',');
         Singleton<GameSave>.main.questProgress = new int[Singleton<Data>.main.quests.Count];
         for (int i = 0; i < Singleton<GameSave>.main.questProgress.Length; ++i)
         {
-            if (i >= array.Length)
+            if (i >= values.Length)
             {
                 Singleton<GameSave>.main.questProgress[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.questProgress[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.questProgress[i] = int.Parse(values[i]);
             }
         }
 
-        array = obj.Get<string>("QuestState").Split(',');
+        values = obj.Get<string>("QuestState").Split(',');
         Singleton<GameSave>.main.questState = new int[Singleton<Data>.main.quests.Count];
         for (int i = 0; i < Singleton<GameSave>.main.questState.Length; ++i)
         {
-            if (i >= array.Length)
+            if (i >= values.Length)
             {
                 Singleton<GameSave>.main.questState[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.questState[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.questState[i] = int.Parse(values[i]);
             }
         }
 
         Singleton<GameSave>.main.VIPLevel = obj.Get<int>("VIPLevel");
         Singleton<GameSave>.main.VIPDiamonds = obj.Get<int>("VIPDiamonds");
-        array = obj.Get<string>("VIPHadReward").Split(',');
-        Singleton<GameSave>.main.VIPHadReward = new int[array.Length];
+        values = obj.Get<string>("VIPHadReward").Split(',');
+        Singleton<GameSave>.main.VIPHadReward = new int[values.Length];
         for (int i = 0; i < Singleton<GameSave>.main.VIPHadReward.Length; i++)
         {
-            if (i >= array.Length)
+            if (i >= values.Length)
             {
                 Singleton<GameSave>.main.VIPHadReward[i] = 0;
             }
             else
             {
-                Singleton<GameSave>.main.VIPHadReward[i] = int.Parse(array[i]);
+                Singleton<GameSave>.main.VIPHadReward[i] = int.Parse(values[i]);
             }
         }
 
