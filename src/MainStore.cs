@@ -32,7 +32,7 @@ public class MainStore : Singleton<MainStore>
 		lastSelectIndex = index;
 		SoundManager.main.Button ();
 		SelectPanel ((STORE_PAGE)index);
-		if (index == 1)
+		if (index == (int)STORE_PAGE.CHESTS)
 		{
 			storeTreasures.ForEach (script => script.RefreshInfo ());
 		}
