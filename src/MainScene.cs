@@ -68,7 +68,7 @@ public class MainScene : Singleton<MainScene>
 
 	public void OpenStore(STORE_PAGE page)
 	{
-		Singleton<OptionsManager>.main.Select (1);
+		Singleton<OptionsManager>.main.Select ((int)BarType.Store);
 		Singleton<MainStore>.main.SelectPanel (page);
 	}
 
