@@ -37,8 +37,8 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 	{
 		title.text = Localization.Get("ACTIVEREWARDS");
 		GetUnits();
-		chestTitles[0].text = Localization.Get(Singleton<Data>.main.chestsList[1].name);
-		chestTitles[1].text = Localization.Get(Singleton<Data>.main.chestsList[3].name);
+		chestTitles[0].text = Localization.Get(Singleton<Data>.main.chestsList[(int)CHEST_TYPES.GOLD_CHEST].name);
+		chestTitles[1].text = Localization.Get(Singleton<Data>.main.chestsList[(int)CHEST_TYPES.DIAM_CHEST].name);
 		chestTitles[2].text = Localization.Get("SCORE_CHEST");
 		adText.text = Localization.Get("FREESTORE");
 		StartCoroutine(SyncTime());
@@ -215,8 +215,7 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 
 	void UpdateScoreChest()
 	{
-		float f = Singleton<GameSave>.main.freeScoreChestWaveNb / (float)GameGrobal.scoreChestWaveNb;
-		scoreChestProgress.fillAmount = f;
+		scoreChestProgress.fillAmount = Singleton<GameSave>.main.freeScoreChestWaveNb / (float)GameGrobal.scoreChestWaveNb;
 		scoreChestProgressLabel.text = Singleton<GameSave>.main.freeScoreChestWaveNb + "/" + GameGrobal.scoreChestWaveNb;
 
 		if (Singleton<GameSave>.main.freeScoreChestWaveNb >= GameGrobal.scoreChestWaveNb)
@@ -317,16 +316,16 @@ public class FreeChestsMenu : Singleton<FreeChestsMenu>
 
 	void CheckHasNew()
 	{
-		bool val = false;
+		bool hasNew = false;
 		for (int i = 0; i < chestButtons.Length; i++)
 		{
 			if (chestButtons[i].interactable)
 			{
-				val = true;
+				hasNew = true;
 				break;
 			}
 		}
-		newTip.SetActive(val);
+		newTip.SetActive(hasNew);
 	}
 
 	public void RefreshFreeDiams()

@@ -68,7 +68,7 @@ public class MainScene : Singleton<MainScene>
 
 	public void OpenStore(STORE_PAGE page)
 	{
-		Singleton<OptionsManager>.main.Select (1);
+		Singleton<OptionsManager>.main.Select ((int)BarType.Store);
 		Singleton<MainStore>.main.SelectPanel (page);
 	}
 
@@ -82,7 +82,7 @@ public class MainScene : Singleton<MainScene>
 		this.barPanelsInfo [_lastSelectPanelIndex].go.SetActive (false);
 		this.barPanelsInfo [barTypeIndex].go.SetActive (true);
 
-		if (_lastSelectPanelIndex.Equals (1))
+		if (_lastSelectPanelIndex.Equals ((int)BarType.Store))
 			Singleton<MainStore>.main.ResetPanel ();
 
 		this._lastSelectPanelIndex = barTypeIndex;
