@@ -255,7 +255,7 @@ public abstract class BossEffect : EnemyEffect, IBoss
                 toPosition = Helper.GetVectorPosition(blackHoleInsetRotateCenter, verticalVector, blackHoleInsetRotateRadius);
                 tran.position = Vector3.Lerp(tran.position, toPosition,0.9f);
             }
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
 

@@ -72,9 +72,9 @@ public class DeerMove : NormalEnemyMove {
 
                 SetAgentSpeed(targetValue);
 
-                startTime += 0.03f;
+                startTime += GameGrobal.deltaTime;
             }
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
 		}
 	}
 

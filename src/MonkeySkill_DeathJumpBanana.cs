@@ -18,7 +18,7 @@ public class MonkeySkill_DeathJumpBanana : BulletEvent
         while (true)
         {
             transform.Rotate(0, 20, 0, Space.Self);
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
 

@@ -220,7 +220,7 @@ public class NormalEnemyEffect : EnemyEffect
 
                 angle += tornadoReelSpeed;
             }
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
 
@@ -330,7 +330,7 @@ public class NormalEnemyEffect : EnemyEffect
 
                 tran.position = Vector3.Lerp(tran.position, toPosition, 0.9f);
             }
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
     public override void BlackHoleDisapper()

@@ -187,7 +187,7 @@ public class PigMove : NormalEnemyMove
                     }
                 }
             }
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(GameGrobal.deltaTime);
         }
     }
 
