@@ -107,7 +107,7 @@ public class MultipleTornado : MonoBehaviour, DoTimeEvent {
 	public void SetTimeScale (float timeScale) {
 		_timeScale = timeScale;
 		_agent.speed = _moveSpeed * timeScale;
-		_agent.velocity = _agent.desiredVelocity * timeScale;;
+		_agent.velocity = _agent.desiredVelocity * timeScale;
 	}
 
 	void TornadoColliderEnabled (bool enabled) {

@@ -178,7 +178,7 @@ public class NormalEnemyEffect : EnemyEffect
            tornadoCenterPosition.y + tornadoFlyHeight,
           tornadoFlyHeightNeedTime,
           delegate (float current, float progress) {
-              currentHeight = current; ;
+              currentHeight = current;
           }
       ));
 
@@ -188,7 +188,7 @@ public class NormalEnemyEffect : EnemyEffect
           startDistanceValue * tornadoInsetPercent,
          3,
          delegate (float current, float progress) {
-             enterTornadoDistance = current; ;
+             enterTornadoDistance = current;
          }
      ));
 
@@ -246,7 +246,7 @@ public class NormalEnemyEffect : EnemyEffect
          50,
          0.5f,
          delegate (float current, float progress) {
-             enterTornadoDistance = current; ;
+             enterTornadoDistance = current;
          }),
          delegate {
              StopCoroutine("ITornadoEffect");

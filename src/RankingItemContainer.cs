@@ -88,7 +88,7 @@ public class RankingItemContainer : Singleton<RankingItemContainer>
 		{
 			var data = new RankData();
 			data.Head = GameSave.main.userIcon;
-			data.Score = GameSave.main.highScore; ;
+			data.Score = GameSave.main.highScore;
 			data.UserName = GameSave.main.userName;
 			Transform child = MainScene.main.GetPool(PoolType.UIPool).Spawn("Game Ranking Item", target);
 			child.localScale = Vector3.one;

@@ -38,7 +38,7 @@ public class SkillItemContainer : Singleton<SkillItemContainer>
         // cells, spacing 20 and padding 10 on each side give 660.
         rectTran.sizeDelta = new Vector2(layout.padding.left + layout.padding.right + layout.cellSize.x * skillItems.Count + layout.spacing.x * (skillItems.Count - 1), rectTran.sizeDelta.y);
         itemWidth = layout.cellSize.x + layout.spacing.x;
-        scrollRect.onBeginDrag = new UnityAction(StopItemMove);
+        scrollRect.onBeginDrag = StopItemMove;
         float viewWidth = scrollRect.viewport.sizeDelta.x;
         float contentWidth = rectTran.sizeDelta.x;
         // The most negative x the strip may move to. Example: a 500-wide view with that 660-wide
