@@ -75,8 +75,7 @@ public class GameItemPoint : MonoBehaviour, DoTimeEvent
 	
 	public GameObject GenerateTreasure(ItemType type, GameItemPoint point)
 	{
-		int id = 0;
-			id = UnityEngine.Random.Range(7, 13);
+		int id = UnityEngine.Random.Range(7, 13);
 
 		Transform _obj = GamePoolManager.main.GetPool(GamePoolManager.PoolType.ItemPool).Spawn(string.Format("Treasure {0}", ((TreasureType) id).ToString()), point.transform.position, Quaternion.identity);
 		SetTreasureInfo(_obj, point);
