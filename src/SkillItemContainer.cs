@@ -7,7 +7,6 @@
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class SkillItemContainer : Singleton<SkillItemContainer>
